@@ -1,0 +1,3 @@
+namespace EncoreClientLibrary.Settings;
+
+public delegate void ScheduleTimesEventHandler(object sender, ScheduleTimesEventArgs e);

@@ -1,0 +1,3 @@
+namespace EncoreClientLibrary.Types;
+
+public delegate void BackupInfoEventHandler(object sender, BackupInfoEventArgs e);

@@ -1,0 +1,3 @@
+namespace EncoreClientLibrary.Types;
+
+public delegate void BackupStatusEventHandler(object sender, BackupStatusStateEventArgs e);

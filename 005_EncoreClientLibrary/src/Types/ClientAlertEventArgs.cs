@@ -1,0 +1,7 @@
+namespace EncoreClientLibrary.Types
+{
+	public class ClientAlertEventArgs : EncoreEventArgsT<ClientAlert>
+	{
+		public ClientAlertEventArgs(EventTypeEnum eventType, ClientAlert alert) : base(eventType, alert) { }
+	}
+}

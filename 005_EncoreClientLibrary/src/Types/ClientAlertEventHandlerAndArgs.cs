@@ -1,0 +1,3 @@
+namespace EncoreClientLibrary.Types;
+
+public delegate void ClientAlertEventHandler(object sender, ClientAlertEventArgs e);

@@ -1,0 +1,3 @@
+namespace EncoreClientLibrary.Types;
+
+public delegate void ClientMessageEventHandler(object sender, ClientMessageEventArgs e);

@@ -1,0 +1,7 @@
+namespace EncoreClientLibrary.Types
+{
+    /// <summary>
+    /// Signature for auto-attachment notifications.
+    /// </summary>
+    public delegate void EncoreAutoAttachmentEventHandler(object sender, EncoreAutoAttachmentEventArgs e);
+}

@@ -1,0 +1,7 @@
+namespace EncoreClientLibrary.Types
+{
+    /// <summary>
+    /// Signature for email data notifications.
+    /// </summary>
+    public delegate void EncoreEmailDataEventHandler(object sender, EncoreEmailDataEventArgs e);
+}

@@ -1,0 +1,7 @@
+namespace EncoreClientLibrary.Types {
+  public class MailbagEventArgs : EncoreEventArgsT<Mailbag> {
+    public MailbagEventArgs(EventTypeEnum eventType, Mailbag mailbag)
+      : base(eventType, mailbag) {
+    }
+  }
+}

@@ -1,0 +1,7 @@
+namespace EncoreClientLibrary.Types
+{
+    /// <summary>
+    /// Signature for mailbag info notifications.
+    /// </summary>
+    public delegate void MailbagInfoEventHandler(object sender, MailbagInfoEventArgs e);
+}

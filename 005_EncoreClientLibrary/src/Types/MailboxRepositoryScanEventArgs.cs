@@ -1,0 +1,7 @@
+namespace EncoreClientLibrary.Types
+{
+	public class MailboxRepositoryScanEventArgs : EncoreEventArgsT<MailboxRepositoryScanStatesEnum>
+	{
+		public MailboxRepositoryScanEventArgs(MailboxRepositoryScanStatesEnum scanState) : base(scanState) { }
+	}
+}

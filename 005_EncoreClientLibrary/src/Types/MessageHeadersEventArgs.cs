@@ -1,0 +1,9 @@
+using Ixmeren.Core.Web;
+
+namespace EncoreClientLibrary.Types
+{
+    /// <summary>
+    /// Signature for message header notifications.
+    /// </summary>
+    public delegate void MessageHeadersEventHandler(object sender, MessageHeadersEventArgs e);
+}

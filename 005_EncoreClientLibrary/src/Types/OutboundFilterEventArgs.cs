@@ -1,0 +1,7 @@
+namespace EncoreClientLibrary.Types {
+  public class OutboundFilterEventArgs : EncoreEventArgsT<OutboundFilter> {
+    public OutboundFilterEventArgs(EventTypeEnum eventType, OutboundFilter outboundFilter)
+      : base(eventType, outboundFilter) {
+    }
+  }
+}

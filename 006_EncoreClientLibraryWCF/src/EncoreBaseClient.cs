@@ -1,0 +1,230 @@
+using EncoreClientLibrary.Classes;
+using EncoreClientLibrary.Interfaces;
+using EncoreUtils;
+using EncoreUtils.Classes;
+using System;
+using System.ServiceModel;
+using System.ServiceModel.Description;
+using System.Threading;
+using System.Timers;
+
+namespace EncoreClientLibraryWCF
+{
+    /// <summary>
+    /// Base for the WCF clients: it tracks the channel, raises connected events and retries after
+    /// faults.
+    /// </summary>
+    public abstract class EncoreBaseClient
+    {
+        protected string mClientWCFEndPointName = System.String.Empty;
+        protected string mIpAddressOverride = System.String.Empty;
+
+        public event ConnectedEventHandler OnConnectedEvent;
+        public bool AutoRecovery { get; set; }
+        public string ClientAddress
+        {
+            get
+            {
+                string strAddress = mIpAddressOverride;
+                // Empty override means the service is local, so the machine name is reported.
+                if (strAddress == string.Empty) strAddress = Environment.MachineName;
+                return strAddress;
+            }
+        }
+        public string ClientEndPoint
+        {
+            get
+            {
+                return mClientWCFEndPointName;
+            }
+        }
+
+        /// <summary>
+        /// Only a change between null and non-null matters; replacing one live channel with another
+        /// does not move the Faulted handler.
+        /// </summary>
+        public IClientChannel ClientChannel
+        {
+            set
+            {
+                IClientChannel icOldChannel = m_icChannel;
+                m_icChannel = value;
+                if (value == null)
+                {
+                    if (icOldChannel != null)
+                    {
+                        icOldChannel.Faulted -= new EventHandler(m_icChannel_Faulted);
+                    }
+                }
+                else
+                {
+                    if (icOldChannel == null)
+                    {
+                        m_icChannel.Faulted += new EventHandler(m_icChannel_Faulted);
+                        // A working connection resets the retry budget.
+                        m_iRetryCount = 0;
+                        FireOnConnectedEvent(true, false);
+                    }
+                }
+            }
+        }
+
+        public bool Connected
+        {
+            get
+            {
+                bool bConnected = false;
+                if (m_icChannel != null)
+                {
+                    bConnected = (m_icChannel.State == CommunicationState.Opened);
+                }
+                return bConnected;
+            }
+        }
+
+        private void FireOnConnectedEvent(bool bConnected, bool bAborted)
+        {
+            using (TraceLogger.LogEntryExit(5, "EncoreBaseClient::FireOnConnectedEvent()"))
+            {
+                if (OnConnectedEvent != null)
+                {
+
+                    ConnectedEventArgs eventArgs = new ConnectedEventArgs(bConnected, bAborted);
+                    foreach (Delegate evConnectedEvent in OnConnectedEvent.GetInvocationList())
+                    {
+                        ConnectedEventHandler handler = (ConnectedEventHandler)evConnectedEvent;
+                        TraceLogger.WriteLine(TraceLogger.Levels.Verbose, "EncoreBaseClient::FireOnConnectedEvent(): Firing");
+                        handler.BeginInvoke(this, eventArgs, null, null);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Raised by WCF on a channel thread; recovery runs on that same thread.
+        /// </summary>
+        private void m_icChannel_Faulted(object sender, EventArgs e)
+        {
+            using (TraceLogger.LogEntryExit(5, "EncoreBaseClient::m_icChannel_Faulted()"))
+            {
+                FireOnConnectedEvent(false, false);
+                if (this.AutoRecovery)
+                {
+                    this.AttemptRecoveryAfterException();
+                }
+            }
+        }
+
+        private IClientChannel m_icChannel;
+        /// <summary>
+        /// 60 seconds: the wait after five failed retries before the next round.
+        /// </summary>
+        private System.Timers.Timer m_tAutoRecoveryTimer = new System.Timers.Timer(60000);
+        private int m_iRetryCount;
+
+
+        protected EncoreBaseClient(string clientWCFEndPointName)
+        {
+            using (TraceLogger.LogEntryExit(5, "EncoreBaseClient()", "{0}", clientWCFEndPointName))
+            {
+                mClientWCFEndPointName = clientWCFEndPointName;
+                mIpAddressOverride = string.Empty;
+                this.AutoRecovery = true;
+
+                m_tAutoRecoveryTimer.Enabled = false;
+                m_tAutoRecoveryTimer.Elapsed += new ElapsedEventHandler(m_tAutoRecoveryTimer_Elapsed);
+            }
+        }
+
+        #region AttemptRecoveryAfterException
+
+        private void m_tAutoRecoveryTimer_Elapsed(object sender, ElapsedEventArgs e)
+        {
+            using (TraceLogger.LogEntryExit(5, "EncoreBaseClient::m_tAutoRecoveryTimer_Elapsed()"))
+            {
+                // Stopped first so that it fires once per hold period;
+                // AttemptRecoveryAfterException restarts it if the next round also fails.
+                m_tAutoRecoveryTimer.Stop();
+                if (this.AutoRecovery)
+                {
+                    TraceLogger.WriteLine(TraceLogger.Levels.Verbose, "EncoreBaseClient::m_tAutoRecoveryTimer_Elapsed(): AutoRecovery");
+                    // Gives a fresh budget of five quick attempts after each hold.
+                    m_iRetryCount = 0;
+                    this.AttemptRecoveryAfterException();
+                }
+            }
+        }
+
+        public void Start(string ipAddress)
+        {
+            using (TraceLogger.LogEntryExit(5, "EncoreBaseClient::Start()", "{0}", ipAddress))
+            {
+                mIpAddressOverride = ipAddress;
+                Start();
+            }
+        }
+
+        public void BeginStart()
+        {
+            BeginStart(string.Empty);
+        }
+
+        public void BeginStart(string strIPAddress)
+        {
+            using (TraceLogger.LogEntryExit(5, "EncoreBaseClient::BeginStart()", "{0}", strIPAddress))
+            {
+                mIpAddressOverride = strIPAddress;
+                ThreadPool.QueueUserWorkItem(new WaitCallback(ThreadStart));
+            }
+        }
+
+        private void ThreadStart(object stateInfo)
+        {
+            Start();
+        }
+
+        public void Close()
+        {
+            // The timer is stopped first so it cannot start a connection again after this Stop.
+            m_tAutoRecoveryTimer.Stop();
+            Stop();
+        }
+
+        protected void AttemptRecoveryAfterException()
+        {
+            using (TraceLogger.LogEntryExit(5, "EncoreBaseClient::AttemptRecoveryAfterException()"))
+            {
+                // The old proxy is cleared so Start builds a new one.
+                Stop();
+
+                if (this.AutoRecovery)
+                {
+                    // Up to five immediate retries; each Start failure calls back here, so the
+                    // retries are recursive rather than a loop.
+                    if (m_iRetryCount < 5)
+                    {
+                        m_iRetryCount++;
+
+                        TraceLogger.WriteLine(TraceLogger.Levels.Detailed, "EncoreBaseClient::AttemptRecoveryAfterException(): Attempt: {0}", m_iRetryCount);
+
+                        Start();
+                    }
+                    else
+                    {
+                        // Reported as connected false and aborted true, so listeners can tell a
+                        // long wait apart from a single fault.
+                        FireOnConnectedEvent(false, true);
+
+                        TraceLogger.WriteLine(TraceLogger.Levels.Detailed, "EncoreBaseClient::AttemptRecoveryAfterException(): Holding");
+                        m_tAutoRecoveryTimer.Start();
+                    }
+                }
+            }
+        }
+        #endregion
+
+        public abstract void Start();
+        public abstract void Stop();
+        protected abstract void RestoreConnection();
+    }
+}
