@@ -1,7 +1,6 @@
 using EncoreClientLibrary.Classes;
 using EncoreClientLibrary.Interfaces;
 using EncoreUtils;
-using EncoreUtils.Classes;
 using System;
 using System.ServiceModel;
 using System.ServiceModel.Description;

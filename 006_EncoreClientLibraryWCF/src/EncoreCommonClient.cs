@@ -2,7 +2,6 @@ using EncoreClientLibrary.Classes;
 using EncoreClientLibrary.Types;
 using EncoreClientLibraryWCF.EncoreCommonWCFClient;
 using EncoreUtils;
-using EncoreUtils.Classes;
 using System;
 using System.Collections.Generic;
 using System.Linq;

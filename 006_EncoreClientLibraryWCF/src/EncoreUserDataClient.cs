@@ -4,7 +4,6 @@ using EncoreClientLibrary.Interfaces;
 using EncoreClientLibrary.Types;
 using EncoreClientLibraryWCF.EncoreUserDataWCFClient;
 using EncoreUtils;
-using EncoreUtils.Classes;
 using System;
 using System.Collections.Concurrent;
 using System.Security.Cryptography;

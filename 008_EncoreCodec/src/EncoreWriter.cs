@@ -50,6 +50,12 @@ namespace EncoreCodec
                             this.BaseStream.Position--;
                         }
                     }
+                    else
+                    {
+                        // The buffer is full: the byte already read starts the next piece, so it
+                        // is pushed back too.
+                        this.BaseStream.Position--;
+                    }
                 }
                 catch (EndOfStreamException) { }
             }

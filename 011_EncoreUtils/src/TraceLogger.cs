@@ -16,17 +16,17 @@ namespace EncoreUtils
             {
                 int iLoggingLevel = 1;
                 // The three tracing levels map onto the old scale as 1, 3 and 5. So an old level
-                // of 2 logs under Level2 and 4 logs under Level3. Any other tracing value falls
-                // back to 1, the most restrictive.
+                // of 2 logs under Detailed and 4 logs under Diagnostic. Any other tracing value
+                // falls back to 1, the most restrictive.
                 switch (Ixmeren.TraceLib.Logger.TraceLevel)
                 {
-                    case Ixmeren.TraceLib.GTTraceLevel.Level1:
+                    case Ixmeren.TraceLib.GTTraceLevel.Essential:
                         iLoggingLevel = 1;
                         break;
-                    case Ixmeren.TraceLib.GTTraceLevel.Level2:
+                    case Ixmeren.TraceLib.GTTraceLevel.Detailed:
                         iLoggingLevel = 3;
                         break;
-                    case Ixmeren.TraceLib.GTTraceLevel.Level3:
+                    case Ixmeren.TraceLib.GTTraceLevel.Diagnostic:
                         iLoggingLevel = 5;
                         break;
                 }
@@ -71,6 +71,44 @@ namespace EncoreUtils
             Ixmeren.TraceLib.Logger.LogEssential("TraceLogger");
         }
 
+        #region Level names --------------------------------------------------------------
+        // Callers name the old 1..5 levels in several ways; each name below stands for one of
+        // them: 1 essential, 2-3 detailed, 4-5 diagnostic.
+        public const int TRACE_ESSENTIAL = 1;
+        public const int TRACE_DETAIL = 3;
+        public const int TRACE_DEBUG = 5;
+
+        public static class Level
+        {
+            public const int Warning = 1;
+            public const int Debug = 5;
+        }
+        public static class Levels
+        {
+            public const int Essential = 1;
+            public const int Detailed = 3;
+            public const int Verbose = 5;
+        }
+        public static class LogCategoryTypeEnum
+        {
+            public const int Detail = 3;
+            public const int Debug = 5;
+        }
+        public static class TraceLevels
+        {
+            public const int LogWCF = 4;
+        }
+        public static class TraceLevel
+        {
+            public const int TRACE_LEVEL_MINIMAL = 1;
+        }
+        public enum TraceType
+        {
+            Minimum = 1,
+            Normal = 3
+        }
+        #endregion Level names -----------------------------------------------------------
+
         #region Logging ------------------------------------------------------------------
         /// <summary>
         /// Writes an exception out to the log file in a consistent
@@ -93,8 +131,8 @@ namespace EncoreUtils
         [Obsolete("Use Logger.LogXXX()")]
         public static void WriteLine(int iLevel, string strLine)
         {
-            // Level 1 passes when the tracing level is at least Level1, 2 and 3 need Level2, and 4
-            // or 5 need Level3. Anything above 5 never passes, so the default branch only sees
+            // Level 1 passes when the tracing level is at least Essential, 2 and 3 need Detailed,
+            // and 4 or 5 need Diagnostic. Anything above 5 never passes, so the default branch only sees
             // values of 4 or 5 that made it through.
             if(iLevel <= OldLoggingLevel)
             {

@@ -29,6 +29,13 @@ namespace Ixmeren.TraceLib
     /// </summary>
     public static class Logger
     {
+        /// <summary>
+        /// The trace levels as int values, for callers that pass a level as an int.
+        /// </summary>
+        public static class Level
+        {
+            public const int Essential = (int)GTTraceLevel.Essential;
+        }
         private static object _lock;
         private static Task _task; 
         private static Thread _thread;

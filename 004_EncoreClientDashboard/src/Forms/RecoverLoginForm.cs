@@ -2,7 +2,6 @@ using EncoreClientLibrary.Classes;
 using EncoreClientLibrary.Interfaces;
 using EncoreClientLibrary.Types;
 using EncoreUtils;
-using EncoreUtils.Extensions;
 using Ixmeren.TraceLib;
 using System;
 using System.Windows.Forms;

@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using System.Runtime.CompilerServices;
 using static System.Net.Mime.MediaTypeNames;
 using System.IO;
-using EncoreUtils.Types;
 using EncoreUtils;
 
 namespace EncoreClientLibrary.Types
