@@ -132,7 +132,7 @@ namespace EncoreClientCLI
             {
                 var attachment = new MimePart()
                 {
-                    ContentObject = new ContentObject(File.OpenRead(Attachment), ContentEncoding.Default),
+                    Content = new MimeContent(File.OpenRead(Attachment), ContentEncoding.Default),
                     ContentDisposition = new ContentDisposition(ContentDisposition.Attachment),
                     ContentTransferEncoding = ContentEncoding.Base64,
                     FileName = Path.GetFileName(Attachment)

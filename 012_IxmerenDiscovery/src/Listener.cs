@@ -25,14 +25,13 @@ namespace Ixmeren.Discovery
                 {
                     // Only beacons whose text starts with the type name are received.
                     listener.Subscribe(beaconType.ToString());
-                    string peer;
-                    string beacon;
+                    BeaconMessage message;
                     // Repeats of one beacon collapse in the set, because results compare by beacon
                     // text alone.
-                    if (listener.TryReceiveString(new TimeSpan(0, 0, waitTime), out peer, out beacon))
+                    if (listener.TryReceive(new TimeSpan(0, 0, waitTime), out message))
                     {
                         //this also allows for multiple beacons served by the same machine to be returned
-                        hashListener.Add(new ListenerResults(peer, beacon));
+                        hashListener.Add(new ListenerResults(message.PeerAddress, message.String));
                     }
                 }
                 foreach (ListenerResults results in hashListener)

@@ -167,7 +167,6 @@ namespace Ixmeren.PacketLib
       var md = MD5.Create();
       byte[] hash = md.ComputeHash(bytesFromManifest);
 
-      var tempfile = Path.GetTempFileName();
       bw.Write(bytesFromManifest.Length);
       bw.Write(hash);
       bw.Write(bytesFromManifest);

@@ -199,7 +199,7 @@ namespace Ixmeren.PacketStore.ClientLib {
     /// </summary>
     public static IEnumerable<Entity> FindPacketStores()
     {
-      var beaconType = BeaconType.PacketStoreBeacon;
+      var beaconType = BeaconType.PacketStore;
       // Listens on this port for packet store beacons for this many seconds before returning what
       // was found.
       var port = 50138;
@@ -245,9 +245,9 @@ namespace Ixmeren.PacketStore.ClientLib {
       }
       catch
       {
-        // The status is read again here so that 401 becomes an authentication error; every other
-        // failure becomes a store rejection.
-        if (sendTask.Result.StatusCode == HttpStatusCode.Unauthorized)
+        // The status is read again here, when a response came, so that 401 becomes an authentication
+        // error; every other failure becomes a store rejection.
+        if (sendTask.Status == TaskStatus.RanToCompletion && sendTask.Result.StatusCode == HttpStatusCode.Unauthorized)
         {
           throw new StoreAuthenticationException("Authentication failed");
         }
@@ -268,7 +268,7 @@ namespace Ixmeren.PacketStore.ClientLib {
       catch
       {
         // 401 is mapped to an authentication error, as in List.
-        if (sendTask.Result.StatusCode == HttpStatusCode.Unauthorized)
+        if (sendTask.Status == TaskStatus.RanToCompletion && sendTask.Result.StatusCode == HttpStatusCode.Unauthorized)
         {
           throw new StoreAuthenticationException("Authentication failed");
         }
@@ -290,7 +290,7 @@ namespace Ixmeren.PacketStore.ClientLib {
       catch
       {
         // 401 is mapped to an authentication error, as in List.
-        if (sendTask.Result.StatusCode == HttpStatusCode.Unauthorized)
+        if (sendTask.Status == TaskStatus.RanToCompletion && sendTask.Result.StatusCode == HttpStatusCode.Unauthorized)
         {
           throw new StoreAuthenticationException("Authentication failed");
         }
@@ -606,7 +606,7 @@ namespace Ixmeren.PacketStore.ClientLib {
     }
     private async Task<Stream> GetDownloadStream(HttpRequestMessage request)
     {
-      var httpResponseStream = await _http.SendAsync(request, HttpCompletionOption.ResponseHeadersRead).Result.EnsureSuccessStatusCode().Content.ReadAsStreamAsync();
+      var httpResponseStream = await (await _http.SendAsync(request, HttpCompletionOption.ResponseHeadersRead)).EnsureSuccessStatusCode().Content.ReadAsStreamAsync();
       return httpResponseStream;
     }
     private string GetServiceID(Services service)
