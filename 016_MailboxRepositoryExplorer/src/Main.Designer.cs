@@ -526,7 +526,11 @@ namespace MailboxRepositoryExplorer
             // 
             // scClientMail
             // 
-            this.scClientMail.ServiceName = "EncoreClientMail";
+            // Mono's ServiceController throws NotImplementedException on this setter; the services then show as not installed.
+            if (System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.Windows))
+            {
+                this.scClientMail.ServiceName = "EncoreClientMail";
+            }
             // 
             // tRefresh
             // 
@@ -581,7 +585,10 @@ namespace MailboxRepositoryExplorer
             // 
             // scMail4Crew
             // 
-            this.scMail4Crew.ServiceName = "Mail4CrewClient";
+            if (System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.Windows))
+            {
+                this.scMail4Crew.ServiceName = "Mail4CrewClient";
+            }
             // 
             // Main
             // 

@@ -36,6 +36,10 @@ namespace MailboxRepositoryExplorer
         public Main()
         {
             InitializeComponent();
+
+            RepositoryUtils.Status += m_frmProgress.SetStatus;
+            RepositoryUtils.Progress += m_frmProgress.SetProgress;
+            RepositoryUtils.Marquee += m_frmProgress.SetMarquee;
         }
 
         #endregion
@@ -419,8 +423,8 @@ namespace MailboxRepositoryExplorer
 
         private void Main_FormClosing( object sender, FormClosingEventArgs e )
         {
-            // e.Cancel is never set here, so the form closes whatever is answered; the answer only
-            // decides whether stopped services are started again.
+            // Answering no keeps the form open; yes also decides whether stopped services are
+            // started again.
             if( HelperUtils.ConfirmationDialog( "Are you sure you wish to exit?" ) )
             {
                 if( ( m_bClientMailRunningStartup || m_bMail4CrewRunningStartup ) )
@@ -468,6 +472,10 @@ namespace MailboxRepositoryExplorer
                         RepositoryUtils.StartService( scMail4Crew );
                     }
                 }
+            }
+            else
+            {
+                e.Cancel = true;
             }
         }
 

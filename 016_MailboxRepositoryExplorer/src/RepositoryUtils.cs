@@ -347,7 +347,7 @@ namespace MailboxRepositoryExplorer
                             FireProgress(iCurrent, emails.Count);
                             // Lower-cased so that the Remove call below matches the lower-cased
                             // entries from GetFiles.
-                            var strEmail            = string.Format(@"{0}\{1}", strFolder, re.EmailFileName).ToLowerInvariant();
+                            var strEmail            = Path.Combine(strFolder, re.EmailFileName).ToLowerInvariant();
                             if(!File.Exists(strEmail))
                             {
                                 fa.Missing.Add(re);
@@ -561,7 +561,9 @@ namespace MailboxRepositoryExplorer
 
         public static string        GetDBFilename(string strFolder)
         {
-            return string.Format(@"{0}\{1}", strFolder, m_strMailStoreFolderDB);
+            // Joined with the platform separator, as Directory.GetFiles returns paths, so GetFiles
+            // can remove it from the list.
+            return Path.Combine(strFolder, m_strMailStoreFolderDB);
         }
 
         /// <summary>
