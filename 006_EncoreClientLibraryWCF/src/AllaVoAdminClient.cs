@@ -170,17 +170,18 @@ namespace EncoreClientLibraryWCF {
 						ClientChannel = mAllaVoAdminWCFClient.InnerChannel;
 
 					} catch (Exception ex) {
-						TraceLogger.WriteException("AllaVoAdminClient::Start", ex.InnerException);
+						TraceLogger.WriteException("AllaVoAdminClient::Start", ex.InnerException ?? ex);
 
 						if (AutoRecovery) {
 							AttemptRecoveryAfterException();
 						} else {
-							mAllaVoAdminWCFClient.Abort();
+							mAllaVoAdminWCFClient?.Abort();
 							mAllaVoAdminWCFClient = null;
 							ClientChannel = null;
 						}
-						// The inner exception is logged and rethrown rather than the outer one.
-						throw ex.InnerException;
+						// The inner exception, where there is one, is logged and rethrown rather
+						// than the outer one.
+						throw ex.InnerException ?? ex;
 					}
 				}
 			}

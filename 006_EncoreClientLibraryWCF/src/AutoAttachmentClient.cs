@@ -221,5 +221,16 @@ namespace EncoreClientLibraryWCF
             // The service returns an array, which is copied into a new List.
             return m_AutoAttachmentDAOClient.GetAutoAttachmentList(EnabledOnly).ToList();
         }
+
+        /// <summary>
+        /// returns the autoAttachment entry of the given folder
+        /// </summary>
+        /// <param name="Folder">folder of the autoAttachment entry</param>
+        /// <returns>the autoAttachment entry</returns>
+        public AutoAttachment GetAutoAttachment(string Folder)
+        {
+            RestoreConnection();
+            return m_AutoAttachmentDAOClient.GetAutoAttachment(Folder);
+        }
     }
 }

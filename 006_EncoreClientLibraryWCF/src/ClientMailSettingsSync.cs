@@ -3,6 +3,7 @@ using EncoreClientLibrary.Classes;
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;
+using System.Threading;
 using EncoreUtils;
 using Ixmeren.TraceLib;
 
@@ -10,7 +11,9 @@ namespace EncoreClientLibraryWCF
 {
     /// <summary>
     /// Reentrant lets the server's notice callback run while this client is mid-call on the same
-    /// channel, such as inside GetVersion or GetSettings, without deadlocking.
+    /// channel, such as inside GetVersion or GetSettings, without deadlocking. The notice itself
+    /// fetches the settings from a pool thread: a synchronous call made on the callback's own
+    /// thread never gets its reply on Mono.
     /// </summary>
     [CallbackBehavior(ConcurrencyMode = ConcurrencyMode.Reentrant)]
     public class ClientMailSettingsSync : EncoreSyncBase, IMailSettingsWCFCallback
@@ -122,6 +125,11 @@ namespace EncoreClientLibraryWCF
                 }
             }
             return rc;
+        }
+
+        void IMailSettingsWCFCallback.DataUpdated()
+        {
+            ThreadPool.QueueUserWorkItem(state => DataUpdated());
         }
 
         public override void DataUpdated()

@@ -39,8 +39,7 @@ namespace EncoreClientLibraryWCF
         }
 
         /// <summary>
-        /// Only a change between null and non-null matters; replacing one live channel with another
-        /// does not move the Faulted handler.
+        /// A new channel takes the Faulted handler over from the one it replaces.
         /// </summary>
         public IClientChannel ClientChannel
         {
@@ -48,16 +47,13 @@ namespace EncoreClientLibraryWCF
             {
                 IClientChannel icOldChannel = m_icChannel;
                 m_icChannel = value;
-                if (value == null)
+                if (icOldChannel != null && icOldChannel != value)
                 {
-                    if (icOldChannel != null)
-                    {
-                        icOldChannel.Faulted -= new EventHandler(m_icChannel_Faulted);
-                    }
+                    icOldChannel.Faulted -= new EventHandler(m_icChannel_Faulted);
                 }
-                else
+                if (value != null)
                 {
-                    if (icOldChannel == null)
+                    if (icOldChannel != value)
                     {
                         m_icChannel.Faulted += new EventHandler(m_icChannel_Faulted);
                         // A working connection resets the retry budget.

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;
+using System.Threading;
 using EncoreClientLibrary;
 using EncoreUtils;
 using EncoreClientLibrary.Settings;
@@ -13,9 +14,9 @@ namespace EncoreClientLibraryWCF
 {
 	#region Class EncoreCommsClient
 	/// <summary>
-	/// Callbacks run off the caller's synchronization context and may re-enter this client, so a
-	/// callback handler can call back into the service (for example OnConnectionsUpdate refreshing
-	/// the list) without deadlocking on the duplex channel.
+	/// Callbacks run off the caller's synchronization context. A callback that calls back into the
+	/// service (OnConnectionsUpdate refreshing the list) does so from a pool thread: a synchronous
+	/// call made on the callback's own thread never gets its reply on Mono.
 	/// </summary>
 	[CallbackBehavior(UseSynchronizationContext = false, ConcurrencyMode = ConcurrencyMode.Reentrant)]
 	public class EncoreCommsClient : EncoreBaseClient, ICommsDAO, IComms, IConnection, EncoreCommsWCFClient.ICommsWCFCallback
@@ -83,10 +84,11 @@ namespace EncoreClientLibraryWCF
 
 
 						// The cached lists are cleared on every new connection so they are
-						// reloaded from the service they now talk to. The terminal lists are not
-						// cleared here.
+						// reloaded from the service they now talk to.
 						m_ConnectionsList = null;
 						m_SchedulesList = null;
+						m_TerminalsList = null;
+						m_TerminalsListExpanded = null;
 						m_Client.Open();
 						// Subscribe must follow Open; until it succeeds, no callbacks are
 						// delivered.
@@ -332,6 +334,8 @@ namespace EncoreClientLibraryWCF
 		{
 			using(TraceLogger.LogEntryExit(DebugLevel.Standard, "EncoreCommsClient::OnTerminalsUpdate()"))
 			{
+				m_TerminalsList = null;
+				m_TerminalsListExpanded = null;
 				if (OnTerminalsUpdateEvent != null)
 				{
 					try
@@ -361,15 +365,17 @@ namespace EncoreClientLibraryWCF
 		/// </summary>
 		public void OnConnectionsUpdate()
 		{
+			ThreadPool.QueueUserWorkItem(state => ConnectionsUpdated());
+		}
+
+		private void ConnectionsUpdated()
+		{
 			using(TraceLogger.LogEntryExit(DebugLevel.Standard, "EncoreCommsClient::OnConnectionsUpdate()"))
 			{
+				if (m_ConnectionsList != null)
+					m_ConnectionsList = GetConnectionsList();
 				if (OnConnectionsUpdateEvent != null)
 				{
-					// This reload is a service call made from inside a callback, which relies on
-					// the Reentrant concurrency mode set on the class. It runs only when someone
-					// is subscribed.
-					if (m_ConnectionsList != null)
-						m_ConnectionsList = GetConnectionsList();
 					try
 					{
 						foreach(EventHandler handler in OnConnectionsUpdateEvent.GetInvocationList())
@@ -392,14 +398,18 @@ namespace EncoreClientLibraryWCF
 		
 		public void OnSchedulesUpdate()
 		{
+			ThreadPool.QueueUserWorkItem(state => SchedulesUpdated());
+		}
+
+		private void SchedulesUpdated()
+		{
 			using(TraceLogger.LogEntryExit(DebugLevel.Standard, "EncoreCommsClient::OnSchedulesUpdate()"))
 			{
+				// Same rule as connections: only an already loaded schedules cache is refreshed.
+				if (m_SchedulesList != null)
+					m_SchedulesList = GetSchedulesList();
 				if (OnSchedulesUpdateEvent != null)
 				{
-					// Same rule as connections: only an already loaded schedules cache is
-					// refreshed, and only when there are subscribers.
-					if (m_SchedulesList != null)
-						m_SchedulesList = GetSchedulesList();
 					try
 					{
 						foreach(EventHandler handler in OnSchedulesUpdateEvent.GetInvocationList())
@@ -879,9 +889,8 @@ namespace EncoreClientLibraryWCF
 
 
 		/// <summary>
-		/// The terminal caches are never cleared: not by Start, not by OnTerminalsUpdate, and not
-		/// after saves or deletes. Once loaded, they keep the first result for the life of this
-		/// object.
+		/// The terminal caches are cleared by Start and by OnTerminalsUpdate and reload on the next
+		/// read.
 		/// </summary>
 		public BaseSettingsList TerminalsList
 		{

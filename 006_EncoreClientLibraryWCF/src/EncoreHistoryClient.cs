@@ -13,7 +13,7 @@ namespace EncoreClientLibraryWCF
     /// callback run while an outgoing call on this client is still waiting for its reply.
     /// </summary>
     [CallbackBehavior(UseSynchronizationContext = false, ConcurrencyMode = ConcurrencyMode.Reentrant)]
-    public class EncoreHistoryClient : EncoreBaseClient, IHistory, IHistoryOperations, IHistoryWCFCallback
+    public class EncoreHistoryClient : EncoreBaseClient, IHistory, IHistoryOperations, EncoreHistoryWCFClient.IHistoryWCFCallback
     { 
         static EncoreHistoryClient _encoreHistoryClient = null;
 

@@ -15,7 +15,7 @@ namespace EncoreClientLibraryWCF
     /// arrive during an outgoing call.
     /// </summary>
     [CallbackBehavior(UseSynchronizationContext = false, ConcurrencyMode = ConcurrencyMode.Reentrant)]
-    public class EncoreMailDeliveryFolderClient : EncoreBaseClient, IMailDeliveryFolderDAO, IMailDeliveryFolderWCF, IMailDeliveryFolderWCFCallback
+    public class EncoreMailDeliveryFolderClient : EncoreBaseClient, IMailDeliveryFolderDAO, EncoreClientLibrary.Interfaces.IMailDeliveryFolderWCF, EncoreMailDeliveryFolderWCFClient.IMailDeliveryFolderWCFCallback
     {
         /// <summary>
         /// Shared process-wide instance; the endpoint given on later calls is ignored. Creation is

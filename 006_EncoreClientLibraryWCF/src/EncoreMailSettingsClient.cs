@@ -8,15 +8,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
+using System.Threading;
 using static EncoreUtils.TraceLogger;
 
 namespace EncoreClientLibraryWCF
 {
     /// <summary>
     /// Callbacks run on WCF threads, not the caller's synchronization context, so listeners of
-    /// OnSettingsUpdated must marshal to a UI thread themselves. Reentrant concurrency is needed
-    /// because DataUpdated, a callback, makes outgoing calls through Initialise while the callback
-    /// is still running.
+    /// OnSettingsUpdated must marshal to a UI thread themselves. DataUpdated, a callback, makes its
+    /// outgoing calls through Initialise from a pool thread: a synchronous call made on the
+    /// callback's own thread never gets its reply on Mono.
     /// </summary>
     [CallbackBehavior(UseSynchronizationContext = false, ConcurrencyMode = ConcurrencyMode.Reentrant)]
     public class EncoreMailSettingsClient : EncoreBaseClient, IMailSettingsWCFCallback
@@ -719,16 +720,13 @@ namespace EncoreClientLibraryWCF
             m_DBClientDetails = new ClientDetails(m_ClientDetails);
         }
 
-        /// <summary>
-        /// After a write, the baseline refers to the same object as the current details.
-        /// </summary>
         private void WriteClientDetails()
         {
             if (m_DBClientDetails != m_ClientDetails)
             {
                 RestoreConnection();
                 m_MailSettingsClient.SetAccountDetails(m_ClientDetails);
-                m_DBClientDetails = m_ClientDetails;
+                m_DBClientDetails = new ClientDetails(m_ClientDetails);
             }
         }
 
@@ -749,7 +747,7 @@ namespace EncoreClientLibraryWCF
             {
                 RestoreConnection();
                 m_MailSettingsClient.SetLDAPSettings(this.m_LDAPSettings);
-                m_DBLDAPSettings = this.m_LDAPSettings;
+                m_DBLDAPSettings = new LDAPSettings(this.m_LDAPSettings);
             }
         }
 
@@ -1082,24 +1080,20 @@ namespace EncoreClientLibraryWCF
             }
         }
 
-        /// <summary>
-        /// Property and baseline refer to the same list after this read. See the note in
-        /// SettingsDirty.
-        /// </summary>
         private void ReadEncoreAllowedEntities()
         {
             RestoreConnection();
             this.EncoreAllowedEntities = m_MailSettingsClient.GetEncoreAllowedEntities().ToList();
-            this._encoreAllowedEntities = this.EncoreAllowedEntities;
+            this._encoreAllowedEntities = this.EncoreAllowedEntities.ToList();
         }
 
         private void WriteEncoreAllowedEntities()
         {
-            if (this._encoreAllowedEntities != this.EncoreAllowedEntities)
+            if (this._encoreAllowedEntities.SequenceEqual(this.EncoreAllowedEntities) == false)
             {
                 RestoreConnection();
                 m_MailSettingsClient.SetEncoreAllowedEntities(this.EncoreAllowedEntities.ToArray());
-                this._encoreAllowedEntities = this.EncoreAllowedEntities;
+                this._encoreAllowedEntities = this.EncoreAllowedEntities.ToList();
             }
         }
 
@@ -1387,6 +1381,11 @@ namespace EncoreClientLibraryWCF
         /// overwrites any unsaved local edits. It then notifies listeners.
         /// </summary>
         public void DataUpdated()
+        {
+            ThreadPool.QueueUserWorkItem(state => SettingsDataUpdated());
+        }
+
+        private void SettingsDataUpdated()
         {
             using (TraceLogger.LogEntryExit(5, "EncoreMailSettingsClient::DataUpdated()"))
             {

@@ -17,7 +17,7 @@ namespace EncoreClientLibraryWCF
     /// DAO settings call back to be implemented as appropriate for the service
     /// </summary>
     [CallbackBehavior(UseSynchronizationContext = false, ConcurrencyMode = ConcurrencyMode.Reentrant)]
-    public class EncoreMailSettingsClientN : EncoreBaseClient, IMailSettingsDAO, IMailSettingsWCF, IDataSync, IMailSettingsWCFCallback
+    public class EncoreMailSettingsClientN : EncoreBaseClient, IMailSettingsDAO, EncoreClientLibrary.Interfaces.IMailSettingsWCF, IDataSync, IMailSettingsWCFCallback
     {
         #region WCF Client Singleton Communication for Settings
 

@@ -13,7 +13,7 @@ namespace EncoreClientLibraryWCF
     /// arrive while an outgoing call on this same client is still in progress.
     /// </summary>
     [CallbackBehavior(UseSynchronizationContext = false, ConcurrencyMode = ConcurrencyMode.Reentrant)]
-    public class EncoreMailbagClient : EncoreBaseClient, IMailbagDAO, IMailbagWCFCallback
+    public class EncoreMailbagClient : EncoreBaseClient, IMailbagDAO, EncoreMailbagWCFClient.IMailbagWCFCallback
     {
         /// <summary>
         /// One shared instance per process; the endpoint passed on later GetInstance calls is

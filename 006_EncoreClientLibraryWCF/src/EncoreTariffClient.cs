@@ -13,7 +13,7 @@ namespace EncoreClientLibraryWCF
     /// this client is waiting for its reply.
     /// </summary>
     [CallbackBehavior(UseSynchronizationContext = false, ConcurrencyMode = ConcurrencyMode.Reentrant)]
-    public class EncoreTariffClient : EncoreBaseClient, ITariff, ITariffOperations, ITariffWCFCallback
+    public class EncoreTariffClient : EncoreBaseClient, ITariff, ITariffOperations, EncoreTariffWCFClient.ITariffWCFCallback
     {
         static EncoreTariffClient cEncoreTariffClient = null;
 

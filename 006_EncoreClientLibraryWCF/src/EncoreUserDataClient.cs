@@ -147,8 +147,7 @@ namespace EncoreClientLibraryWCF
                 mUserDataDAOClient.Open();
                 mUserDataDAOClient.Subscribe();
 
-                // Setting the channel hooks the Faulted handler and fires the connected event only
-                // when no channel was set before.
+                // Setting a new channel hooks the Faulted handler and fires the connected event.
                 ClientChannel = mUserDataDAOClient.InnerChannel;
             }
             catch (Exception ex)
@@ -214,8 +213,8 @@ namespace EncoreClientLibraryWCF
             bool tempUser = false;
             bool retrieve = false;
             error = String.Empty;
-            // Cache hit path: within 5 minutes a matching hash succeeds without a service call,
-            // but a wrong password returns false at once with an empty error and no retry.
+            // Cache hit path: within 5 minutes a matching hash succeeds without a service call;
+            // any other password is checked by the service.
             if (_authCache.ContainsKey(userName))
             {
                 var authTuple = _authCache[userName];
@@ -227,6 +226,10 @@ namespace EncoreClientLibraryWCF
                     if (HashPassword(password) == _authCache[userName].passwordHash)
                     {
                         tempUser = true;
+                    }
+                    else
+                    {
+                        retrieve = true;
                     }
                 }
                 else
@@ -388,10 +391,9 @@ namespace EncoreClientLibraryWCF
         /// </summary>
         public void OnUserData(EventTypeEnum eventType, UserData userData)
         {
+            _authCache.TryRemove(userData.UserName, out var removed);
             foreach (var kv in _userDataCache)
             {
-                // A null entry stored by DetermineUser throws here, which stops the refresh and
-                // the event.
                 if (kv.Value.UserName == userData.UserName)
                 {
                     Ixmeren.TraceLib.Logger.LogEssential($"Updating cache of {kv.Key}");
@@ -567,6 +569,16 @@ namespace EncoreClientLibraryWCF
             return new OutboundFilterList(mUserDataDAOClient.GetOutboundFilterList());
         }
 
+        public OutboundFilter GetOutboundFilterByUniqueID(string strUniqueID)
+        {
+            Guid uniqueID;
+            if (!Guid.TryParse(strUniqueID, out uniqueID))
+            {
+                return null;
+            }
+            return this.OutboundFilterList.Find(outboundFilter => outboundFilter.UniqueID == uniqueID);
+        }
+
         public void OnOutboundFilter(EventTypeEnum eventType, OutboundFilter outboundFilter)
         {
             using (TraceLogger.LogEntryExit(5, "EncoreUserDataClient::OnOutboundFilter()"))
@@ -642,8 +654,8 @@ namespace EncoreClientLibraryWCF
         #endregion
 
         /// <summary>
-        /// Entries never expire; they change only through OnUserData, and a null result is cached
-        /// as well.
+        /// Entries never expire; they change only through OnUserData. An unknown user is not
+        /// cached.
         /// </summary>
         public UserData DetermineUser(string user)
         {
@@ -659,7 +671,10 @@ namespace EncoreClientLibraryWCF
                 Ixmeren.TraceLib.Logger.LogEssential($"Caching {user}");
                 this.RestoreConnection();
                 usrData = mUserDataDAOClient.DetermineUser(user);
-                _userDataCache[user] = usrData;
+                if (usrData != null)
+                {
+                    _userDataCache[user] = usrData;
+                }
             }
             return usrData;
         }

@@ -15,7 +15,7 @@ namespace EncoreClientLibraryWCF
     /// the service call back into this client while an outgoing call is still in progress.
     /// </summary>
     [System.ServiceModel.CallbackBehaviorAttribute(UseSynchronizationContext = false, ConcurrencyMode = ConcurrencyMode.Reentrant)]
-    public class GpsDataClient : EncoreBaseClient, IGpsDataDAO, IGpsDataOperations, IGpsDataWCFCallback
+    public class GpsDataClient : EncoreBaseClient, IGpsDataDAO, IGpsDataOperations, GpsDataWCFClient.IGpsDataWCFCallback
     {
         private static GpsDataClient cGpsDataClient = null;
         public event GpsDataEventHandler OnGpsDataEvent;

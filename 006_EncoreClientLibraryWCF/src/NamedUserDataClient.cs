@@ -14,11 +14,11 @@ namespace EncoreClientLibraryWCF
     /// call from this client.
     /// </summary>
     [CallbackBehavior(UseSynchronizationContext = false, ConcurrencyMode = ConcurrencyMode.Reentrant)]
-    public class NamedUserDataClient : EncoreBaseClient, INamedUserDAO, INamedUserOperations, INamedUserWCFCallback
+    public class NamedUserDataClient : EncoreBaseClient, INamedUserDAO, INamedUserOperations, NamedUserWCFClient.INamedUserWCFCallback
     {
         static NamedUserDataClient s_namedUserDataClient = null;
 
-        NamedUserWCFClient _namedUserDAOClient;
+        NamedUserWCFClient.NamedUserWCFClient _namedUserDAOClient;
 
         /// <summary>
         /// The first endpoint wins; later calls ignore their argument, and the unlocked check can
@@ -71,7 +71,7 @@ namespace EncoreClientLibraryWCF
                 {
                     // The endpoint name may have been changed by OverrideEndPoint; it takes effect
                     // only when a new proxy is built here.
-                    _namedUserDAOClient = new NamedUserWCFClient(new InstanceContext(this), mClientWCFEndPointName);
+                    _namedUserDAOClient = new NamedUserWCFClient.NamedUserWCFClient(new InstanceContext(this), mClientWCFEndPointName);
 
                     if (mIpAddressOverride != string.Empty)
                     {

@@ -78,7 +78,7 @@ namespace EncoreClientLibrary.Classes
                 processedFiles = ProcessFolder(sFolder, autoAttachment);
 
 
-                if (autoAttachment.MultipleItemHandling == EncoreClientLibrary.Types.MultipleFileHandling.OneEmail && processedFiles.Count > 0)
+                if (autoAttachment.MultipleItemHandling == EncoreClientLibrary.Types.MultipleFileHandling.SingleEmail && processedFiles.Count > 0)
                 {
                     CreateEmail(autoAttachment, processedFiles);
                 }
@@ -199,11 +199,11 @@ namespace EncoreClientLibrary.Classes
             try
             {
                 var message = new MimeMessage();
-                message.From.Add(new MailboxAddress(autoAttachment.FromAddr));
+                message.From.Add(new MailboxAddress(string.Empty, autoAttachment.FromAddr));
                 message.Headers.Add(new Header("x-sender", autoAttachment.FromAddr));
                 foreach (var recipient in autoAttachment.Recipient.Split(';').ToList())
                 {
-                    message.To.Add(new MailboxAddress(recipient));
+                    message.To.Add(new MailboxAddress(string.Empty, recipient));
                     message.Headers.Add(new Header("x-receiver", recipient));
                 }
                 message.Subject = autoAttachment.Subject;

@@ -8,6 +8,7 @@ using LumiSoft.Net;
 using LumiSoft.Net.IMAP.Server;
 using MimeKit;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Security.Cryptography.X509Certificates;
@@ -25,7 +26,7 @@ namespace EncoreClientLibrary.Classes
         public static void DosWriteTo(this MimeMessage that, string filename) => that.WriteTo(DosOptions, filename);
         public static void DosWriteTo(this MimeMessage that, System.IO.Stream stream) => that.WriteTo(DosOptions, stream);
 
-        public static IPBindInfo GenerateIPBindInfo(this IMailSettingsDAO that, int port, bool ssl)
+        public static IPBindInfo GenerateIPBindInfo(this IMailSettingsDAO that, int port, bool isSSL)
         {
             IPBindInfo ipBindInfo = null;
 
@@ -33,7 +34,7 @@ namespace EncoreClientLibrary.Classes
             {
                 SslMode sslMode = SslMode.TLS;
 
-                if (ssl)
+                if (isSSL)
                     sslMode = SslMode.SSL;
 
                 X509Certificate2 cert = new X509Certificate2(EncoreClientLibrary.Properties.Resources.certificate, EncoreClientLibrary.Properties.Resources.CertificatePassword);
@@ -177,6 +178,24 @@ namespace EncoreClientLibrary.Classes
             }
 
             return namedUserUniqueID;
+        }
+
+        /// <summary>
+        /// The onboard users behind a named user's mailbox assignments; a mailbox with no user is
+        /// skipped.
+        /// </summary>
+        public static List<UserData> GetNamedUserAssignedUserData(this IUserDataDAO that, List<ClientNamedUserAssignment> assignments)
+        {
+            List<UserData> users = new List<UserData>();
+            foreach (ClientNamedUserAssignment assignment in assignments)
+            {
+                UserData user = that.GetUser(assignment.MailboxUsername);
+                if (user != null)
+                {
+                    users.Add(user);
+                }
+            }
+            return users;
         }
     }
 }

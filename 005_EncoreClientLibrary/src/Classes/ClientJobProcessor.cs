@@ -1,5 +1,4 @@
 using EncoreClientLibrary.DAO;
-using EncoreClientLibrary.Extensions;
 using EncoreClientLibrary.Interfaces;
 using EncoreClientLibrary.Settings;
 using EncoreClientLibrary.Types;
@@ -3530,9 +3529,7 @@ namespace EncoreClientLibrary.Classes
         public string CreateJob(string strJobType, string strData, bool bRemote, string strSubject, string jobLocation)
         {
             string filePrefix;
-            // This public overload always passes true for bRemote and an empty location, whatever
-            // the caller passes in.
-            return this.CreateJob(strJobType, strData, true, strSubject, string.Empty, out filePrefix);
+            return this.CreateJob(strJobType, strData, bRemote, strSubject, jobLocation, out filePrefix);
         }
 
         private string CreateJob(string strJobType, string strData, bool bRemote, string strSubject,
@@ -3549,7 +3546,8 @@ namespace EncoreClientLibrary.Classes
 
                 // A caller-given location is created if needed. Otherwise jobs go to the results
                 // folder, which the constructor has already created.
-                if (!string.IsNullOrWhiteSpace(jobLocation))
+                bool bOwnLocation = !string.IsNullOrWhiteSpace(jobLocation);
+                if (bOwnLocation)
                 {
                     if (!Directory.Exists(jobLocation))
                     {
@@ -3600,9 +3598,11 @@ namespace EncoreClientLibrary.Classes
 
                 File.Move(strHeaderFile, strNewHeaderFile);
 
-                if (bRemote || !string.IsNullOrEmpty(jobLocation))
+                // Only a remote job in the results folder is sent on, so only there the header is
+                // kept.
+                if (!bRemote || bOwnLocation)
                 {
-                    File.Delete(strHeaderFile);
+                    File.Delete(strNewHeaderFile);
                 }
 
                 // strNewHeaderFile is already a full path, and Path.Combine returns the second

@@ -169,8 +169,8 @@ namespace EncoreClientLibrary.Classes
             settings.Add("SyncActiveDays", SYNC_ACTIVE_DAYS.ToString(CultureInfo.InvariantCulture.NumberFormat));
             settings.Add("JournalingKey", string.Empty);
             settings.Add("TemporaryAccountsKey", string.Empty);
-            settings.Add("TemporaryAccountsTemplateSubject", ClassExtensions.ConvertToBase64(Resources.TemporaryAccountsTemplateSubject));
-            settings.Add("TemporaryAccountsTemplateBody", ClassExtensions.ConvertToBase64(Resources.TemporaryAccountsTemplateBody));
+            settings.Add("TemporaryAccountsTemplateSubject", EncoreUtils.ClassExtensions.ConvertToBase64(Resources.TemporaryAccountsTemplateSubject));
+            settings.Add("TemporaryAccountsTemplateBody", EncoreUtils.ClassExtensions.ConvertToBase64(Resources.TemporaryAccountsTemplateBody));
             settings.Add(REGIONS, Regions.GetDefaultRegions().SaveToString());
             settings.Add(RETENTION_LIMIT, RETENTION_LIMIT_DEFAULT.ToString(CultureInfo.InvariantCulture.NumberFormat));
             settings.Add(BACKUP_LIMIT, BACKUP_LIMIT_DEFAULT.ToString(CultureInfo.InvariantCulture.NumberFormat));

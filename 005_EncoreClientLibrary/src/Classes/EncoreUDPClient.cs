@@ -27,7 +27,7 @@ namespace EncoreClientLibrary.Classes
 
             using (TraceLogger.LogEntryExit(TraceEvent.GenericDebug, "EncoreUDPClient::FindEncoreAgents()"))
             {
-                EncoreUDPClient clientUDP = new EncoreUDPClient(String.Empty, iBroadcast, iReceive);
+                EncoreUDPClient clientUDP = new EncoreUDPClient(strAddress, iBroadcast, iReceive);
 
                 DateTime dateTimeStart = DateTime.UtcNow;
                 TimeSpan waitTime = TimeSpan.FromSeconds(1);

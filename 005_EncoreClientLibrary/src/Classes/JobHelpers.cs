@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 
-using EncoreClientLibrary.Gateways;
 using EncoreClientLibrary.Interfaces;
 using EncoreClientLibrary.Types;
 using EncoreUtils;
@@ -1786,7 +1785,7 @@ namespace EncoreClientLibrary.Classes
                 // InnerText then ends up empty, and the reader stores an empty
                 // PrimaryEmailUniqueID.
                 AddNode(xnNamedUser, JobHelpers.NodeNamedUserPrimaryEmail, namedUser?.PrimaryNamedUserEmail?.UniqueID);
-                foreach (NamedUserEmail namedUserEmail in namedUser.EmailAddresses)
+                foreach (ClientNamedUserEmail namedUserEmail in namedUser.EmailAddresses)
                 {
                     // Each address is written as its own EmailAddresses element. The reader treats
                     // every sibling with that name as one address, so repeating the element is the
@@ -1802,7 +1801,7 @@ namespace EncoreClientLibrary.Classes
                     AddAttribute(xnEmailAddress, "UniqueID", namedUserEmail.UniqueID);
                     xnNamedUser.AppendChild(xnEmailAddress);
                 }
-                foreach (NamedUserAssignment namedUserAssignment in namedUser.Assignments)
+                foreach (ClientNamedUserAssignment namedUserAssignment in namedUser.Assignments)
                 {                    
                     XmlNode xnAssignment = AddNode(xnNamedUser, NodeNamedUserAssignments,
                         namedUserAssignment.MailboxUsername);

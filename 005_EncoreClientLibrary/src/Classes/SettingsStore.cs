@@ -89,7 +89,7 @@ namespace EncoreClientLibrary.Classes
             UInt32 nRet = uiDefault;
             try
             {
-                UInt32.TryParse(m_Settings[strSetting], out nRet);
+                nRet = UInt32.Parse(m_Settings[strSetting]);
             }
             catch
             { }
@@ -102,7 +102,7 @@ namespace EncoreClientLibrary.Classes
             int nRet = iDefault;
             try
             {
-                Int32.TryParse(m_Settings[strSetting], out nRet);
+                nRet = Int32.Parse(m_Settings[strSetting]);
             }
             catch
             { }
@@ -148,7 +148,7 @@ namespace EncoreClientLibrary.Classes
             Boolean bRet = bDefault;
             try
             {
-                Boolean.TryParse(m_Settings[strSetting], out bRet);
+                bRet = Boolean.Parse(m_Settings[strSetting]);
             }
             catch
             { }

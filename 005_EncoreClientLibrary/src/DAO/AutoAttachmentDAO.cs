@@ -1,5 +1,4 @@
 using System;
-using EncoreClientLibrary.DB;
 using System.Data;
 using System.Data.SQLite;
 using System.Collections.Generic;
@@ -102,7 +101,7 @@ namespace EncoreClientLibrary.DAO
                         // COUNT returns a single value that is never null, so the conversion
                         // always yields a number.
                         cmd.CommandText = "SELECT count(*) FROM tblAutoAttachment WHERE Folder = @folder;";
-                        cmd.Parameters.Add(new SQLiteParameter("@Folder", Folder));
+                        cmd.Parameters.Add(new SQLiteParameter("@folder", Folder));
 
                         cmd.Prepare();
                         if (Convert.ToInt32(cmd.ExecuteScalar()) > 0)
@@ -414,7 +413,7 @@ namespace EncoreClientLibrary.DAO
                     using (SQLiteCommand cmd = conn.CreateCommand())
                     {
                         cmd.CommandText = "SELECT * FROM tblAutoAttachment WHERE Folder = @folder;";
-                        cmd.Parameters.Add(new SQLiteParameter("@Folder", Folder));
+                        cmd.Parameters.Add(new SQLiteParameter("@folder", Folder));
 
                         DataTable dt = new DataTable();
                         using (SQLiteDataAdapter da = new SQLiteDataAdapter(cmd))

@@ -251,7 +251,7 @@ namespace EncoreClientLibrary.DAO
 
             if (this.ExportChanges)
             {
-                ClientJobProcessor.GetInstance().CreateClientAlertJob(taskType, clientAlert);
+                ClientJobProcessor.GetInstance()?.CreateClientAlertJob(taskType, clientAlert);
             }
 
         }
@@ -265,7 +265,7 @@ namespace EncoreClientLibrary.DAO
 
             if (this.ExportChanges)
             {
-                ClientJobProcessor.GetInstance().CreateClientAlertJob(TaskType.Delete, clientAlert);
+                ClientJobProcessor.GetInstance()?.CreateClientAlertJob(TaskType.Delete, clientAlert);
             }
         }
 

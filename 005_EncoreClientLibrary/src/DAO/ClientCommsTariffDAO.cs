@@ -118,7 +118,7 @@ namespace EncoreClientLibrary.DAO
             {
                 // The job is queued only after the save has returned, so a failed save throws
                 // before any export job exists.
-                ClientJobProcessor.GetInstance().CreateTariffJob(ttTaskType, tTariff);
+                ClientJobProcessor.GetInstance()?.CreateTariffJob(ttTaskType, tTariff);
             }
 
             return iIDTariff;
@@ -141,7 +141,7 @@ namespace EncoreClientLibrary.DAO
                 //Optionally create job to export tariff
                 if(ExportChanges)
                 {
-                    ClientJobProcessor.GetInstance().CreateTariffJob(TaskType.Delete, tTariff);
+                    ClientJobProcessor.GetInstance()?.CreateTariffJob(TaskType.Delete, tTariff);
                 }
             }
         }

@@ -131,7 +131,7 @@ namespace EncoreClientLibrary.DAO
 			{
 				// The job is queued only after the local save returns, so the exported data
 				// matches what was stored.
-				ClientJobProcessor.GetInstance().CreateMailbagJob(taskType, mMailbag);
+				ClientJobProcessor.GetInstance()?.CreateMailbagJob(taskType, mMailbag);
 			}
 		}
 
@@ -148,7 +148,7 @@ namespace EncoreClientLibrary.DAO
 			{
 				// The delete job receives the mailbag after its local row is removed, so the job
 				// must not depend on reloading it.
-				ClientJobProcessor.GetInstance().CreateMailbagJob(TaskType.Delete, mMailbag);
+				ClientJobProcessor.GetInstance()?.CreateMailbagJob(TaskType.Delete, mMailbag);
 			}
 		}
 	}

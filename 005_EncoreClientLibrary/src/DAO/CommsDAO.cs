@@ -445,7 +445,7 @@ namespace EncoreClientLibrary.DAO
                 bool bSaved = SaveConnectionOnly(baseConnection);
                 if(ExportChanges)
                 {
-                    ClientJobProcessor.GetInstance().CreateConnectionJob(baseConnection);
+                    ClientJobProcessor.GetInstance()?.CreateConnectionJob(baseConnection);
                 }
                 return bSaved;
             }
@@ -474,7 +474,7 @@ namespace EncoreClientLibrary.DAO
             using (TraceLogger.LogEntryExit(TraceLevel.API, "CommsDAO::DeleteConnection", "{0}", strConnection)) {
                 bool bDeleted = DeleteConnectionOnly(strConnection);
                 if (ExportChanges) {
-                    ClientJobProcessor.GetInstance().CreateDeleteConnectionJob(strConnection);
+                    ClientJobProcessor.GetInstance()?.CreateDeleteConnectionJob(strConnection);
                 }
                 return bDeleted;
             }
@@ -554,7 +554,7 @@ namespace EncoreClientLibrary.DAO
             using (TraceLogger.LogEntryExit(TraceLevel.API, "CommsDAO::SaveSchedule", "{0}", schedule.Name)) {
                 bool bSaved = SaveScheduleOnly(schedule);
                 if(ExportChanges) {
-                    ClientJobProcessor.GetInstance().CreateScheduleJob(schedule);
+                    ClientJobProcessor.GetInstance()?.CreateScheduleJob(schedule);
                 }
                 return bSaved;
             }
@@ -590,7 +590,7 @@ namespace EncoreClientLibrary.DAO
             using (TraceLogger.LogEntryExit(TraceLevel.API, "CommsDAO::DeleteSchedule", "{0}", strSchedule)) {
                 bool bDeleted = DeleteScheduleOnly(strSchedule);
                 if (ExportChanges) {
-                    ClientJobProcessor.GetInstance().CreateDeleteScheduleJob(strSchedule);
+                    ClientJobProcessor.GetInstance()?.CreateDeleteScheduleJob(strSchedule);
                 }
                 return bDeleted;
             }
@@ -776,7 +776,7 @@ namespace EncoreClientLibrary.DAO
             using (TraceLogger.LogEntryExit(TraceLevel.API, "CommsDAO::SaveTerminal", "{0}", bsTerminal.TerminalName)) {
                 bool bSaved = SaveTerminalOnly(bsTerminal);
                 if(ExportChanges) {
-                    ClientJobProcessor.GetInstance().CreateTerminalJob(bsTerminal);
+                    ClientJobProcessor.GetInstance()?.CreateTerminalJob(bsTerminal);
                 }
                 return bSaved;
             }
@@ -803,7 +803,7 @@ namespace EncoreClientLibrary.DAO
             using (TraceLogger.LogEntryExit(TraceLevel.API, "CommsDAO::DeleteTerminal", "{0}", strTerminal)) {
                 bool bDeleted = DeleteTerminalOnly(strTerminal);
                 if(ExportChanges) {
-                    ClientJobProcessor.GetInstance().CreateDeleteTerminalJob(strTerminal);
+                    ClientJobProcessor.GetInstance()?.CreateDeleteTerminalJob(strTerminal);
                 }
                 return bDeleted;
             }
@@ -918,7 +918,7 @@ namespace EncoreClientLibrary.DAO
         {
             bool bSaved = SaveGPSSettingsNoExport(gpsSettings);
             if(ExportChanges) {
-                ClientJobProcessor.GetInstance().CreateGPSSettingsJob(gpsSettings);
+                ClientJobProcessor.GetInstance()?.CreateGPSSettingsJob(gpsSettings);
             }
             return bSaved;
         }

@@ -183,6 +183,19 @@ namespace EncoreClientLibrary.DAO
             }
         }
 
+        /// <summary>
+        /// Subscribing is a service matter: the WCF wrapper keeps the subscribers.
+        /// </summary>
+        public bool Subscribe()
+        {
+            throw new NotSupportedException();
+        }
+
+        public bool Unsubscribe()
+        {
+            throw new NotSupportedException();
+        }
+
         public int GetVersion()
         {
             // Zero is returned when the table has no row.

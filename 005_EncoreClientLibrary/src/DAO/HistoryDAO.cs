@@ -216,7 +216,7 @@ namespace EncoreClientLibrary.DAO
             string query = string.Empty;
             switch (quotaLimit)
             {
-                case QuotaLimitType.Count:
+                case QuotaLimitType.Messages:
                     query = "SELECT COUNT(*) FROM tblClientMessages WHERE IDUserData = @IDUserData AND Created >= @Created";
                     break;
 

@@ -8,7 +8,6 @@ using EncoreClientLibrary.Interfaces;
 using LumiSoft.Net.IMAP;
 using LumiSoft.Net.IMAP.Client;
 using EncoreUtils;
-using EncoreClientLibrary.Exceptions;
 using Ixmeren.TraceLib;
 
 namespace EncoreClientLibrary.DAO
@@ -23,6 +22,19 @@ namespace EncoreClientLibrary.DAO
             : base(baseDir)
         {
             m_MailSettingsDAO = mailSettingsDAO;
+        }
+
+        /// <summary>
+        /// Subscribing is a service matter: the WCF wrapper keeps the subscribers.
+        /// </summary>
+        public bool Subscribe()
+        {
+            throw new NotSupportedException();
+        }
+
+        public bool Unsubscribe()
+        {
+            throw new NotSupportedException();
         }
 
         public static MailDeliveryFolderDAO GetInstance()

@@ -377,6 +377,22 @@ namespace EncoreClientLibrary.DAO
         }
 
         /// <summary>
+        /// The settings table keeps no history per version, so a slave behind the master is told
+        /// that the whole settings table is to be read again.
+        /// </summary>
+        protected override void GetDataUpdateSummaryFromDAO(int slaveVersion, int masterVersion, out List<DataSynchSummary> dataUpdateSummaryList)
+        {
+            dataUpdateSummaryList = new List<DataSynchSummary>();
+            if (slaveVersion != masterVersion)
+            {
+                int version;
+                SettingsCollection settings;
+                GetSettings(out version, out settings);
+                dataUpdateSummaryList.Add(new DataSynchSummary(cSettingsTableName, settings.Count));
+            }
+        }
+
+        /// <summary>
         /// Return the file name of the database used to manage offline sync information
         /// </summary>
         protected override String GetDatabaseFile()
@@ -1164,7 +1180,7 @@ namespace EncoreClientLibrary.DAO
             try
             {
                 string tempPath = HelperUtils.IxmerenDropDir; // temp path enough as we're only testing
-                Client client = new Client(Ixmeren.PacketStore.ClientLib.Services.EncorePeer, tempPath, string.Format("{0}:{1}", address, port));
+                Client client = new Client(Ixmeren.PacketStore.ClientLib.Services.Mail, tempPath, string.Format("{0}:{1}", address, port));
                 client.TestConnection();
                 bOk = true;
             }

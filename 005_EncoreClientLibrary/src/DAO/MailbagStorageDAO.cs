@@ -40,6 +40,19 @@ namespace EncoreClientLibrary.DAO
         }
         #endregion
         #region IMailbagStorageDAO Implementation
+        /// <summary>
+        /// Here the same as SaveMailbagOnly; ClientMailbagStorageDAO adds the export job.
+        /// </summary>
+        public void SaveMailbag(Mailbag mMailbag)
+        {
+            SaveMailbagOnly(mMailbag);
+        }
+
+        public void DeleteMailbag(Mailbag mMailbag)
+        {
+            DeleteMailbagOnly(mMailbag);
+        }
+
         public void SaveMailbagOnly(Mailbag mMailbag)
         {
             using (TraceLogger.LogEntryExit(4, "MailbagStorageDAO::SaveMailbagOnly", "{0}",

@@ -25,7 +25,7 @@ namespace EncoreClientLibrary.DAO
       return "SystemData.db";
     }
 
-    public override void CreateTables()
+    protected override List<string> GetCreateSQL()
     {
       var createTableSQL = new List<string>();
 
@@ -52,7 +52,7 @@ namespace EncoreClientLibrary.DAO
                          "UniqueID TEXT NOT NULL, " +
                          "MailboxUsername TEXT NOT NULL);");
 
-      ExecuteCommands(createTableSQL);
+      return createTableSQL;
     }
 
     public List<ClientNamedUser> GetNamedUsersList()
@@ -350,6 +350,7 @@ namespace EncoreClientLibrary.DAO
       {
         Logger.LogEssential("Assigning Named User: " + namedUser.Username);
 
+        namedUser.EncryptPassword();
         done = SaveNamedUser(ref namedUser, EventTypeEnum.Insert, namedUserEmails, namedUserAssignments, assignedOnboardUserData);
 
         OnNamedUser(EventTypeEnum.Insert, namedUser);
@@ -402,6 +403,7 @@ namespace EncoreClientLibrary.DAO
       {
         Logger.LogEssential("Updating Named User: " + namedUser.Username);
 
+        namedUser.EncryptPassword();
         done = SaveNamedUser(ref namedUser, EventTypeEnum.Update, namedUserEmails, namedUserAssignments, assignedOnboardUserData);
 
         OnNamedUser(EventTypeEnum.Update, namedUser);

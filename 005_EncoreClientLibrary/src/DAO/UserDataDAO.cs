@@ -1,6 +1,5 @@
 using BCrypt.Net;
 using EncoreClientLibrary.Classes;
-using EncoreClientLibrary.DataInterface;
 using EncoreClientLibrary.Interfaces;
 using EncoreClientLibrary.Properties;
 using EncoreClientLibrary.Types;

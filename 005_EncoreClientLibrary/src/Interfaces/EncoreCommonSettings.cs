@@ -76,6 +76,15 @@ namespace EncoreClientLibrary.Interfaces
     }
 
     /// <summary>
+    /// What a screen holds of an agent's common service: support, agent settings and their change
+    /// event, and the machine the agent runs on.
+    /// </summary>
+    public interface IEncoreCommon : IEncoreCommonSupport, IEncoreCommonSettings, IEncoreCommonSettingsEvent
+    {
+        String GetMachineName();
+    }
+
+    /// <summary>
     /// One-way notification only; the receiver must call Get*AgentSettings to read the new values.
     /// </summary>
     public interface IEncoreCommonWCFCallBack

@@ -5,11 +5,11 @@ using EncoreClientLibrary.Types;
 
 namespace EncoreClientLibrary.Interfaces;
 /// <summary>
-/// Duplex contract; ServiceKnownType lets a List of NamedUserEmail cross the wire where the
+/// Duplex contract; ServiceKnownType lets a List of ClientNamedUserEmail cross the wire where the
 /// declared types do not name it.
 /// </summary>
 [ServiceContract(CallbackContract = typeof(INamedUserWCFCallback))]
-[ServiceKnownType(typeof(List<NamedUserEmail>))]
+[ServiceKnownType(typeof(List<ClientNamedUserEmail>))]
 public interface INamedUserWCF : INamedUserOperations
 {
     /// <summary>

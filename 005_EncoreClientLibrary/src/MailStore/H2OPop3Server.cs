@@ -39,10 +39,10 @@ namespace EncoreClientLibrary.MailStore
 
         private static H2OPop3Server cH2OPop3Server;
 
-        private H2OPop3Server(IMailSettingsDAO mailStoreSettingsDAO, MailBoxRepository mailBoxRepository, IUserDataDAO userDataDAO)
+        private H2OPop3Server(IMailSettingsDAO mailStoreSettingsDAO, MailBoxRepository mailBoxRepository, IUserDataDAO userDataDAO, INamedUserDAO namedUserDAO)
         {
             mLumiPop3Server = null;
-            mMailboxUtils = new MailboxUtils(userDataDAO, mailStoreSettingsDAO, null);
+            mMailboxUtils = new MailboxUtils(userDataDAO, mailStoreSettingsDAO, namedUserDAO);
             mMailSettingsDAO = mailStoreSettingsDAO;
 
             mMailBoxRepository = mailBoxRepository;
@@ -58,11 +58,11 @@ namespace EncoreClientLibrary.MailStore
         /// Only the first call constructs the instance; arguments passed to later calls are ignored
         /// and the existing server is returned.
         /// </summary>
-        public static H2OPop3Server GetInstance(IMailSettingsDAO mailStoreSettingsDAO, MailBoxRepository mailBoxRepository, IUserDataDAO userDataDAO)
+        public static H2OPop3Server GetInstance(IMailSettingsDAO mailStoreSettingsDAO, MailBoxRepository mailBoxRepository, IUserDataDAO userDataDAO, INamedUserDAO namedUserDAO)
         {
             if (cH2OPop3Server == null)
             {
-                cH2OPop3Server = new H2OPop3Server(mailStoreSettingsDAO, mailBoxRepository, userDataDAO);
+                cH2OPop3Server = new H2OPop3Server(mailStoreSettingsDAO, mailBoxRepository, userDataDAO, namedUserDAO);
             }
             return cH2OPop3Server;
         }
@@ -177,7 +177,7 @@ namespace EncoreClientLibrary.MailStore
                 // they connected to.
                 authDigestMd5_.Realm = e.Session.LocalHostName;
                 // One variable is shared by every mechanism in this session. Whichever callback
-                // last runs FillUserInfo decides its value.
+                // last runs FillUserInfo or Authenticate decides its value.
                 ClientNamedUser namedUser = null;
                 authDigestMd5_.GetUserInfo += (s, e1) =>
                 {
@@ -188,7 +188,7 @@ namespace EncoreClientLibrary.MailStore
                     {
                         // The user's unique ID is kept in the session tags under
                         // "NamedUserUniqueID" for later use in the session.
-                        e.Session.Tags.Add("NamedUserUniqueID", namedUser.UniqueID);
+                        e.Session.Tags["NamedUserUniqueID"] = namedUser.UniqueID;
                     }
                 };
                 e.Session.Authentications.Add(authDigestMd5_.Name, authDigestMd5_);
@@ -199,7 +199,7 @@ namespace EncoreClientLibrary.MailStore
                     mMailboxUtils.FillUserInfo(e1, out namedUser, true);
                     if (namedUser != null)
                     {
-                        e.Session.Tags.Add("NamedUserUniqueID", namedUser.UniqueID);
+                        e.Session.Tags["NamedUserUniqueID"] = namedUser.UniqueID;
                     }
                 };
                 e.Session.Authentications.Add(authCramMd5_.Name, authCramMd5_);
@@ -212,10 +212,10 @@ namespace EncoreClientLibrary.MailStore
                 {
                     try
                     {
-                        e1.IsAuthenticated = mMailboxUtils.Authenticate(e1.UserName, e1.Password, true);
+                        e1.IsAuthenticated = mMailboxUtils.Authenticate(e1.UserName, e1.Password, out namedUser, true);
                         if (namedUser != null)
                         {
-                            e.Session.Tags.Add("NamedUserUniqueID", namedUser.UniqueID);
+                            e.Session.Tags["NamedUserUniqueID"] = namedUser.UniqueID;
                         }
                     }
                     catch(Exception x)
@@ -231,10 +231,10 @@ namespace EncoreClientLibrary.MailStore
                 {
                     try
                     {
-                        e1.IsAuthenticated = mMailboxUtils.Authenticate(e1.UserName, e1.Password, true);
+                        e1.IsAuthenticated = mMailboxUtils.Authenticate(e1.UserName, e1.Password, out namedUser, true);
                         if (namedUser != null)
                         {
-                            e.Session.Tags.Add("NamedUserUniqueID", namedUser.UniqueID);
+                            e.Session.Tags["NamedUserUniqueID"] = namedUser.UniqueID;
                         }
                     }
                     catch (Exception x)

@@ -12,8 +12,6 @@ using EncoreUtils;
 using EncoreClientLibrary.Interfaces;
 using EncoreClientLibrary.Types;
 using LumiSoft.Net.AUTH;
-using static EncoreClientLibrary.Types.RegLinesTypes;
-using static EncoreClientLibrary.Types.ClientReg;
 
 namespace EncoreClientLibrary.MailStore
 {
@@ -272,29 +270,31 @@ namespace EncoreClientLibrary.MailStore
                 TraceLogger.WriteLine(TraceLevel.DIAGNOSTIC, "H2OSmtpServer::SmtpServer_Session_MessageStoringCompleted()");
                 string fileName = $"{mMailSettingsDAO.GetEncoreClientMailRouterMsgPickUpDir()}\\SmtpRx.{Guid.NewGuid().ToString()}.$$$";
 
+                string targetFileName = Path.ChangeExtension(fileName, "eml");
+                using (FileStream fileStream = new FileStream(fileName, FileMode.Create))
+                {
+                    using (StreamWriter sw = new StreamWriter(fileStream))
+                    {
+#pragma warning disable 612
+                        sw.WriteLine(string.Format("X-Sender: {0}", ToHeaderValue(Convert.ToString(e.Session.Tags["XSender"]))));
+#pragma warning restore 612
+                        foreach (SMTP_RcptTo to in (SMTP_RcptTo[])e.Session.Tags["XReceivers"])
+                        {
+                            sw.WriteLine(string.Format("X-Receiver: {0}", ToHeaderValue(to.Mailbox)));
+                        }
+                        sw.Flush();
+                        e.Stream.Position = 0;
+                        e.Stream.CopyTo(fileStream);
+                    }
+                }
+
                 if (e.Stream.Length > mLumiSmtpServer.MaxMessageSize)
                 {
                     GenerateMessageSizeNDR(fileName, mLumiSmtpServer.MaxMessageSize, e.Session.To);
+                    File.Delete(fileName);
                 }
                 else
                 {
-                    string targetFileName = Path.ChangeExtension(fileName, "eml");
-                    using (FileStream fileStream = new FileStream(fileName, FileMode.Create))
-                    {
-                        using (StreamWriter sw = new StreamWriter(fileStream))
-                        {
-#pragma warning disable 612
-                            sw.WriteLine(string.Format("X-Sender: {0}", ToHeaderValue(Convert.ToString(e.Session.Tags["XSender"]))));
-#pragma warning restore 612
-                            foreach (SMTP_RcptTo to in (SMTP_RcptTo[])e.Session.Tags["XReceivers"])
-                            {
-                                sw.WriteLine(string.Format("X-Receiver: {0}", ToHeaderValue(to.Mailbox)));
-                            }
-                            sw.Flush();
-                            e.Stream.Position = 0;
-                            e.Stream.CopyTo(fileStream);
-                        }
-                    }
                     File.Move(fileName, targetFileName);
                 }
 
@@ -336,7 +336,7 @@ namespace EncoreClientLibrary.MailStore
                 mMailboxUtils.FillUserInfo(e1, out namedUser, true);
                 if (namedUser != null)
                 {
-                    e.Session.Tags.Add("NamedUserUniqueID", namedUser.UniqueID);
+                    e.Session.Tags["NamedUserUniqueID"] = namedUser.UniqueID;
                 }
             });
             e.Session.Authentications.Add(digestMd5.Name, digestMd5);
@@ -348,7 +348,7 @@ namespace EncoreClientLibrary.MailStore
                 mMailboxUtils.FillUserInfo(e1, out namedUser, true);
                 if (namedUser != null)
                 {
-                    e.Session.Tags.Add("NamedUserUniqueID", namedUser.UniqueID);
+                    e.Session.Tags["NamedUserUniqueID"] = namedUser.UniqueID;
                 }
             });
             e.Session.Authentications.Add(cramMd5.Name, cramMd5);
@@ -362,7 +362,7 @@ namespace EncoreClientLibrary.MailStore
                     e1.IsAuthenticated = mMailboxUtils.Authenticate(e1.UserName, e1.Password, out namedUser, false);
                     if (namedUser != null)
                     {
-                        e.Session.Tags.Add("NamedUserUniqueID", namedUser.UniqueID);
+                        e.Session.Tags["NamedUserUniqueID"] = namedUser.UniqueID;
                     }
                 }
                 catch (Exception x)
@@ -379,10 +379,10 @@ namespace EncoreClientLibrary.MailStore
             {
                 try
                 {
-                    e1.IsAuthenticated = mMailboxUtils.Authenticate(e1.UserName, e1.Password, true);
+                    e1.IsAuthenticated = mMailboxUtils.Authenticate(e1.UserName, e1.Password, out namedUser, true);
                     if (namedUser != null)
                     {
-                        e.Session.Tags.Add("NamedUserUniqueID", namedUser.UniqueID);
+                        e.Session.Tags["NamedUserUniqueID"] = namedUser.UniqueID;
                     }
                 }
                 catch (Exception x)

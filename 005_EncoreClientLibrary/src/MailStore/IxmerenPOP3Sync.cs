@@ -80,12 +80,12 @@ namespace EncoreClientLibrary.MailStore
             UserData raft = list.FindByPOP3Service(POP3Service.RAFT);
             if (raft?.LastAccess.AddDays(m_ifMailSettingsDAO.GetSyncActiveDays()) > DateTime.UtcNow)
             {
-                SyncAccount(Ixmeren.PacketStore.ClientLib.Services.Raft, raft, SyncType.MoveToPOP3, true);
+                SyncAccount(Ixmeren.PacketStore.ClientLib.Services.RAFT, raft, SyncType.MoveToPOP3, true);
             }
             UserData eNIO = list.FindByPOP3Service(POP3Service.eNOAD);
             if (eNIO?.LastAccess.AddDays(m_ifMailSettingsDAO.GetSyncActiveDays()) > DateTime.UtcNow)
             {
-                SyncAccount(Ixmeren.PacketStore.ClientLib.Services.NPMA, eNIO, SyncType.MoveToPOP3, true);
+                SyncAccount(Ixmeren.PacketStore.ClientLib.Services.ENOAD, eNIO, SyncType.MoveToPOP3, true);
             }
         }
 
@@ -101,7 +101,7 @@ namespace EncoreClientLibrary.MailStore
                 Ixmeren.PacketStore.ClientLib.Client packetClient = new Ixmeren.PacketStore.ClientLib.Client(serviceType, EncoreUtils.HelperUtils.IxmerenDropDir, $"http://{ m_ifMailSettingsDAO.GetIxmerenAddress()}:{ m_ifMailSettingsDAO.GetIxmerenPort()}");
                 // Nothing is done when the inbox is empty; otherwise every listed packet is
                 // considered on each pass, since the server gives no notice of deletions.
-                var packets = await packetClient.List(Ixmeren.PacketStore.ClientLib.Folders.Inbox);
+                var packets = await packetClient.List(Ixmeren.PacketStore.ClientLib.Folders.Download);
                 //download as email files to the drop folder
                 if (packets.Count() > 0)
                 {
@@ -142,7 +142,7 @@ namespace EncoreClientLibrary.MailStore
                                         m_ItemsSynced.Add(packet.Id);
                                         if (syncType == SyncType.MoveToPOP3)
                                         {
-                                            var packetRes = await packetClient.Delete(packet.Id, Ixmeren.PacketStore.ClientLib.Folders.Inbox);
+                                            var packetRes = await packetClient.Delete(packet.Id, Ixmeren.PacketStore.ClientLib.Folders.Download);
                                             if (!packetRes)
                                             {
                                                 Logger.LogError("Error deleting " + packet.Id);

@@ -129,7 +129,7 @@ namespace EncoreClientLibrary.MailStore
         {
             Logger.LogEssential($"OnMailboxRepositoryScanEvent() - {e.EventObject}");
 
-            if (e.EventObject == EncoreClientLibrary.Types.MailboxRepositoryScanEventsEnum.Start)
+            if (e.EventObject == EncoreClientLibrary.Types.MailboxRepositoryScanStatesEnum.Initiating)
             {
                 try
                 {
@@ -643,7 +643,7 @@ namespace EncoreClientLibrary.MailStore
                                     catch (Exception ex)
                                     {
                                         Logger.LogException("MailBoxRepository::UpdateFolderDB14", ex);
-                                        cmd.Parameters.Add(new SQLiteParameter("@Header_Bcc", String.Empty));
+                                        cmd.Parameters.Add(new SQLiteParameter("@flags", String.Empty));
                                     }
                                     try
                                     {
@@ -736,7 +736,7 @@ namespace EncoreClientLibrary.MailStore
                                     catch (Exception ex)
                                     {
                                         Logger.LogException("MailBoxRepository::UpdateFolderDB11", ex);
-                                        cmd.Parameters.Add(new SQLiteParameter("@Header_Subject", String.Empty));
+                                        cmd.Parameters.Add(new SQLiteParameter("@TextParts", String.Empty));
                                     }
                                     try
                                     {
@@ -745,7 +745,7 @@ namespace EncoreClientLibrary.MailStore
                                     catch (Exception ex)
                                     {
                                         Logger.LogException("MailBoxRepository::UpdateFolderDB13", ex);
-                                        cmd.Parameters.Add(new SQLiteParameter("@Header_Subject", String.Empty));
+                                        cmd.Parameters.Add(new SQLiteParameter("@emailFileName", String.Empty));
                                     }
 
                                     cmd.ExecuteNonQuery();

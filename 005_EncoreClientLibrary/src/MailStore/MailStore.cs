@@ -42,7 +42,7 @@ namespace EncoreClientLibrary.MailStore
         {
             mSmtpServer = H2OSmtpServer.GetInstance(mailSettingsDAO, mailBoxRepository, userDataDAO, namedUserDAO);
 
-            mPop3Server = H2OPop3Server.GetInstance(mailSettingsDAO, mailBoxRepository, userDataDAO);
+            mPop3Server = H2OPop3Server.GetInstance(mailSettingsDAO, mailBoxRepository, userDataDAO, namedUserDAO);
 
             mImapServer = H2OImapServer.GetInstance(mailSettingsDAO, mailBoxRepository, userDataDAO, namedUserDAO);
 

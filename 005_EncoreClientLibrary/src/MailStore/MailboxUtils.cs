@@ -7,6 +7,7 @@ using LumiSoft.Net.MIME;
 using LumiSoft.Net;
 using LumiSoft.Net.AUTH;
 using LumiSoft.Net.Log;
+using Logger = Ixmeren.TraceLib.Logger;
 using EncoreClientLibrary.Interfaces;
 using EncoreClientLibrary.Types;
 using EncoreUtils;
@@ -209,9 +210,7 @@ namespace EncoreClientLibrary.MailStore {
                         if (text.IndexOf(needle) == -1)
                             return false;
                         else {
-                            // The extra +1 also drops one character after the found segment. If
-                            // the segment ends the text, Substring goes past the end and throws.
-                            text = text.Substring(text.IndexOf(needle) + needle.Length + 1);
+                            text = text.Substring(text.IndexOf(needle) + needle.Length);
                             pattern = pattern.Substring(pattern.IndexOf("*", 1) + 1);
                         }
                     } else

@@ -70,7 +70,12 @@ public enum GPSSourceType
     [EnumMember]
     FleetBroadband,
     [EnumMember]
-    Intellian
+    Intellian,
+    /// <summary>
+    /// No type stored: a source saved before source types existed.
+    /// </summary>
+    [EnumMember]
+    Undefined
 }
 
 /// <summary>

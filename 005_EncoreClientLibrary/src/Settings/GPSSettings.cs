@@ -213,6 +213,7 @@ namespace EncoreClientLibrary.Settings
         public GPSSource()
         {
             Enabled = false;
+            SourceType = GPSSourceType.Undefined;
             Data = string.Empty;
         }
     }

@@ -40,5 +40,10 @@ public enum BackupStatus
     [EnumMember]
     SavingBackupComplete,
     [EnumMember]
-    SavingBackupError
+    SavingBackupError,
+    /// <summary>
+    /// A failed backup whose files are being removed.
+    /// </summary>
+    [EnumMember]
+    Deleting
 }

@@ -1,6 +1,7 @@
 #region Using Directives
 
 using EncoreClientLibrary.Classes;
+using System.Linq;
 
 #endregion
 
@@ -19,6 +20,11 @@ namespace EncoreClientLibrary.Types
         {
         }
         #endregion
+
+        protected override DynamicUpdate FindByID(DynamicUpdate findObject)
+        {
+            return this.FirstOrDefault(duSearch => duSearch.MessageHeaderID == findObject.MessageHeaderID);
+        }
 
     }
 }

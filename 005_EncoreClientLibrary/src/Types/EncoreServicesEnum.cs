@@ -19,6 +19,8 @@ namespace EncoreClientLibrary.Types
         [EnumMember]
         SMTP = 0x04,
         [EnumMember]
-        Webmail = 0x08
+        Webmail = 0x08,
+        [EnumMember]
+        All = IMAP | POP3 | SMTP | Webmail
     }
 }

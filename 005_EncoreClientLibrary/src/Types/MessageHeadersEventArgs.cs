@@ -1,5 +1,3 @@
-using Ixmeren.Core.Web;
-
 namespace EncoreClientLibrary.Types
 {
     /// <summary>

@@ -26,6 +26,11 @@ namespace EncoreClientLibrary.Types
         {
         }
 
+        protected override MessageHeaders FindByID(MessageHeaders findObject)
+        {
+            return this.FirstOrDefault(mhSearch => mhSearch.IDMailbox == findObject.IDMailbox && mhSearch.IDMessageHeader == findObject.IDMessageHeader);
+        }
+
         /// <summary>
         /// Override GetHashCode
         /// </summary>

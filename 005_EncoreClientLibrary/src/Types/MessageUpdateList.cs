@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Serialization;
 using EncoreClientLibrary.Classes;
 
@@ -14,6 +15,11 @@ namespace EncoreClientLibrary.Types
 
         public MessageUpdateList() : base()
         {
+        }
+
+        protected override MessageUpdate FindByID(MessageUpdate findObject)
+        {
+            return this.FirstOrDefault(muSearch => muSearch.MailboxID == findObject.MailboxID && muSearch.IDMessageHeader == findObject.IDMessageHeader);
         }
     }
 

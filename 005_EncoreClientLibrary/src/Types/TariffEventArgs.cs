@@ -1,5 +1,3 @@
-using EncoreClientLibrary.Events;
-
 namespace EncoreClientLibrary.Types
 {
     public class TariffEventArgs : EncoreEventArgsT<Tariff>

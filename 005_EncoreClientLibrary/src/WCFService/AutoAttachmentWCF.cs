@@ -34,7 +34,7 @@ namespace EncoreClientLibrary.WCFService
         {
             // Single-instance service: this constructor runs once, so the DAO event is hooked once
             // and the subscriber list is shared by every client.
-            using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "AutoAttachmentWCF::AutoAttachmentWCF"))
+            using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "AutoAttachmentWCF::AutoAttachmentWCF"))
             {
                 // A failure getting the DAO is logged and swallowed; the service still starts with
                 // a null DAO, and every data method then falls back to an empty or default result.
@@ -63,7 +63,7 @@ namespace EncoreClientLibrary.WCFService
         /// <param name="e">The <see cref="EncoreAutoAttachmentEventArgs"/> instance containing the event data.</param>
         private void m_ifAutoAttachmentDAO_OnAutoAttachmentEvent(object sender, EncoreAutoAttachmentEventArgs e)
         {
-            using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "AutoAttachmentWCF::m_ifAutoAttachmentDAO_OnAutoAttachmentEvent"))
+            using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "AutoAttachmentWCF::m_ifAutoAttachmentDAO_OnAutoAttachmentEvent"))
             {
                 // Runs on whatever thread raised the DAO event, not on a WCF operation thread, so
                 // OperationContext is not available here.
@@ -80,7 +80,7 @@ namespace EncoreClientLibrary.WCFService
         {
             // Pushes one change to every subscriber whose channel is open; one client that fails
             // is logged and skipped, so the others still get the notice.
-            using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "AutoAttachmentWCF::OnAutoAttachment"))
+            using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "AutoAttachmentWCF::OnAutoAttachment"))
             {
                 // Cleanup and dead subscribers
                 WCFHelpers.CleanupDeadSubscribers<IAutoAttachmentWCFCallback>(m_AutoAttachmentClients);
@@ -93,7 +93,7 @@ namespace EncoreClientLibrary.WCFService
                     {
                         // Channels that are faulted or closing are skipped rather than called,
                         // because a call on them would throw.
-                        if (callback.State == CommunicationState.Opened)
+                        if (((ICommunicationObject)callback).State == CommunicationState.Opened)
                         {
                             callback.OnAutoAttachment(eventType, autoAttachment);
                         }
@@ -113,7 +113,7 @@ namespace EncoreClientLibrary.WCFService
         {
             // The caller is identified by its callback channel, so this works only inside a duplex
             // WCF call where OperationContext.Current is set.
-            using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "AutoAttachmentWCF::Subscribe"))
+            using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "AutoAttachmentWCF::Subscribe"))
             {
                 bool bRetVal = true;
 
@@ -146,7 +146,7 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public bool Unsubscribe()
         {
-            using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "AutoAttachmentWCF::Unsubscribe"))
+            using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "AutoAttachmentWCF::Unsubscribe"))
             {
                 bool bRetVal = true;
 
@@ -185,7 +185,7 @@ namespace EncoreClientLibrary.WCFService
 
             if (m_ifAutoAttachmentDAO != null)
             {
-                AutoAttachmentList aList = m_ifAutoAttachmentDAO.GetAutoAttachmentList(EnabledOnly);
+                List<AutoAttachment> aList = m_ifAutoAttachmentDAO.GetAutoAttachmentList(EnabledOnly);
                 retValue.AddRange(aList);
             }
 

@@ -37,7 +37,7 @@ namespace EncoreClientLibrary.WCFService
         {
             // One instance serves all clients; the two DAO events below both feed the same
             // subscriber list.
-            using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "BackupInfoWCF::BackupInfoWCF"))
+            using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "BackupInfoWCF::BackupInfoWCF"))
             {
                 try
                 {
@@ -67,7 +67,7 @@ namespace EncoreClientLibrary.WCFService
         /// <param name="e">The <see cref="BackupInfoEventArgs"/> instance containing the event data.</param>
         private void m_ifBackupInfoDAO_OnBackupInfoEvent(object sender, BackupInfoEventArgs e)
         {
-            using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "BackupInfoWCF::m_ifBackupInfoDAO_OnBackupInfoEvent"))
+            using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "BackupInfoWCF::m_ifBackupInfoDAO_OnBackupInfoEvent"))
             {
                 OnBackupInfo(e.EventType, e.EventObject);
             }
@@ -92,7 +92,7 @@ namespace EncoreClientLibrary.WCFService
         {
             // Each open subscriber is notified in turn; a callback that throws is logged and does
             // not stop the rest of the loop.
-            using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "BackupInfoWCF::OnBackupInfo"))
+            using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "BackupInfoWCF::OnBackupInfo"))
             {
                 // Cleanup and dead subscribers
                 WCFHelpers.CleanupDeadSubscribers<IBackupInfoWCFCallback>(m_BackupInfoClients);
@@ -103,7 +103,7 @@ namespace EncoreClientLibrary.WCFService
                 {
                     try
                     {
-                        if (callback.State == CommunicationState.Opened)
+                        if (((ICommunicationObject)callback).State == CommunicationState.Opened)
                         {
                             callback.OnBackupInfo(eventType, backupInfo);
                         }
@@ -121,7 +121,7 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public bool Subscribe()
         {
-            using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "BackupInfoWCF::Subscribe"))
+            using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "BackupInfoWCF::Subscribe"))
             {
                 // A false result means the callback channel could not be read or registered; no
                 // fault reaches the client.
@@ -154,7 +154,7 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public bool Unsubscribe()
         {
-            using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "BackupInfoWCF::Unsubscribe"))
+            using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "BackupInfoWCF::Unsubscribe"))
             {
                 bool bRetVal = true;
 
@@ -337,7 +337,7 @@ namespace EncoreClientLibrary.WCFService
             {
                 try
                 {
-                    if (callback.State == CommunicationState.Opened)
+                    if (((ICommunicationObject)callback).State == CommunicationState.Opened)
                     {
                         callback.OnBackupStatusState(backupHelper);
                     }

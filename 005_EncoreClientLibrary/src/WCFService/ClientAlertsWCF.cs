@@ -34,7 +34,7 @@ namespace EncoreClientLibrary.WCFService
 		{
 			// With a single instance, this list and the event hook exist once for the whole
 			// service.
-			using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "ClientAlertsWCF::ClientAlertsWCF()"))
+			using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "ClientAlertsWCF::ClientAlertsWCF()"))
 			{
 				try
 				{
@@ -74,7 +74,7 @@ namespace EncoreClientLibrary.WCFService
 		/// </summary>
 		public bool Subscribe()
 		{
-			using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "ClientAlertsWCF::Subscribe()"))
+			using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "ClientAlertsWCF::Subscribe()"))
 			{
 				bool bRetVal = true;
 
@@ -106,7 +106,7 @@ namespace EncoreClientLibrary.WCFService
 		/// </summary>
 		public bool Unsubscribe()
 		{
-			using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "ClientAlertsWCF::Unsubscribe()"))
+			using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "ClientAlertsWCF::Unsubscribe()"))
 			{
 				bool bRetVal = true;
 
@@ -137,7 +137,7 @@ namespace EncoreClientLibrary.WCFService
 		/// <param name="clientAlert">The client alert.</param>
 		public void SaveClientAlert(ClientAlert clientAlert)
 		{
-			using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "ClientAlertsWCF::SaveClientAlert"))
+			using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "ClientAlertsWCF::SaveClientAlert"))
 			{
 				// Unlike the other services, there is no null check on the DAO here; a failed
 				// constructor lookup makes this throw back to the caller.
@@ -151,7 +151,7 @@ namespace EncoreClientLibrary.WCFService
 		/// <param name="clientAlert">The client alert.</param>
 		public void DeleteClientAlert(ClientAlert clientAlert)
 		{
-			using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "ClientAlertsWCF::DeleteClientAlert"))
+			using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "ClientAlertsWCF::DeleteClientAlert"))
 			{
 				m_ClientAlertsDAO.DeleteClientAlert(clientAlert);
 			}
@@ -163,7 +163,7 @@ namespace EncoreClientLibrary.WCFService
 		/// <returns>ClientAlerts.</returns>
 		public ClientAlerts GetClientAlerts()
 		{
-			using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "ClientAlertsWCF::GetClientAlerts"))
+			using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "ClientAlertsWCF::GetClientAlerts"))
 			{
 				// Also no null check: the DAO result, null or not, is returned unchanged.
 				return m_ClientAlertsDAO.GetClientAlerts();
@@ -177,7 +177,7 @@ namespace EncoreClientLibrary.WCFService
 		/// <param name="clientAlert">the client alert.</param>
 		public void OnClientAlert(EventTypeEnum eventType, ClientAlert clientAlert)
 		{
-			using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "ClientAlertsWCF::OnClientAlert()"))
+			using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "ClientAlertsWCF::OnClientAlert()"))
 			{
 				// Cleanup and dead subscribers
 				WCFHelpers.CleanupDeadSubscribers<IClientAlertsWCFCallback>(mClientAlertsCallBackClients);
@@ -190,7 +190,7 @@ namespace EncoreClientLibrary.WCFService
 					{
 						// Only open channels are called; faulted ones are left for the next
 						// cleanup.
-						if (callback.State == CommunicationState.Opened)
+						if (((ICommunicationObject)callback).State == CommunicationState.Opened)
 						{
 							callback.OnClientAlert(eventType, clientAlert);
 						}
@@ -211,7 +211,7 @@ namespace EncoreClientLibrary.WCFService
 		/// <param name="clientAlert">The client alert.</param>
 		public void SaveClientAlertNoExport(ClientAlert clientAlert)
 		{
-			using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "ClientAlertsWCF::SaveClientAlertNoExport"))
+			using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "ClientAlertsWCF::SaveClientAlertNoExport"))
 			{
 				// Writes locally only, as the summary says; the DAO decides whether change events
 				// are raised.
@@ -226,7 +226,7 @@ namespace EncoreClientLibrary.WCFService
 		/// <param name="clientAlert">The client alert.</param>
 		public void DeleteClientAlertNoExport(ClientAlert clientAlert)
 		{
-			using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "ClientAlertsWCF::DeleteClientAlertNoExport"))
+			using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "ClientAlertsWCF::DeleteClientAlertNoExport"))
 			{
 				m_ClientAlertsDAO.DeleteClientAlertNoExport(clientAlert);
 			}
@@ -239,7 +239,7 @@ namespace EncoreClientLibrary.WCFService
 		/// <returns>ClientAlert.</returns>
 		public ClientAlert GetClientAlert(string strUniqueID)
 		{
-			using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "ClientAlertsWCF::GetClientAlert"))
+			using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "ClientAlertsWCF::GetClientAlert"))
 			{
 				// The lookup covers only alerts held in the local cache, so an alert already sent
 				// to the server may not be found.

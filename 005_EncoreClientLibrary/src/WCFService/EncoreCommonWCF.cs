@@ -39,7 +39,7 @@ namespace EncoreClientLibrary.WCFService
         {
             // Unlike the other services there is no try/catch here, so a failure to get the DAO
             // makes the constructor throw and the service does not start.
-            using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "EncoreCommonWCF()"))
+            using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "EncoreCommonWCF()"))
             {
                 m_AgentSettingsDAO = AgentSettingsDAO.GetInstance();
                 // Any settings change, local or shared, reaches subscribers as a notice with no
@@ -64,7 +64,7 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public bool Subscribe()
         {
-            using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "EncoreCommonWCF::Subscribe()"))
+            using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "EncoreCommonWCF::Subscribe()"))
             {
                 bool bRetVal = true;
 
@@ -98,7 +98,7 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public bool Unsubscribe()
         {
-            using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "EncoreCommonWCF::Unsubscribe()"))
+            using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "EncoreCommonWCF::Unsubscribe()"))
             {
                 bool bRetVal = true;
 
@@ -139,7 +139,7 @@ namespace EncoreClientLibrary.WCFService
                 {
                     // Closed or faulted channels are skipped; one that throws is logged and the
                     // loop goes on.
-                    if (callback.State == CommunicationState.Opened)
+                    if (((ICommunicationObject)callback).State == CommunicationState.Opened)
                     {
                         callback.OnAgentSettings();
                     }
@@ -166,7 +166,7 @@ namespace EncoreClientLibrary.WCFService
         /// <param name="encoreSupportMessage">The encore support message.</param>
         public void GenerateSupportMessage(EncoreSupportMessage encoreSupportMessage)
         {
-            using (TraceLogger.LogEntryExit(EventTypeEnum.FunctionCall, "EncoreCommonWCF::GenerateSupportMessage()"))
+            using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "EncoreCommonWCF::GenerateSupportMessage()"))
             {
                 // The support DAO is looked up on every call instead of being held in a field; a
                 // null instance would throw back to the caller.

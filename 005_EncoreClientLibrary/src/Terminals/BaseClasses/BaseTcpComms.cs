@@ -11,6 +11,9 @@ namespace EncoreClientLibrary.Terminals.BaseClasses
     /// </summary>
     public abstract class BaseTcpComms : IDisposable
     {        
+        // size of the receive buffers
+        protected const int BUFFER_SIZE = 0x2729; // 10025
+
         // our TCP objects
         protected TcpClient mTcpClient;
         protected NetworkStream mTcpStream;

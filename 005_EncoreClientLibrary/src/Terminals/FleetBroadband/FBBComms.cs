@@ -515,15 +515,14 @@ namespace EncoreClientLibrary.Terminals.FleetBroadband
                 latitude = Double.Parse(strRet[0], CultureInfo.InvariantCulture);
                 longitude = Double.Parse(strRet[1], CultureInfo.InvariantCulture);
                 DateTime gpsDate = DateTime.ParseExact(strRet[4], "yy/MM/dd", (IFormatProvider)CultureInfo.InvariantCulture);
-                DateTime gpsTime = DateTime.ParseExact(strRet[5], "HH:mm:ss", null, DateTimeStyles.AssumeUniversal);
+                DateTime gpsTime = DateTime.ParseExact(strRet[5], "HH:mm:ss", null, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
                 // Date and time are parsed separately and combined; for example 08/10/07 and
                 // 17:54:56 give 2008-10-07 17:54:56.
                 DateTime gpsDateTime = gpsDate.AddHours(gpsTime.Hour);
                 gpsDateTime = gpsDateTime.AddMinutes(gpsTime.Minute);
                 gpsDateTime = gpsDateTime.AddSeconds(gpsTime.Second);
-                // gpsDate has an unspecified kind, so ToUniversalTime treats it as local time and
-                // shifts it by the machine's UTC offset.
-                gpsDateTimeUTC = gpsDateTime.ToUniversalTime();
+                // The terminal gives UTC, so the combined value is marked as UTC, not converted.
+                gpsDateTimeUTC = DateTime.SpecifyKind(gpsDateTime, DateTimeKind.Utc);
                 gpsDataGood = true;
             }
 

@@ -185,18 +185,17 @@ namespace EncoreClientLibrary.Terminals.GPS
                         {
                             strTime = strTime.Remove(pointIndex);
                         }
-                        gpsTimeIn = DateTime.ParseExact(strTime, "HHmmss", null, DateTimeStyles.AssumeUniversal);
+                        gpsTimeIn = DateTime.ParseExact(strTime, "HHmmss", null, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
                     }
                     catch (Exception exp)
                     {
                         TraceLogger.WriteException("SerialNMEAv22.ConvertToGPSEntryClient. Getting Time", exp);
                     }
-                    // The fix is built from the date plus the hours, minutes and seconds, then
-                    // ToUniversalTime treats it as local. For example, 140816 with 094334 gives 14
-                    // Aug 2016 09:43:34, which is shifted by the machine's UTC offset.
+                    // The fix is built from the date plus the UTC hours, minutes and seconds. For
+                    // example, 140816 with 094334 gives 14 Aug 2016 09:43:34 UTC.
                     DateTime localTime = gpsDate.AddHours(gpsTimeIn.Hour).AddMinutes(gpsTimeIn.Minute).AddSeconds(gpsTimeIn.Second);
 
-                    gpsTime = localTime.ToUniversalTime();
+                    gpsTime = DateTime.SpecifyKind(localTime, DateTimeKind.Utc);
 
                     gpsEntry.DataValid = success;
                     gpsEntry.Latitude = latitude;
