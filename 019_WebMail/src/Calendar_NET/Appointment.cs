@@ -358,9 +358,7 @@ namespace Calendar_NET
 		public void Delete()
 		{			
 			DBHelper helper = new DBHelper();
-			// This removes rows by event and user rather than by this appointment's ID, so every
-			// appointment matching that pair is affected, not just this one.
-			helper.DeleteAppointments(null, _id_event, _id_user);
+			helper.DeleteAppointment(_id_appointment, _id_event);
 		}
 
 		/// <summary>

@@ -15,11 +15,6 @@ namespace Calendar_NET {
         public const int VIEW_BUSY_TIME = 3;
     }
 
-    public enum AutoAddInvitationEnum {
-        None = 0,
-        Always = 1
-    }
-
     public enum RepeatPeriodEnum {
         Daily = 0,
         Weekly,
@@ -31,20 +26,6 @@ namespace Calendar_NET {
         Infinity = 0,
         EndsAfterNIterations,
         EndsByDate
-    }
-
-    public enum AppointmentStateEnum {
-        None = 0,
-        Create = 1,
-        Update,
-        Refuse
-    }
-
-    public enum AppointmentStatusEnum {
-        None = 0,
-        Yes = 1,
-        No,
-        Maybe
     }
 
     public enum CalendarEventType {

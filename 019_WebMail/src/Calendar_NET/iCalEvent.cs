@@ -300,12 +300,11 @@ namespace Calendar_NET
 				if (event_data["repeat_period"].ToString() == iCalConstants.MONTH.ToString() || event_data["repeat_period"].ToString() == iCalConstants.YEAR.ToString())
 				{
 					// Month day comes from the start date, e.g. a start on the 7th gives "07".
-					monthDay = _dtstart.ToString("dd");
+					monthDay = "BYMONTHDAY=" + _dtstart.ToString("dd");
 				}
 				if (event_data["repeat_period"].ToString() == iCalConstants.YEAR.ToString())
 				{
-					// "mm" is the minute of the start time, not its month.
-					month = _dtstart.ToString("mm");
+					month = "BYMONTH=" + _dtstart.ToString("MM");
 				}
 				List<string> parts = new List<string>();
 				if (freq != null)
@@ -328,9 +327,8 @@ namespace Calendar_NET
 				{
 					parts.Add(byDay);
 				}
-				// A DataRow column is never null, so this test is always false and BYMONTHDAY is
-				// never added.
-				if (monthDay != null && event_data["week_number"] == null)
+				// BYMONTHDAY only for rules that name no week of the month.
+				if (monthDay != null && event_data["week_number"] == DBNull.Value)
 				{
 					parts.Add(monthDay);
 				}
@@ -476,7 +474,7 @@ namespace Calendar_NET
 			if (!string.IsNullOrEmpty(timeStamp))
 			{
 				DateTime date = DateTime.Parse(timeStamp);
-				return "BYMONTH=" + date.ToString("mm");
+				return "BYMONTH=" + date.ToString("MM");
 			}
 			return null;
 		}
@@ -521,7 +519,7 @@ namespace Calendar_NET
 					{
 						DateTime.TryParseExact(dtEndLine.Value, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out _dtend);
 					}
-					else if (dtStartLine.Value.EndsWith("Z", StringComparison.InvariantCultureIgnoreCase))
+					else if (dtEndLine.Value.EndsWith("Z", StringComparison.InvariantCultureIgnoreCase))
 					{
 						DateTime.TryParseExact(dtEndLine.Value, "yyyyMMddTHHmmssZ", CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out _dtend);
 					}
@@ -688,7 +686,7 @@ namespace Calendar_NET
 				int index = appointments.FindIndex(a => string.Compare(a.Email, attendeeEmail, StringComparison.InvariantCultureIgnoreCase) == 0);
 				if (index < 0)
 				{
-					Appointment.Create(storedEvent.EventID, attendeeEmail, 0, AppointmentStatusEnum.None);
+					Appointment.Create(storedEvent.EventID, attendeeEmail, 0, AppointmentStatusEnum.Unknown);
 				}
 				else
 				{

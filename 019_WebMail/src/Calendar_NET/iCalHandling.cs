@@ -40,6 +40,8 @@ namespace Calendar_NET
     /// </summary>
     class iCalendar
     {
+        public const string CrLf = "\r\n";
+
         #region Fields (calendar data) ==========================================
         protected int _calendar_id;
 

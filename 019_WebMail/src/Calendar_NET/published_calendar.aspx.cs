@@ -61,7 +61,7 @@ namespace Calendar_NET
                 dt = dbh.GetCalendarParametersByHash(qs);
                 if (dt != null)
                 {
-                    if (dt.Rows.Count > 0 && dt.Rows[0]["id_user"] != null)
+                    if (dt.Rows.Count > 0 && dt.Rows[0]["id_user"] != DBNull.Value)
                     {
                         id_calendar = dt.Rows[0]["id_calendar"].ToString();
                         Session["calendar_id"] = id_calendar;

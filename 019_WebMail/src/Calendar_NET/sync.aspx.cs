@@ -82,8 +82,7 @@ namespace Calendar_NET
                         DataTable calendarArray = null;
                         DataTable contactsArray = null;
 
-                        // This is an else-if, so when both bits are set only the calendar table is
-                        // loaded and contactsArray stays null. A missing "action" (null) is not
+                        // Each set bit loads its table. A missing "action" (null) is not
                         // string.Empty, so it still loads the table.
                         if ((iData & (int) SyncFlag.Calendar) > 0)
                         {
@@ -93,7 +92,7 @@ namespace Calendar_NET
                                 calendarArray = dbh0.SelectCalendarsDTByUserId(UserID.ToString(CultureInfo.InvariantCulture));
                             }
                         }
-                        else if ((iData & (int)SyncFlag.Contacts) > 0 && func != string.Empty)
+                        if ((iData & (int)SyncFlag.Contacts) > 0 && func != string.Empty)
                         {
                             DBHelper dbh0 = new DBHelper();
                             contactsArray = dbh0.SelectContactsDTByUserId(UserID.ToString(CultureInfo.InvariantCulture));
@@ -245,6 +244,11 @@ namespace Calendar_NET
                         nErrorCount++;
                     }
                 }
+                else
+                {
+                    // a card without its end marker ends the body
+                    break;
+                }
                 pos = postop;
             }
 
@@ -329,6 +333,11 @@ namespace Calendar_NET
                     }
 
                     vcalendar.ProcessParsedCalendar(user_id);
+                }
+                else
+                {
+                    // a calendar without its end marker ends the body
+                    break;
                 }
                 pos_calendar = endPos;
             }

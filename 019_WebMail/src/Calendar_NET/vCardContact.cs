@@ -112,6 +112,7 @@ namespace Calendar_NET
 					// can write to storage.
 					AddressBookStorage stor = AddressBookStorageCreator.CreateAddressBookStorage(_acct);
 					AddressBookGroup gr = stor.GetAddressBookGroup(_group_id);
+					gr.StrID = _group_uid;
 					stor.UpdateAddressBookGroup(gr);
 				}
 				res.AppendFormat("X-WR-GROUPID:{0}" + iCalendar.CrLf, iCalendar.EscapeAndJoinAndFold(X_PropertyName.CategoriesEveryLineOrEveryCommaParameter, _group_uid));

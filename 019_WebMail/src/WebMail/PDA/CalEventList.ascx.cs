@@ -124,11 +124,9 @@ namespace WebMail.PDA
 						{
 							if (excl_event.event_id == re_event.event_id)
 							{
-								// Occurrence numbers are stored one higher here than in
-								// CalEventView, which adds excluded_occurence unchanged; both
-								// pages build this list for the same series, so change the two
-								// together.
-								re_event.excluded_occurences_numbers.Add(excl_event.excluded_occurence + 1);
+								// Added as stored, as in CalEventView; both pages build this
+								// list for the same series, so change the two together.
+								re_event.excluded_occurences_numbers.Add(excl_event.excluded_occurence);
 
 								// An exception with is_deleted set only hides its occurrence; any
 								// other exception is the changed occurrence and is shown as its

@@ -109,9 +109,8 @@ namespace WebMail.PDA
 						{
 							if (excl_event.event_id == re_event.event_id)
 							{
-								// The number is added as stored here, one lower than in
-								// CalEventList; occurrences matched through current_occurence
-								// depend on this.
+								// The number is added as stored here, as in CalEventList;
+								// occurrences matched through current_occurence depend on this.
 								re_event.excluded_occurences_numbers.Add(excl_event.excluded_occurence);
 
 								if (!excl_event.is_deleted)

@@ -20,8 +20,8 @@ namespace WebMail.PDA
 			acct = (Account)Session["account"];
 			if(acct == null)
 			{
-				HttpCookie cookieID = Request.Cookies["awm_autologin_id"];
-				HttpCookie cookieData = Request.Cookies["awm_autologin_data"];
+				HttpCookie cookieID = Request.Cookies["belrevio_autologin_id"];
+				HttpCookie cookieData = Request.Cookies["belrevio_autologin_data"];
 				if ( cookieID != null && cookieData != null )
 				{
 					int id = -1;
@@ -187,7 +187,7 @@ namespace WebMail.PDA
 
         void checkCalendarUserExist() {
             Calendar_NET.DBHelper db = new Calendar_NET.DBHelper();
-            int userId = Convert.ToInt32(Session["AUserId"]);
+            int userId = (acct != null) ? acct.IDUser : 0;
             db._userid = userId;
             if (!db.IsUserDataExists(userId)) {
                 db.InsertUsersData(userId, 0, settings.Calendar.DefaultDateFormat, settings.Calendar.ShowWeekends, settings.Calendar.WorkdayStarts, settings.Calendar.WorkdayEnds, settings.Calendar.ShowWorkDay, (int)settings.Calendar.WeekStartsOn, (int)settings.Calendar.DefaultTab);

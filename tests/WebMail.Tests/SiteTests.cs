@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Linq;
+using System.Net.Http;
+using Xunit;
+
+namespace WebMail.Tests
+{
+    public class SiteTests : IClassFixture<SiteFixture>
+    {
+        private readonly SiteFixture _site;
+
+        public SiteTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        private HttpResponseMessage Login(HttpClient client, string password)
+        {
+            return client.PostAsync(_site.Root + "PDA/default.aspx", new FormUrlEncodedContent(new Dictionary<string, string> {
+                { "mode", "submit" }, { "email", SiteFixture.Email }, { "password", password }
+            })).Result;
+        }
+
+        private HttpResponseMessage Sync(string action, string body, string password = SiteFixture.Password)
+        {
+            HttpRequestMessage request = new HttpRequestMessage(body == null ? HttpMethod.Get : HttpMethod.Post, _site.Root + "calendar/sync.aspx?data=1&action=" + action);
+            request.Headers.Add("X-WMP-Email", SiteFixture.Email);
+            request.Headers.Add("X-WMP-Password", password);
+            if (body != null)
+            {
+                request.Content = new StringContent(body);
+            }
+            return _site.NewClient().SendAsync(request).Result;
+        }
+
+        private static string Calendar(params string[] events)
+        {
+            return "BEGIN:VCALENDAR\r\nVERSION:2.0\r\nX-WR-CALNAME:Ship\r\nX-WR-RELCALID:CAL-1\r\n" + string.Concat(events) + "END:VCALENDAR\r\n";
+        }
+
+        private static string Event(string uid, string rule, params string[] attendees)
+        {
+            string text = "BEGIN:VEVENT\r\nDTSTART:20240610T100000Z\r\nDTEND:20240610T110000Z\r\nSUMMARY:Drill " + uid + "\r\nUID:" + uid + "\r\nLAST-MODIFIED:" + DateTime.UtcNow.ToString("yyyyMMddTHHmmssZ") + "\r\n" + rule;
+            foreach (string attendee in attendees)
+            {
+                text += "ATTENDEE:MAILTO:" + attendee + "\r\n";
+            }
+            return text + "END:VEVENT\r\n";
+        }
+
+        [Fact]
+        public void LoginRefusesWrongPasswordAndSignsInWithTheRightOne()
+        {
+            HttpClient client = _site.NewClient();
+
+            HttpResponseMessage refused = Login(client, "wrong");
+            Assert.Equal(HttpStatusCode.OK, refused.StatusCode);
+            Assert.Contains("class=\"wm_login_error\">Wrong e-mail address or password.", refused.Content.ReadAsStringAsync().Result);
+
+            HttpResponseMessage accepted = Login(client, SiteFixture.Password);
+            Assert.Equal(HttpStatusCode.Found, accepted.StatusCode);
+            Assert.Equal("/PDA/webmail.aspx?screen=check_mail&type=1", accepted.Headers.Location.OriginalString);
+
+            string calendar = client.GetAsync(_site.Root + "PDA/webmail.aspx?screen=calendar&from=20240610").Result.Content.ReadAsStringAsync().Result;
+            Assert.Contains("10 Jun 2024", calendar);
+        }
+
+        [Fact]
+        public void SyncStoresPostedEventsAndGivesThemBackAsICalendar()
+        {
+            HttpResponseMessage posted = Sync("POST", Calendar(Event("EV-1", "RRULE:FREQ=WEEKLY;BYDAY=MO,WE\r\n"), Event("EV-2", "RRULE:FREQ=YEARLY\r\n")));
+            Assert.Equal("3", posted.Headers.GetValues("X-WMP-SYNC-VERSION").Single());
+
+            HttpResponseMessage answer = Sync("GET", null);
+            string body = answer.Content.ReadAsStringAsync().Result;
+            Assert.Equal("0", answer.Headers.GetValues("X-WMP-CALENDAR-ERROR").Single());
+            Assert.Contains("X-WR-RELCALID:CAL-1\r\n", body);
+            Assert.Contains("DTSTART:20240610T100000Z\r\n", body);
+            Assert.Contains("SUMMARY:Drill EV-1\r\n", body);
+            Assert.Contains("RRULE:FREQ=WEEKLY;BYDAY=MO,WE\r\n", body);
+            Assert.Contains("RRULE:FREQ=YEARLY;BYMONTHDAY=10;BYMONTH=06\r\n", body);
+
+            Assert.Equal("1", Sync("GET", null, "wrong").Headers.GetValues("X-WMP-CALENDAR-ERROR").Single());
+        }
+
+        [Fact]
+        public void SyncRemovesOnlyTheAttendeesTheClientDropped()
+        {
+            Sync("POST", Calendar(Event("EV-3", string.Empty, "bob@shore.example", "cid@shore.example")));
+            Sync("POST", Calendar(Event("EV-3", string.Empty, "bob@shore.example")));
+
+            string body = Sync("GET", null).Content.ReadAsStringAsync().Result;
+            Assert.Contains("ATTENDEE:MAILTO:bob@shore.example\r\n", body);
+            Assert.DoesNotContain("cid@shore.example", body);
+        }
+    }
+}
