@@ -154,6 +154,7 @@ namespace EncoreClientLibrary.DAO
                 // The new row id is written back only when the caller left IDClientMessage at
                 // zero; a preset id is kept even though the database assigned its own.
                 if (clientMessage.IDClientMessage == 0) clientMessage.IDClientMessage = id;
+                FireOnClientMessageEvent(EventTypeEnum.Insert, clientMessage);
             }
             catch (Exception ex)
             {

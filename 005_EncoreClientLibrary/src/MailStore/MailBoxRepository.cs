@@ -2148,13 +2148,13 @@ namespace EncoreClientLibrary.MailStore
 					if (parts.Length > 1 && int.TryParse(parts[parts.Length - 1], out int n) && n < 5)
 					{
 						n += 1;
-						newExtension = string.Format("eml-{0}", n);
+						newExtension = string.Format("EML-{0}", n);
 					}
 				}
 				else
 				{
 					// target eml-1 !!
-					newExtension = "eml-1";
+					newExtension = "EML-1";
 				}
 				// create a new file name
 				var newFileName = Path.ChangeExtension(fileName, newExtension);

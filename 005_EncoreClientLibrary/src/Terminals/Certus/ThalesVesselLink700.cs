@@ -58,6 +58,7 @@ namespace EncoreClientLibrary.Terminals.Certus
                         // Reading the configuration fills dataTurnedOn, which decides whether a
                         // PUT is needed.
                         await GetConfigAsync();
+                        _alreadyActive = dataTurnedOn;
                         if (!dataTurnedOn)
                         {
                             _sessionLogging.FireOnSessionLogging("Thales Turning On...");
@@ -228,17 +229,19 @@ namespace EncoreClientLibrary.Terminals.Certus
         }
 
         /// <summary>
-        /// It sends data_active true, not false, and only when dataTurnedOn is false. Because
-        /// PutConfigAsync always returns false, Stop always reports failure.
+        /// Turns data off only when Start found it off, so a link that was already up stays up,
+        /// and removes the gateway route Start added.
         /// </summary>
         async Task<bool> StopAsync()
         {
             bool success = false;
-            if (dataTurnedOn == false)
+            if (_alreadyActive == false)
             {
-                success = await PutConfigAsync(true);
+                await PutConfigAsync(false);
                 _sessionLogging.FireOnSessionLogging("Thales Turned Off");
             }
+            _thalesVesselLink700Settings.RemoveGatewayRoute(_sessionLogging, _thalesVesselLink700Settings.TerminalAddress);
+            success = true;
 
             Logger.LogEssential("ThalesVesselLink700.Stop");
             return success;

@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using EncoreClientLibrary.MailStore;
+using EncoreClientLibrary.Types;
+using MailKit.Net.Pop3;
+using MailKit.Net.Smtp;
+using MimeKit;
+using Xunit;
+
+namespace EncoreClientLibrary.Tests
+{
+    /// <summary>
+    /// The mail store as the mail service joins it: MailStore over the agent's DAOs, the SMTP and POP3 servers it holds on loopback ports.
+    /// </summary>
+    public class MailStoreTests : IClassFixture<MailStoreTests.Servers>
+    {
+        private readonly Servers mServers;
+
+        /// <summary>
+        /// Starts the SMTP and POP3 servers on free loopback ports; the agent's own ports come back afterwards.
+        /// </summary>
+        public class Servers : IDisposable
+        {
+            private readonly int mAgentSmtpPort = Agent.MailSettings.GetSmtpPort();
+            private readonly int mAgentPop3Port = Agent.MailSettings.GetPop3Port();
+            public readonly int SmtpPort = FreePort();
+            public readonly int Pop3Port = FreePort();
+            public readonly MailStore.MailStore Store;
+
+            public Servers()
+            {
+                Agent.MailSettings.SetSmtpPort(SmtpPort);
+                Agent.MailSettings.SetPop3Port(Pop3Port);
+                Directory.CreateDirectory(Agent.MailSettings.GetEncoreClientMailRouterMsgPickUpDir());
+                Store = MailStore.MailStore.GetInstance(Agent.MailSettings, Agent.UserData, Agent.MailDeliveryFolders, Agent.NamedUsers);
+                H2OSmtpServer.GetInstance(Agent.MailSettings, Repository, Agent.UserData, Agent.NamedUsers).Start();
+                H2OPop3Server.GetInstance(Agent.MailSettings, Repository, Agent.UserData, Agent.NamedUsers).Start();
+            }
+
+            public void Dispose()
+            {
+                H2OSmtpServer.GetInstance(Agent.MailSettings, Repository, Agent.UserData, Agent.NamedUsers).Stop();
+                H2OPop3Server.GetInstance(Agent.MailSettings, Repository, Agent.UserData, Agent.NamedUsers).Stop();
+                Agent.MailSettings.SetSmtpPort(mAgentSmtpPort);
+                Agent.MailSettings.SetPop3Port(mAgentPop3Port);
+            }
+        }
+
+        public MailStoreTests(Servers servers)
+        {
+            mServers = servers;
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static MimeMessage NewMessage(string to, string subject)
+        {
+            var message = new MimeMessage();
+            message.From.Add(MailboxAddress.Parse("captain@ship.example"));
+            message.To.Add(MailboxAddress.Parse(to));
+            message.Subject = subject;
+            message.Body = new TextPart("plain") { Text = "Body of " + subject };
+            return message;
+        }
+
+        private static MailBoxRepository Repository =>
+            MailBoxRepository.GetInstance(Agent.MailSettings, Agent.MailDeliveryFolders, Agent.UserData, Agent.NamedUsers);
+
+        private void StoreFor(string userName, string subject)
+        {
+            UserData user = Agent.NewUser(userName);
+            mServers.Store.AddMailBox(user);
+            string file = Path.Combine(Agent.BaseDir, userName + ".eml");
+            NewMessage(user.PrimaryEmail, subject).WriteTo(file);
+            mServers.Store.StoreMsg(userName, file);
+            Assert.False(File.Exists(file));
+        }
+
+        [Fact]
+        public void StoredMessageIsReadBackWithItsFolderRow()
+        {
+            StoreFor("storeuser", "Stores report");
+
+            var summaries = new List<EmailSummary>();
+            Repository.GetEmailSummary("storeuser", "Inbox", ref summaries);
+            EmailSummary row = Assert.Single(summaries);
+            Assert.Equal("Stores report", row.Header_Subject);
+            Assert.Contains("storeuser@ship.example", row.Header_To);
+            Assert.Equal(new[] { @"\Recent" }, row.Flags);
+
+            var info = Assert.Single(Repository.GetEmailInfo("storeuser", "Inbox"));
+            Assert.Equal(row.Size, info.Size);
+            using (FileStream stream = Repository.GetMessageFileStream("storeuser", "Inbox", info.ID))
+                Assert.Equal("Body of Stores report", MimeMessage.Load(stream).TextBody.Trim());
+        }
+
+        [Fact]
+        public void ImapFolderPatternsMatchOneLevelPerPercent()
+        {
+            var utils = new MailboxUtils(Agent.UserData, Agent.MailSettings, Agent.NamedUsers);
+            Assert.True(utils.FolderMatches("INBOX.%", "Inbox.Work"));
+            Assert.False(utils.FolderMatches("Inbox.%", "Inbox.Work.Old"));
+            Assert.True(utils.FolderMatches("Inbox*", "Inbox.Work.Old"));
+            Assert.True(utils.FolderMatches("*a*b", "ab"));
+            Assert.True(utils.FolderMatches("*or*", "Work"));
+            Assert.False(utils.FolderMatches("*x*", "Work"));
+        }
+
+        [Fact]
+        public void SmtpMessageLandsInRouterPickupWithSenderAndReceivers()
+        {
+            string pickup = Agent.MailSettings.GetEncoreClientMailRouterMsgPickUpDir();
+            using (var client = new SmtpClient())
+            {
+                client.Connect("127.0.0.1", mServers.SmtpPort, MailKit.Security.SecureSocketOptions.None);
+                client.Send(NewMessage("shore@office.example", "Noon position"),
+                    MailboxAddress.Parse("captain@ship.example"),
+                    new[] { MailboxAddress.Parse("shore@office.example"), MailboxAddress.Parse("agent@port.example") });
+                client.Disconnect(true);
+            }
+
+            string file = Assert.Single(Directory.GetFiles(pickup, "SmtpRx.*.eml"));
+            string[] lines = File.ReadAllLines(file);
+            Assert.Equal("X-Sender: captain@ship.example", lines[0]);
+            Assert.Equal("X-Receiver: shore@office.example", lines[1]);
+            Assert.Equal("X-Receiver: agent@port.example", lines[2]);
+            Assert.Equal("Noon position", MimeMessage.Load(file).Subject);
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void Pop3ServesListsRetrievesAndDeletesTheInbox()
+        {
+            StoreFor("popuser", "Crew list");
+
+            using (var client = new Pop3Client())
+            {
+                client.Connect("127.0.0.1", mServers.Pop3Port, MailKit.Security.SecureSocketOptions.None);
+                client.Authenticate("popuser", "secret-popuser");
+                Assert.Equal(1, client.Count);
+                Assert.Equal("Crew list", client.GetMessage(0).Subject);
+                client.DeleteMessage(0);
+                client.Disconnect(true);
+            }
+
+            Assert.Empty(Repository.GetEmailInfo("popuser", "Inbox"));
+        }
+    }
+}
