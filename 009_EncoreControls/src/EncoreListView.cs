@@ -66,6 +66,13 @@ namespace EncoreControls
 
         private void SetSortIcon()
         {
+            // The header messages are native Windows ones; elsewhere (Mono) they fail, so the
+            // arrows are left out there.
+            if (!RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
+            {
+                return;
+            }
+
             // The header is a separate native window, so its handle is fetched before sending item
             // messages to it.
             var headerPtr = SendMessage(this.Handle, LVM_GETHEADER, IntPtr.Zero, IntPtr.Zero);

@@ -121,7 +121,7 @@ namespace EncoreControls
                     lstParams.Add(frmFW.Subject);
                     lstParams.Add(frmFW.Notes);
 
-                    MessageUpdate mu = new MessageUpdate(m_mhMessage.IDMailbox, m_mhMessage.IDMessageHeader, MessageUpdateEnum.FORWARD, lstParams);
+                    MessageUpdate mu = new MessageUpdate(m_mhMessage.IDMailbox, m_mhMessage.IDMessageHeader, MessageUpdateEnum.Forward, lstParams);
                     MessageUpdateList mul = new MessageUpdateList();
                     mul.Add(mu);
 

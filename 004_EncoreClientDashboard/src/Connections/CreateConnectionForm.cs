@@ -56,27 +56,27 @@ namespace EncoreClientDashboard.Connections
                     {
                         // These categories all share the serial edit form, which gets the category
                         // to tell them apart.
-                        case TerminalCategoryEnum.Serial:
-                        case TerminalCategoryEnum.IsatPhone:
-                        case TerminalCategoryEnum.Inmarsat_D:
-                        case TerminalCategoryEnum.Inmarsat_D_and_SMS:
-                        case TerminalCategoryEnum.Inmarsat_C:
-                        case TerminalCategoryEnum.Inmarsat_B:
-                        case TerminalCategoryEnum.IsatData_Pro:
-                        case TerminalCategoryEnum.FleetBroadband500_Basic:
-                        case TerminalCategoryEnum.Iridium9505:
+                        case TerminalCategoryEnum.SerialGeneric:
+                        case TerminalCategoryEnum.SerialInmarsatB:
+                        case TerminalCategoryEnum.SerialInmarsatM:
+                        case TerminalCategoryEnum.SerialInmarsatMiniM:
+                        case TerminalCategoryEnum.SerialInmarsatFleet:
+                        case TerminalCategoryEnum.SerialMobileGSM:
+                        case TerminalCategoryEnum.SerialIridium:
+                        case TerminalCategoryEnum.SerialISDNHDLC:
+                        case TerminalCategoryEnum.ISDNCAPI:
                             using (var srl = new SerialConnectionEditForm(ifCommsDAO, ifMailbagDAO, ifMailSettingsDAO, ifTariff, ccf.TerminalCategory, ccf.SelectedTerminal))
                             {
                                 srl.ShowDialog();
                             }
                             break;
-                        case TerminalCategoryEnum.VSAT:
+                        case TerminalCategoryEnum.VSat:
                             using (var vsat = new VSATConnectionEditForm(ifCommsDAO, ifMailbagDAO, ifMailSettingsDAO, ifTariff, ccf.SelectedTerminal))
                             {
                                 vsat.ShowDialog();
                             }
                             break;
-                        case TerminalCategoryEnum.LAN:
+                        case TerminalCategoryEnum.Internet:
                             using (var ipc = new IPConnectionEditForm(ifCommsDAO, ifMailbagDAO, ifMailSettingsDAO, ifTariff, ccf.SelectedTerminal))
                             {
                                 ipc.ShowDialog();
@@ -88,14 +88,14 @@ namespace EncoreClientDashboard.Connections
                                 fbb.ShowDialog();
                             }
                             break;
-                        case TerminalCategoryEnum.DialupNetworking:
+                        case TerminalCategoryEnum.DialUpNetworking:
                             using (var dun = new DUNConnectionEditForm(ifCommsDAO, ifMailbagDAO, ifMailSettingsDAO, ifTariff, ccf.SelectedTerminal))
                             {
                                 dun.ShowDialog();
                             }
                             break;
-                        case TerminalCategoryEnum.BroadbandGlobalAreaNetwork:
-                            // BGAN terminals are matched by exact type name; any other name opens
+                        case TerminalCategoryEnum.IridiumCertus:
+                            // Iridium Certus terminals are matched by exact type name; any other name opens
                             // no form.
                             switch (ccf.SelectedTerminal.TerminalType)
                             {
@@ -126,7 +126,7 @@ namespace EncoreClientDashboard.Connections
         {
             get
             {
-                TerminalCategoryEnum result = TerminalCategoryEnum.LAN;
+                TerminalCategoryEnum result = TerminalCategoryEnum.Internet;
                 TerminalCategoryHelper tch = lbCategories.SelectedItem as TerminalCategoryHelper;
                 if (tch != null)
                 {

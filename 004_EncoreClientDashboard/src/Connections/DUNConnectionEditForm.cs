@@ -88,7 +88,7 @@ namespace EncoreClientDashboard.Connections
         /// <returns>The Terminal Category</returns>
         protected override TerminalCategoryEnum GetTerminalCategory()
         {
-            return TerminalCategoryEnum.DUN;
+            return TerminalCategoryEnum.DialUpNetworking;
         }
 
         /// <summary>

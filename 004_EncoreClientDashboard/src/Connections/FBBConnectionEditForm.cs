@@ -47,7 +47,7 @@ namespace EncoreClientDashboard.Connections
 
 		protected override TerminalCategoryEnum GetTerminalCategory()
 		{
-            return TerminalCategoryEnum.FBB;
+            return TerminalCategoryEnum.FleetBroadband;
 		}
 
 		/// <summary>

@@ -41,7 +41,7 @@ namespace EncoreClientDashboard.Connections
 
 		protected override TerminalCategoryEnum GetTerminalCategory()
 		{
-            return TerminalCategoryEnum.IP;
+            return TerminalCategoryEnum.Internet;
 		}
 
 

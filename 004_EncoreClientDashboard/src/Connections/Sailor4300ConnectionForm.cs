@@ -82,7 +82,7 @@ namespace EncoreClientDashboard.Connections
         /// <returns>The Terminal Category</returns>
         protected override TerminalCategoryEnum GetTerminalCategory()
         {
-            return TerminalCategoryEnum.Sailor4300;
+            return TerminalCategoryEnum.IridiumCertus;
         }
 
         /// <summary>

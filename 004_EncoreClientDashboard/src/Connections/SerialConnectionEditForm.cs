@@ -11,7 +11,7 @@ namespace EncoreClientDashboard.Connections
 {
 	public partial class SerialConnectionEditForm : BaseConnectionForm
 	{
-		protected TerminalCategoryEnum m_eSerialCategory = TerminalCategoryEnum.SERIAL;
+		protected TerminalCategoryEnum m_eSerialCategory = TerminalCategoryEnum.SerialGeneric;
 		protected DialFrameHelperList m_dfhDialFrames = new DialFrameHelperList();
 
 		public SerialConnectionEditForm(ICommsDAO ifCommsDAO, 
@@ -99,7 +99,7 @@ namespace EncoreClientDashboard.Connections
 		{
 			// Get hold of serial settings
 			SerialSettings settings = (SerialSettings)m_bsConnection;
-			if (m_bsConnection.Category == TerminalCategoryEnum.QUALCOMM)
+			if (m_bsConnection.Category == TerminalCategoryEnum.XGate)
 			{
 				gbSettings.Enabled = false;
 			}
@@ -159,10 +159,10 @@ namespace EncoreClientDashboard.Connections
 			SerialSettings settings = (SerialSettings)m_bsConnection;
 			settings.Number = cmbDialNumber.Text;
 			settings.Prefix = cmbPrefix.Text;
-			if (m_bsConnection.Category != TerminalCategoryEnum.QUALCOMM)
+			if (m_bsConnection.Category != TerminalCategoryEnum.XGate)
 			{
 				// SelectedItem is null when nothing was picked, and ToString would then throw; the
-				// COM list is only filled for non-QUALCOMM connections, which this check matches.
+				// COM list is only filled for non-XGate connections, which this check matches.
 				settings.COMPort = cmbCOMPort.SelectedItem.ToString();
 				settings.BaudRate = cmbBaudRate.SelectedItem.ToString();
 			}

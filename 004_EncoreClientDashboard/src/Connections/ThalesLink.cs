@@ -93,7 +93,7 @@ namespace EncoreClientDashboard.Connections
         /// <returns></returns>
         protected override TerminalCategoryEnum GetTerminalCategory()
         {
-            return TerminalCategoryEnum.ThalesLink;
+            return TerminalCategoryEnum.IridiumCertus;
         }
 
         /// <summary>

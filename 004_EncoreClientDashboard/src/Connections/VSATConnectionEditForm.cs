@@ -103,7 +103,7 @@ namespace EncoreClientDashboard.Connections
         /// <returns></returns>
         protected override TerminalCategoryEnum GetTerminalCategory()
         {
-            return TerminalCategoryEnum.VSAT;
+            return TerminalCategoryEnum.VSat;
         }
 
         /// <summary>

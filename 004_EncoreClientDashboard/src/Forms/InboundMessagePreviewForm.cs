@@ -273,32 +273,32 @@ namespace EncoreClientDashboard.Forms
             // Any other state leaves the row in its current group.
             switch ( dynamicStateEnum )
             {
-                case DynamicStateEnum.dsPending:
+                case DynamicStateEnum.Pending:
                     {
                         lviHeader.Group = elvPreviewMessages.Groups["lvgPending"];
                         break;
                     }
-                case DynamicStateEnum.dsCollect:
+                case DynamicStateEnum.Collect:
                     {
                         lviHeader.Group = elvPreviewMessages.Groups["lvgCollect"];
                         break;
                     }
-                case DynamicStateEnum.dsComplete:
+                case DynamicStateEnum.Complete:
                     {
                         lviHeader.Group = elvPreviewMessages.Groups["lvgComplete"];
                         break;
                     }
-                case DynamicStateEnum.dsHold:
+                case DynamicStateEnum.Hold:
                     {
                         lviHeader.Group = elvPreviewMessages.Groups["lvgHold"];
                         break;
                     }
-                case DynamicStateEnum.dsReject:
+                case DynamicStateEnum.Reject:
                     {
                         lviHeader.Group = elvPreviewMessages.Groups["lvgReject"];
                         break;
                     }
-                case DynamicStateEnum.dsTransferring:
+                case DynamicStateEnum.Transferring:
                     {
                         lviHeader.Group = elvPreviewMessages.Groups["lvgTransferring"];
                         break;
@@ -342,34 +342,34 @@ namespace EncoreClientDashboard.Forms
             {
                 switch ( dynamicHeaders.DynamicState )
                 {
-                    case DynamicStateEnum.dsPending:
+                    case DynamicStateEnum.Pending:
                         {
                             bCollect = true;
                             bHold = true;
                             bReject = true;
                             break;
                         }
-                    case DynamicStateEnum.dsCollect:
-                    case DynamicStateEnum.dsTransferring:
+                    case DynamicStateEnum.Collect:
+                    case DynamicStateEnum.Transferring:
                         {
                             bHold = true;
                             bReject = true;
                             break;
                         }
-                    case DynamicStateEnum.dsHold:
+                    case DynamicStateEnum.Hold:
                         {
                             bCollect = true;
                             bReject = true;
                             break;
                         }
-                    case DynamicStateEnum.dsReject:
+                    case DynamicStateEnum.Reject:
                         {
                             bCollect = true;
                             bHold = true;
                             break;
                         }
                     // Completed messages allow no action on the selected row.
-                    case DynamicStateEnum.dsComplete:
+                    case DynamicStateEnum.Complete:
                         {
                             break;
                         }
@@ -420,7 +420,7 @@ namespace EncoreClientDashboard.Forms
                     UpdateDynamiceListViewItemGroup(lviItem, eNewState);
 
                     List<string> data = new List<string>();
-                    if ( eNewState == DynamicStateEnum.dsReject )
+                    if ( eNewState == DynamicStateEnum.Reject )
                     {
                         // The reject flag always comes first, then the reason if there is one.
                         // Silent reject sends ["False"], reject with NDR sends ["True"], reject
@@ -474,13 +474,13 @@ namespace EncoreClientDashboard.Forms
                     // DynamicState changes only when the server sends a state event, so rows moved
                     // locally but not yet confirmed still count as Pending here and are included
                     // again.
-                    if ( dhSelectedHeader.DynamicState == DynamicStateEnum.dsPending )
+                    if ( dhSelectedHeader.DynamicState == DynamicStateEnum.Pending )
                     {
                         dhSelectedHeader.Edited = true;
                         UpdateDynamiceListViewItemGroup(lviItem, eNewState);
 
                         List<string> data = new List<string>();
-                        if ( eNewState == DynamicStateEnum.dsReject )
+                        if ( eNewState == DynamicStateEnum.Reject )
                         {
                             data.Add(bNDR.ToString());
                         }
@@ -506,12 +506,12 @@ namespace EncoreClientDashboard.Forms
 
         private void Collect_Handler(object sender, EventArgs e)
         {
-            UpdateDynamicHeaderState(DynamicStateEnum.dsCollect);
+            UpdateDynamicHeaderState(DynamicStateEnum.Collect);
         }
 
         private void Hold_Handler(object sender, EventArgs e)
         {
-            UpdateDynamicHeaderState(DynamicStateEnum.dsHold);
+            UpdateDynamicHeaderState(DynamicStateEnum.Hold);
         }
 
         private void Delete_Handler(object sender, EventArgs e)
@@ -521,7 +521,7 @@ namespace EncoreClientDashboard.Forms
             if ( HelperUtils.ConfirmationDialog( String.Format("{0}\n{1}", EncoreClientDashboard.Properties.Resources.ConfirmMessageDelete, EncoreClientDashboard.Properties.Resources.NoNDR),
                                                  EncoreClientDashboard.Properties.Resources.PleaseConfirmCaption) )
             {
-                UpdateDynamicHeaderState(DynamicStateEnum.dsReject, false, string.Empty);
+                UpdateDynamicHeaderState(DynamicStateEnum.Reject, false, string.Empty);
             }
         }
 
@@ -532,7 +532,7 @@ namespace EncoreClientDashboard.Forms
             {
                 // Same confirmation as silent reject, but the sender gets a delivery failure
                 // notice.
-                UpdateDynamicHeaderState(DynamicStateEnum.dsReject, true, string.Empty);
+                UpdateDynamicHeaderState(DynamicStateEnum.Reject, true, string.Empty);
             }
         }
 
@@ -546,7 +546,7 @@ namespace EncoreClientDashboard.Forms
                 m_rmfForm = rejectMessage;
                 if ( rejectMessage.ShowDialog() == DialogResult.OK )
                 {
-                    UpdateDynamicHeaderState(DynamicStateEnum.dsReject, true, rejectMessage.Reason);
+                    UpdateDynamicHeaderState(DynamicStateEnum.Reject, true, rejectMessage.Reason);
                 }
                 m_rmfForm = null;
             }
@@ -569,7 +569,7 @@ namespace EncoreClientDashboard.Forms
 
         private void CollectAll_Handler(object sender, EventArgs e)
         {
-            UpdateAllDynamicHeaderState(DynamicStateEnum.dsCollect);
+            UpdateAllDynamicHeaderState(DynamicStateEnum.Collect);
         }
 
         public void CloseRejectForm()

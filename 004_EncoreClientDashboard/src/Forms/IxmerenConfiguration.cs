@@ -222,19 +222,19 @@ namespace EncoreClientDashboard.Forms
             }
 
             // See if we can find the POP3 users based upon service
-            UserData rafPop3User = users.FindByPOP3Service(POP3Service.RAF);
+            UserData rafPop3User = users.FindByPOP3Service(POP3Service.RAFT);
             // If no user has the service yet, a user with the matching name is proposed instead.
             // This is only a suggestion and is not saved until Finish.
             if (rafPop3User == null) // Do it on username
             {
                 rafPop3User = users.FindByUsername("raft");
             }
-            UserData nod32Pop3User = users.FindByPOP3Service(POP3Service.NOD32);
+            UserData nod32Pop3User = users.FindByPOP3Service(POP3Service.Sentinel);
             if (nod32Pop3User == null) // Do it on username
             {
                 nod32Pop3User = users.FindByUsername("nod32");
             }
-            UserData enoad32Pop3User = users.FindByPOP3Service(POP3Service.ENOADPlus);
+            UserData enoad32Pop3User = users.FindByPOP3Service(POP3Service.eNOAD);
             if (enoad32Pop3User == null) // Do it on username
             {
                 enoad32Pop3User = users.FindByUsername("enoad");
@@ -448,14 +448,14 @@ namespace EncoreClientDashboard.Forms
             UserData selectedENOADPop3User = cmbENOADPlusAccount.SelectedItem as UserData;
 
             // Find the current POP3 users for the services
-            UserData rafPop3User = users.FindByPOP3Service(POP3Service.RAF);
-            UserData nod32Pop3User = users.FindByPOP3Service(POP3Service.NOD32);
-            UserData enoadpPop3User = users.FindByPOP3Service(POP3Service.ENOADPlus);
+            UserData rafPop3User = users.FindByPOP3Service(POP3Service.RAFT);
+            UserData nod32Pop3User = users.FindByPOP3Service(POP3Service.Sentinel);
+            UserData enoadpPop3User = users.FindByPOP3Service(POP3Service.eNOAD);
 
             // Update the users POP3 service with the user selection
-            UpdateUserPOP3Service(selectedRafPop3User, rafPop3User, POP3Service.RAF);
-            UpdateUserPOP3Service(selectedNod32Pop3User, nod32Pop3User, POP3Service.NOD32);
-            UpdateUserPOP3Service(selectedENOADPop3User, enoadpPop3User, POP3Service.ENOADPlus);
+            UpdateUserPOP3Service(selectedRafPop3User, rafPop3User, POP3Service.RAFT);
+            UpdateUserPOP3Service(selectedNod32Pop3User, nod32Pop3User, POP3Service.Sentinel);
+            UpdateUserPOP3Service(selectedENOADPop3User, enoadpPop3User, POP3Service.eNOAD);
 
             // Prevent database version changes for settings
             _clientMailSettings.SuppressDBVersionChange();

@@ -1,12 +1,9 @@
 using System;
 using System.Windows.Forms;
 using EncoreControls;
-using EncoreControls.Interfaces;
 
-using EncoreClientDashboard.Classes;
 using EncoreClientLibrary.Interfaces;
 using EncoreClientLibrary.Types;
-using EncoreClientLibrary.Types.Settings;
 using System.Diagnostics;
 using EncoreClientLibrary.Classes;
 using EncoreClientDashboard.Properties;

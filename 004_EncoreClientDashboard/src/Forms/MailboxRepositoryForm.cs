@@ -65,7 +65,7 @@ namespace EncoreClientDashboard.Forms {
             // setting.
             btnRunIntegrityCheck.Enabled = enabled;
             if (enabled) {
-                SetMailboxRepositoryScanState(MailboxRepositoryScanStatesEnum.Enabled);
+                SetMailboxRepositoryScanState(MailboxRepositoryScanStatesEnum.Stopped);
             } else {
                 SetMailboxRepositoryScanState(MailboxRepositoryScanStatesEnum.Disabled);
             }
@@ -82,10 +82,10 @@ namespace EncoreClientDashboard.Forms {
         }
 
         private void btnRunMailboxRepositoryScan_Click(object sender, EventArgs e) {
-            // A scan starts only from the Enabled state, so a click while a scan is running or
+            // A scan starts only from the idle Stopped state, so a click while a scan is running or
             // while scanning is disabled does nothing.
-            if (this.GetMailboxRepositoryScanState() == MailboxRepositoryScanStatesEnum.Enabled) {
-                this.SetMailboxRepositoryScanState(MailboxRepositoryScanStatesEnum.RunningScan);
+            if (this.GetMailboxRepositoryScanState() == MailboxRepositoryScanStatesEnum.Stopped) {
+                this.SetMailboxRepositoryScanState(MailboxRepositoryScanStatesEnum.Pending);
                 // The button stays disabled until OnMailboxRepositoryScanCompleteEvent re-enables
                 // it.
                 btnRunIntegrityCheck.Enabled = false;
@@ -94,8 +94,8 @@ namespace EncoreClientDashboard.Forms {
         }
 
         private void OnMailboxRepositoryScanCompleteEvent(object sender, MailboxRepositoryScanEventArgs e) {
-            // now that the scan is complete, revert back to 'Enabled' state
-            this.SetMailboxRepositoryScanState(MailboxRepositoryScanStatesEnum.Enabled);
+            // now that the scan is complete, revert back to the idle 'Stopped' state
+            this.SetMailboxRepositoryScanState(MailboxRepositoryScanStatesEnum.Stopped);
             // The completion event may be raised off the UI thread, so the button update is
             // marshalled to the thread that owns the control through BeginInvoke.
             btnRunIntegrityCheck.BeginInvoke(new Action(() => {

@@ -288,7 +288,7 @@ namespace EncoreClientDashboard.Forms
             // Lookup the assigned users for POP3 synchronisation
             UserData raftUser = userList.FindByPOP3Service(POP3Service.RAFT);
             UserData sentinelUser = userList.FindByPOP3Service(POP3Service.Sentinel);
-            UserData enoadplusUser = userList.FindByPOP3Service(POP3Service.eNOADPlus);
+            UserData enoadplusUser = userList.FindByPOP3Service(POP3Service.eNOAD);
 
             // Set the POP3 services combo box to the configured user and default option if nothing has been set
             SetPOP3ServiceCombo(cmbRAFTAccount, _noSynchronisation, raftUser);
@@ -313,7 +313,7 @@ namespace EncoreClientDashboard.Forms
             cbPOP3.Checked = m_Client.EncoreServices.HasFlag(EncoreServicesEnum.POP3);
             cbSMTP.Checked = m_Client.EncoreServices.HasFlag(EncoreServicesEnum.SMTP);
             cbIMAP.Checked = m_Client.EncoreServices.HasFlag(EncoreServicesEnum.IMAP);
-            cbWebMail.Checked = m_Client.EncoreServices.HasFlag(EncoreServicesEnum.WebMail);
+            cbWebMail.Checked = m_Client.EncoreServices.HasFlag(EncoreServicesEnum.Webmail);
 
             // Mailbag Repair
             enableMailbagRepairCheckBox.Checked = m_Client.EnableMailbagRepair;
@@ -494,11 +494,11 @@ namespace EncoreClientDashboard.Forms
 
             UserData currentUserForRAFT = userList.FindByPOP3Service(POP3Service.RAFT);
             UserData currentUserForSentinel = userList.FindByPOP3Service(POP3Service.Sentinel);
-            UserData currentUserForENOADPlus = userList.FindByPOP3Service(POP3Service.eNOADPlus);
+            UserData currentUserForENOADPlus = userList.FindByPOP3Service(POP3Service.eNOAD);
 
             UpdateUserPOP3Service(selectedRAFTsUser, currentUserForRAFT, POP3Service.RAFT);
             UpdateUserPOP3Service(selectedSentinelsUser, currentUserForSentinel, POP3Service.Sentinel);
-            UpdateUserPOP3Service(selectedENOADPlussUser, currentUserForENOADPlus, POP3Service.eNOADPlus);
+            UpdateUserPOP3Service(selectedENOADPlussUser, currentUserForENOADPlus, POP3Service.eNOAD);
         }
 
         /// <summary>
@@ -940,7 +940,7 @@ namespace EncoreClientDashboard.Forms
                 }
                 else if (check == cbWebMail)
                 {
-                    change = EncoreServicesEnum.WebMail;
+                    change = EncoreServicesEnum.Webmail;
                 }
 
                 // Update the services enumeration flags

@@ -88,25 +88,24 @@ namespace EncoreClientDashboard.Forms
 
             switch (eUnit)
             {
-                case AirtimeUnit.perHour:
+                case AirtimeUnit.Minute:
                     AddAirtimeIncrement(AirtimeIncrement.Seconds);
                     AddAirtimeIncrement(AirtimeIncrement.Minutes);
                     break;
-                case AirtimeUnit.perMinute:
+                case AirtimeUnit.Second:
                     AddAirtimeIncrement(AirtimeIncrement.Seconds);
                     break;
-                case AirtimeUnit.perMegabyte:
+                case AirtimeUnit.KiloByte:
                     AddAirtimeIncrement(AirtimeIncrement.Bytes);
-                    AddAirtimeIncrement(AirtimeIncrement.Kilobytes);
+                    AddAirtimeIncrement(AirtimeIncrement.KiloBytes);
                     break;
-                case AirtimeUnit.perGigabyte:
-                    AddAirtimeIncrement(AirtimeIncrement.Megabytes);
-                    AddAirtimeIncrement(AirtimeIncrement.Gigabytes);
+                case AirtimeUnit.MegaByte:
+                    AddAirtimeIncrement(AirtimeIncrement.KiloBytes);
+                    AddAirtimeIncrement(AirtimeIncrement.MegaBytes);
                     break;
-                case AirtimeUnit.perterabyte:
-                    AddAirtimeIncrement(AirtimeIncrement.Megabytes);
-                    AddAirtimeIncrement(AirtimeIncrement.Gigabytes);
-                    AddAirtimeIncrement(AirtimeIncrement.Terabytes);
+                case AirtimeUnit.MegaBit:
+                    AddAirtimeIncrement(AirtimeIncrement.Bits);
+                    AddAirtimeIncrement(AirtimeIncrement.MegaBits);
                     break;
             }
 
@@ -129,13 +128,13 @@ namespace EncoreClientDashboard.Forms
 
             switch(eUnit)
             {
-                case AirtimeUnit.perMinute:
-                case AirtimeUnit.perHour:
+                case AirtimeUnit.Minute:
+                case AirtimeUnit.Second:
                     bModem = true;
                     break;
-                case AirtimeUnit.perMegabyte:
-                case AirtimeUnit.perGigabyte:
-                case AirtimeUnit.perterabyte:
+                case AirtimeUnit.KiloByte:
+                case AirtimeUnit.MegaByte:
+                case AirtimeUnit.MegaBit:
                     bIP = true;
                     break;
                 default:

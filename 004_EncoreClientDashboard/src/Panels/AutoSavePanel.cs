@@ -110,7 +110,7 @@ namespace EncoreClientDashboard.Panels
 
         private void OnAutoSaveEvent(EncoreAutoSaveEventArgs e)
         {
-            using (TraceLogger tl = TraceLogger.LogEntryExit(5, "AutoSavePanel::OnAutoSaveEvent()"))
+            using (var tl = TraceLogger.LogEntryExit(5, "AutoSavePanel::OnAutoSaveEvent()"))
             {
                 RefreshListView();
             }

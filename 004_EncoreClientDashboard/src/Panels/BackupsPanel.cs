@@ -59,7 +59,7 @@ namespace EncoreClientDashboard.Panels
 
         /// <summary>
         /// This runs on whatever thread raises the DAO event. Invoke marshals the work onto the UI
-        /// thread before any control is touched. Only the Scheduled and Complete statuses clear the
+        /// thread before any control is touched. Only the Pending and Complete statuses clear the
         /// in-progress flag; every other status sets it.
         /// </summary>
         private void m_ifBackupInfoDAO_OnBackupStatusStateEvent(object sender, BackupStatusStateEventArgs e)
@@ -69,7 +69,7 @@ namespace EncoreClientDashboard.Panels
                 BackupStatus status = e.Helper.backupInfo.BackupStatus;
                 switch (status)
                 {
-                    case BackupStatus.Scheduled:
+                    case BackupStatus.Pending:
                     case BackupStatus.Complete:
                         _backupInProgress = false;
                         break;
@@ -104,8 +104,6 @@ namespace EncoreClientDashboard.Panels
 
         private void HandleSettingsUpdate()
         {
-            bool isAdmin = Resources.Enabled;
-
             // The list is only filled once a backup DAO has been supplied, so a panel without one
             // simply stays empty.
             if (_backupInfoDAO != null)
@@ -187,7 +185,7 @@ namespace EncoreClientDashboard.Panels
             {
                 BackupInfo backup = elvBackups.SelectedItemTag as BackupInfo;
 
-                if ((backup != null) && !backup.BackupStatus.Equals(BackupStatus.InProgress))
+                if ((backup != null) && !backup.BackupStatus.Equals(BackupStatus.Started))
                 {
                     tsbRestore.Enabled = true;
                     tsbExportBackup.Enabled = true;

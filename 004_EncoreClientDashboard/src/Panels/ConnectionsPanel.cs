@@ -137,36 +137,36 @@ namespace EncoreClientDashboard.Panels
             {
                 ListViewGroup group = null;
 
-                // Each case must match a group Name set in InitializeComponent. FalconIII has no
+                // Each case must match a group Name set in InitializeComponent. IridiumCertus has no
                 // group here, so its connections fall to the default branch and are shown with a
                 // null group, outside the named groups.
                 switch (item.Category)
                 {
-                    case TerminalCategoryEnum.InmarsatB:
+                    case TerminalCategoryEnum.SerialInmarsatB:
                         group = elvConnections.Groups["lvgInmarsatB"];
                         break;
-                    case TerminalCategoryEnum.InmarsatM:
+                    case TerminalCategoryEnum.SerialInmarsatM:
                         group = elvConnections.Groups["lvgInmarsatM"];
                         break;
-                    case TerminalCategoryEnum.InmarsatMiniM:
+                    case TerminalCategoryEnum.SerialInmarsatMiniM:
                         group = elvConnections.Groups["lvgInmarsatMiniM"];
                         break;
-                    case TerminalCategoryEnum.Fleet:
+                    case TerminalCategoryEnum.SerialInmarsatFleet:
                         group = elvConnections.Groups["lvgInmarsatFleet"];
                         break;
                     case TerminalCategoryEnum.FleetBroadband:
                         group = elvConnections.Groups["lvgFleetBroadband"];
                         break;
-                    case TerminalCategoryEnum.MobileGsm:
+                    case TerminalCategoryEnum.SerialMobileGSM:
                         group = elvConnections.Groups["lvgMobileGSM"];
                         break;
-                    case TerminalCategoryEnum.Iridium:
+                    case TerminalCategoryEnum.SerialIridium:
                         group = elvConnections.Groups["lvgIridium"];
                         break;
-                    case TerminalCategoryEnum.IP:
+                    case TerminalCategoryEnum.Internet:
                         group = elvConnections.Groups["lvgInternet"];
                         break;
-                    case TerminalCategoryEnum.ISDNHDLC:
+                    case TerminalCategoryEnum.SerialISDNHDLC:
                         group = elvConnections.Groups["lvgISDNHDLC"];
                         break;
                     case TerminalCategoryEnum.SerialGeneric:
@@ -334,7 +334,7 @@ namespace EncoreClientDashboard.Panels
                 // SerialConnectionEditForm. A category not listed here opens nothing.
                 switch (category)
                 {
-                    case TerminalCategoryEnum.IP:
+                    case TerminalCategoryEnum.Internet:
                         using (IPConnectionEditForm dlg = new IPConnectionEditForm(m_ifCommsDAO, m_ifMailbagDAO, m_ifMailSettingsDAO, m_ifTariff, settings, bCopy))
                         {
                             dlg.ShowDialog();
@@ -349,13 +349,13 @@ namespace EncoreClientDashboard.Panels
                         }
                         break;
 
-                    case TerminalCategoryEnum.ISDNHDLC:
-                    case TerminalCategoryEnum.InmarsatB:
-                    case TerminalCategoryEnum.InmarsatM:
-                    case TerminalCategoryEnum.InmarsatMiniM:
-                    case TerminalCategoryEnum.Fleet:
-                    case TerminalCategoryEnum.Iridium:
-                    case TerminalCategoryEnum.MobileGsm:
+                    case TerminalCategoryEnum.SerialISDNHDLC:
+                    case TerminalCategoryEnum.SerialInmarsatB:
+                    case TerminalCategoryEnum.SerialInmarsatM:
+                    case TerminalCategoryEnum.SerialInmarsatMiniM:
+                    case TerminalCategoryEnum.SerialInmarsatFleet:
+                    case TerminalCategoryEnum.SerialIridium:
+                    case TerminalCategoryEnum.SerialMobileGSM:
                     case TerminalCategoryEnum.SerialGeneric:
                     case TerminalCategoryEnum.ISDNCAPI:
                         using (SerialConnectionEditForm dlg = new SerialConnectionEditForm(m_ifCommsDAO, m_ifMailbagDAO, m_ifMailSettingsDAO, m_ifTariff, settings, bCopy))
@@ -379,8 +379,8 @@ namespace EncoreClientDashboard.Panels
                         }
                         break;
 
-                    case TerminalCategoryEnum.FalconIII:
-                        // FalconIII connections are told apart by their TerminalType string, which
+                    case TerminalCategoryEnum.IridiumCertus:
+                        // IridiumCertus connections are told apart by their TerminalType string, which
                         // must match these literals exactly; any other terminal type opens no
                         // dialog.
                         switch (settings.TerminalType)

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using EncoreClientLibrary;
 using EncoreClientLibrary.Types;
 using EncoreClientLibrary.Interfaces;
-using EncoreClientLibrary.Threads;
 using EncoreClientDashboard.Properties;
 using EncoreClientDashboard.Forms;
 using EncoreClientLibrary.Settings;
@@ -100,7 +99,7 @@ namespace EncoreClientDashboard.Panels
             pnlDataTransferControls.Visible = true;
             GTLicence enabledTypes = m_ifMailSettingsDAO.GetLicence();
             m_lMailbags.Clear();
-            m_lMailbags.AddRange(m_ifMailbagDAO.GetMailbagList());
+            m_lMailbags.AddRange(m_ifMailbagDAO.GetMailbagList(0));
             cmbMailbags.Items.Clear();
             // Index 0 is always the default mailbag entry. StartSession and
             // cmbConnections_SelectedIndexChanged both treat index 0 as "use default" and any
@@ -137,10 +136,10 @@ namespace EncoreClientDashboard.Panels
             TariffList tlTariffList = new TariffList();
             if (enabledTypes.Tariffs)
             {
-                tlTariffList = m_ifTariff.GetTariffList();
+                tlTariffList = m_ifTariff.GetTariffList(0);
             }
 
-            MailboxState mbState = m_ifMailbagDAO.GetMailboxState();
+            MailboxState mbState = m_ifMailbagDAO.GetMailboxState(0);
             // A missing mailbox state counts as size 0 for the connection/tariff helpers.
             ulong ulMailboxSize = 0;
             if (mbState != null)
@@ -183,7 +182,7 @@ namespace EncoreClientDashboard.Panels
 
             // Show the locked warning only while the mailbox reports Locked. It is hidden again on
             // the next refresh once the lock clears.
-            if (m_ifMailbagDAO.GetMailboxState().State == MailboxStateEnum.Locked)
+            if (m_ifMailbagDAO.GetMailboxState(0).State == MailboxStateEnum.LockedByAdministrator)
             {
                 lblMailboxLockedWarning.Visible = true;
             }
@@ -348,27 +347,27 @@ namespace EncoreClientDashboard.Panels
 
         private void btnHome_Click(object sender, EventArgs e)
         {
-            FirePanelChangeEvent(PanelType.Home);
+            FirePanelChangeEvent(PanelType.HomePanel);
         }
 
         private void btnLaunchWebmail_Click(object sender, EventArgs e)
         {
-            FirePanelChangeEvent(PanelType.Webmail);
+            FirePanelChangeEvent(PanelType.LaunchWebmailPanel);
         }
 
         private void btnOutboundMessages_Click(object sender, EventArgs e)
         {
-            FirePanelChangeEvent(PanelType.Outbound);
+            FirePanelChangeEvent(PanelType.OutboundMessagesPanel);
         }
 
         private void btnSettings_Click(object sender, EventArgs e)
         {
-            FirePanelChangeEvent(PanelType.Settings);
+            FirePanelChangeEvent(PanelType.SettingsPanel);
         }
 
         private void btnHelp_Click(object sender, EventArgs e)
         {
-            FirePanelChangeEvent(PanelType.Help);
+            FirePanelChangeEvent(PanelType.HelpPanel);
         }
 
         private void DataTransferPanel_Load(object sender, EventArgs e)

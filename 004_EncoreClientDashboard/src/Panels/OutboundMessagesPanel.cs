@@ -34,7 +34,7 @@ namespace EncoreClientDashboard.Panels
                 bool bRtn = false;
                 if(m_MailboxState != null)
                 {
-                    bRtn = (m_MailboxState.State == MailboxStateEnum.Locked);
+                    bRtn = (m_MailboxState.State == MailboxStateEnum.LockedByAdministrator);
                 }
                 return bRtn;
             }
@@ -159,19 +159,19 @@ namespace EncoreClientDashboard.Panels
         /// <summary>
         /// Rebuilds the status text and toolbar buttons from m_MailboxState, which must be non-null
         /// here. Only the buttons valid for the current state are shown. For example, Locked shows
-        /// Commit and Revert, while Held, Committable and Reverting show only Free.
+        /// Commit and Revert, while Waiting, Compressing and Busy show only Free.
         /// </summary>
         private void UpdateStateDisplay()
         {
             string strState = m_MailboxState.State.ToString();
             
-            if (m_MailboxState.State == MailboxStateEnum.Locked)
+            if (m_MailboxState.State == MailboxStateEnum.LockedByAdministrator)
             {
                 strState = Properties.Resources.LockedTitleCase;
             }
 
-            // Every state except Normal shows when it began, e.g. "Held at 14:05".
-            if (m_MailboxState.State != MailboxStateEnum.Normal)
+            // Every state except Available shows when it began, e.g. "Waiting at 14:05".
+            if (m_MailboxState.State != MailboxStateEnum.Available)
             {
                  strState += string.Format(" {0} {1}", Properties.Resources.At, m_MailboxState.StateChangeTime.ToShortTimeString());
             }
@@ -186,19 +186,19 @@ namespace EncoreClientDashboard.Panels
             bool bEnableCommitButton = false;
             bool bEnableRevertButton = false;
 
-            if (m_MailboxState.State == MailboxStateEnum.Normal)
+            if (m_MailboxState.State == MailboxStateEnum.Available)
             {
                 // Has no state 
                 bShowLockButton = true;
                 bEnableLockButton = true;
             }
-            else if (m_MailboxState.State == MailboxStateEnum.Held || m_MailboxState.State == MailboxStateEnum.Committable || m_MailboxState.State == MailboxStateEnum.Reverting)
+            else if (m_MailboxState.State == MailboxStateEnum.Waiting || m_MailboxState.State == MailboxStateEnum.Compressing || m_MailboxState.State == MailboxStateEnum.Busy)
             {
                 // Has FREE state
                 bShowFreeButton = true;
                 bEnableFreeButton = true;
             }
-            else if (m_MailboxState.State == MailboxStateEnum.Locked)
+            else if (m_MailboxState.State == MailboxStateEnum.LockedByAdministrator)
             {
                 // Has REVERT & COMMIT state
                 bShowCommitButton = true;
@@ -291,7 +291,7 @@ namespace EncoreClientDashboard.Panels
                                 lvg = elvOutboundMessages.Groups["lvgHolding"];
                             }
                             break;
-                        case MessageStateEnum.AwaitingApproval:
+                        case MessageStateEnum.Approval:
                             lvg = elvOutboundMessages.Groups["approvalListViewGroup"];
                             break;
                         case MessageStateEnum.Transferring:
@@ -399,7 +399,7 @@ namespace EncoreClientDashboard.Panels
                     }
                     // Awaiting-approval messages can be approved or rejected only when the
                     // logged-on policy allows approving auto-held messages.
-                    if (mh.MessageState == MessageStateEnum.AwaitingApproval && Forms.MainForm.LoggedOnPolicy.ApproveAutoHold)
+                    if (mh.MessageState == MessageStateEnum.Approval && Forms.MainForm.LoggedOnPolicy.ApproveAutoHold)
                     {
                         bEnableRejectMenu = true;
                         bEnableApprove = true;
@@ -439,12 +439,12 @@ namespace EncoreClientDashboard.Panels
 
         private void Queued_Handler(object sender, System.EventArgs e)
         {
-            UpdateMessageState(MessageUpdateEnum.ChangeStateToQueue);
+            UpdateMessageState(MessageUpdateEnum.Queued);
         }
         
         private void Holding_Handler(object sender, System.EventArgs e)
         {
-            UpdateMessageState(MessageUpdateEnum.ChangeStateToHold);
+            UpdateMessageState(MessageUpdateEnum.Holding);
         }
 
         private void UpdateMessageState(MessageUpdateEnum eNewState)
@@ -482,7 +482,7 @@ namespace EncoreClientDashboard.Panels
 
                         List<string> ESCParams = new List<string>();
 
-                        if(eNewState == MessageUpdateEnum.ChangeStateToReject)
+                        if(eNewState == MessageUpdateEnum.Deleted)
                         {
                             ESCParams.Add(bNDR.ToString());
                         }
@@ -497,7 +497,7 @@ namespace EncoreClientDashboard.Panels
                         // Updates build up in m_muUpdate. With immediate commit they are sent
                         // together after the loop, and the list is then emptied so nothing is sent
                         // twice.
-                        m_muUpdate.Add(new MessageUpdate((uint)0, mhHeaders.IDMessageHeader, eNewState, ESCParams));
+                        m_muUpdate.Add(new MessageUpdate(0, mhHeaders.IDMessageHeader, eNewState, ESCParams));
                         
                         if(mhHeaders.Edited == true)
                         {
@@ -582,7 +582,7 @@ namespace EncoreClientDashboard.Panels
         {
             if(HelperUtils.ConfirmationDialog(HelperStrings.ConfirmMessageRejectSilently))
             {
-                UpdateMessageState(MessageUpdateEnum.ChangeStateToReject, false, String.Empty);
+                UpdateMessageState(MessageUpdateEnum.Deleted, false, String.Empty);
             }
         }
 
@@ -590,7 +590,7 @@ namespace EncoreClientDashboard.Panels
         {
             if(HelperUtils.ConfirmationDialog(HelperStrings.ConfirmMessageRejectWithNDR))
             {
-                UpdateMessageState(MessageUpdateEnum.ChangeStateToReject, true, String.Empty);
+                UpdateMessageState(MessageUpdateEnum.Deleted, true, String.Empty);
             }
         }
 
@@ -600,7 +600,7 @@ namespace EncoreClientDashboard.Panels
             {
                 if(rejectMessageForm.ShowDialog() == DialogResult.OK)
                 {
-                    UpdateMessageState(MessageUpdateEnum.ChangeStateToReject, true, rejectMessageForm.Reason);
+                    UpdateMessageState(MessageUpdateEnum.Deleted, true, rejectMessageForm.Reason);
                 }
             }
         }
@@ -610,15 +610,13 @@ namespace EncoreClientDashboard.Panels
             // The button is disabled at once to stop repeated requests. It becomes usable again
             // only when a state event or refresh runs UpdateStateDisplay.
             this.tsbLockMailbox.Enabled = false;
-            m_ifMailbagDAO.UpdateMailboxState(0, MailboxStateUpdateEnum.Locked, 0);
+            m_ifMailbagDAO.UpdateMailboxState(0, MailboxStateUpdateEnum.Lock, 0);
         }
 
         private void tsbFreeMailbag_Click(object sender, System.EventArgs e)
         {
             this.tsbFreeMailbox.Enabled = false;
-            // Freeing the mailbox requests the Held state, which then shows only the Free button
-            // until the state moves on.
-            m_ifMailbagDAO.UpdateMailboxState(0, MailboxStateUpdateEnum.Held, 0);
+            m_ifMailbagDAO.UpdateMailboxState(0, MailboxStateUpdateEnum.Free, 0);
         }
 
         private void tsbCommitMailbox_Click(object sender, System.EventArgs e)
@@ -626,14 +624,14 @@ namespace EncoreClientDashboard.Panels
             // Both Commit and Revert are disabled, since either one ends the Locked state.
             this.tsbCommitMailbox.Enabled = false;
             this.tsbRevertMailbox.Enabled = false;
-            m_ifMailbagDAO.UpdateMailboxState(0, MailboxStateUpdateEnum.Committable, 0);
+            m_ifMailbagDAO.UpdateMailboxState(0, MailboxStateUpdateEnum.Commit, 0);
         }
 
         private void tsbRevertMailbox_Click(object sender, System.EventArgs e)
         {
             this.tsbCommitMailbox.Enabled = false;
             this.tsbRevertMailbox.Enabled = false;
-            m_ifMailbagDAO.UpdateMailboxState(0, MailboxStateUpdateEnum.Reverting, 0);
+            m_ifMailbagDAO.UpdateMailboxState(0, MailboxStateUpdateEnum.Revert, 0);
         }
 
         private void cmsMessages_Opening(object sender, System.ComponentModel.CancelEventArgs e)
@@ -742,7 +740,7 @@ namespace EncoreClientDashboard.Panels
 
             if(m_MailboxState != null)
             {
-                if(m_MailboxState.State == MailboxStateEnum.Locked)
+                if(m_MailboxState.State == MailboxStateEnum.LockedByAdministrator)
                 {
                     bRtn = HelperUtils.ConfirmationDialog(Properties.Resources.ConfirmMailboxLock);
                 }
@@ -872,7 +870,7 @@ namespace EncoreClientDashboard.Panels
         private void approveToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // Approving a message moves it to the Queued state.
-            UpdateMessageState(MessageUpdateEnum.ChangeStateToQueue);
+            UpdateMessageState(MessageUpdateEnum.Queued);
         }
 
         protected override void Dispose(bool disposing)

@@ -323,27 +323,27 @@ namespace EncoreClientDashboard.Panels
 
         private void btnHome_Click(object sender, EventArgs e)
         {
-            FirePanelChangeEvent(PanelType.hpHome);
+            FirePanelChangeEvent(PanelType.HomePanel);
         }
 
         private void btnLaunchWebmail_Click(object sender, EventArgs e)
         {
-            FirePanelChangeEvent(PanelType.hpLaunchWebmail);
+            FirePanelChangeEvent(PanelType.LaunchWebmailPanel);
         }
 
         private void btnOutboundMessages_Click(object sender, EventArgs e)
         {
-            FirePanelChangeEvent(PanelType.hpOutboundMessages);
+            FirePanelChangeEvent(PanelType.OutboundMessagesPanel);
         }
 
         private void btnDataTransfer_Click(object sender, EventArgs e)
         {
-            FirePanelChangeEvent(PanelType.hpDataTransfer);
+            FirePanelChangeEvent(PanelType.DataTransferPanel);
         }
 
         private void btnHelp_Click(object sender, EventArgs e)
         {
-            FirePanelChangeEvent(PanelType.hpHelp);
+            FirePanelChangeEvent(PanelType.HelpPanel);
         }
 
         /// <summary>
