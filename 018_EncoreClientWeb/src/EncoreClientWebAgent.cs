@@ -47,6 +47,10 @@ namespace EncoreClientWeb {
         protected override void OnStart(string[] args) {
             // mRunning guards against starting twice; OnStop checks it the same way.
             if (!mRunning) {
+                // A stop cancelled the previous token, so each start gets a new one.
+                if (_cancellationToken.IsCancellationRequested) {
+                    _cancellationToken = new CancellationTokenSource();
+                }
                 FirewallHelper.AddTCPInbound("EncoreClientWeb", 50144);
                 // The wait loop runs on a pool thread so OnStart returns before the service
                 // control manager times out; it ends once a host exists or OnStop cancels the
@@ -112,11 +116,14 @@ namespace EncoreClientWeb {
             // 
             // scEncoreClientComms
             // 
-            this.scEncoreClientComms.ServiceName = "EncoreClientComms";
+            // Mono's ServiceController throws on this setter; the controller is used nowhere else.
+            if (System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.Windows)) {
+                this.scEncoreClientComms.ServiceName = "EncoreClientComms";
+            }
             // 
             // EncoreClientWebAgent
             // 
-            base.ServiceName = "Encore Client Mail";
+            base.ServiceName = "Encore Client Web";
 
         }
         private System.ServiceProcess.ServiceController scEncoreClientComms;

@@ -95,7 +95,8 @@ namespace EncoreClientLibrary.DAO
         /// </summary>
         public SQLiteConnection GetSQLiteConnection()
         {
-            return new SQLiteConnection(GetSqlConnectionString(), true);
+            // Not joined to an ambient transaction (see SQLiteDatabase).
+            return new SQLiteConnection(GetSqlConnectionString() + "Enlist=false;", true);
         }
 
         /// <summary>

@@ -22,7 +22,11 @@ namespace EncoreLibrary.SQLDBs
         private Object mSynchObj;
         public SQLiteDatabase(string connectionString)
         {
-            mConnectionString = connectionString;
+            // The connections keep their own transactions: one joining an ambient transaction (Mono's WCF leaves one
+            // on a thread that opened a host or a channel) would hold its lock until that one ends.
+            SQLiteConnectionStringBuilder builder = new SQLiteConnectionStringBuilder(connectionString);
+            builder.Enlist = false;
+            mConnectionString = builder.ConnectionString;
             mSynchObj = new Object();
         }
         /// <summary>
