@@ -59,12 +59,12 @@ namespace EncoreClientLibraryWCF
         { }
 
         /// <summary>
-        /// This only reacts to a Faulted channel. If the client is null because Start failed under
+        /// This only reacts to a Faulted channel or a lost session. If the client is null because Start failed under
         /// AutoRecovery, or after Stop, the wrapped call throws NullReferenceException.
         /// </summary>
         protected override void RestoreConnection()
         {
-            if (m_AutoAttachmentDAOClient?.State == CommunicationState.Faulted)
+            if (m_AutoAttachmentDAOClient?.State == CommunicationState.Faulted || SessionLost)
             {
                 Logger.LogError("AutoAttachmentClient: Connection is faulted, Restoring Connection...");
                 // The faulted proxy is abandoned without Abort before Start builds a replacement.

@@ -60,12 +60,12 @@ namespace EncoreClientLibraryWCF
         { }
 
         /// <summary>
-        /// This only rebuilds a channel that is in the Faulted state. A null client, before Start
+        /// This only rebuilds a channel that is in the Faulted state or lost its session. A null client, before Start
         /// or after Stop, is left as it is, and the call that follows then dereferences null.
         /// </summary>
         protected override void RestoreConnection()
         {
-            if (m_AutoSaveDAOClient?.State == CommunicationState.Faulted)
+            if (m_AutoSaveDAOClient?.State == CommunicationState.Faulted || SessionLost)
             {
                 Logger.LogError("AutoSaveClient: Connection is faulted, Restoring Connection...");
                 // The faulted client is dropped without Abort, so Start skips Stop and builds a

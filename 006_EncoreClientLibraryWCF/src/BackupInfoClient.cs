@@ -63,12 +63,12 @@ namespace EncoreClientLibraryWCF
         }
 
         /// <summary>
-        /// Only a Faulted channel is rebuilt. A null client stays null, and the operations below
+        /// Only a Faulted channel or a lost session is rebuilt. A null client stays null, and the operations below
         /// then do nothing and return their defaults.
         /// </summary>
         protected override void RestoreConnection()
         {
-            if (m_Client?.State == CommunicationState.Faulted)
+            if (m_Client?.State == CommunicationState.Faulted || SessionLost)
             {
                 Logger.LogError("BackupInfoClient: Connection is faulted, Restoring Connection...");
                 // The faulted proxy is dropped without Abort; Start then creates and subscribes a

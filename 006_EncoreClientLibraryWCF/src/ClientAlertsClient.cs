@@ -63,11 +63,11 @@ namespace EncoreClientLibraryWCF
         }
 
         /// <summary>
-        /// Only a Faulted channel triggers a rebuild; a null channel is left as it is.
+        /// Only a Faulted channel or a lost session triggers a rebuild; a null channel is left as it is.
         /// </summary>
         protected override void RestoreConnection()
         {
-            if (m_Client?.State == CommunicationState.Faulted)
+            if (m_Client?.State == CommunicationState.Faulted || SessionLost)
             {
                 Logger.LogError("ClientAlertsClient: Connection is faulted, Restoring Connection...");
                 // The faulted proxy is released without Abort, and Start creates and subscribes a

@@ -36,9 +36,9 @@ namespace EncoreClientLibraryWCF
 
         protected override void RestoreConnection() 
         {
-            // Only a faulted channel is rebuilt; a null client is left alone here, so after Stop
+            // Only a faulted channel or a lost session is rebuilt; a null client is left alone here, so after Stop
             // nothing reconnects until Start runs again.
-            if (mMailSettingsDAOClient?.State == CommunicationState.Faulted)
+            if (mMailSettingsDAOClient?.State == CommunicationState.Faulted || SessionLost)
             {
                 Logger.LogError("ClientMailSettingsSync: Connection is faulted, Restoring Connection...");
                 // Clearing the field makes Start build a fresh client, because a faulted WCF

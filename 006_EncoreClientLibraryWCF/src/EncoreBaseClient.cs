@@ -55,6 +55,7 @@ namespace EncoreClientLibraryWCF
                 {
                     if (icOldChannel != value)
                     {
+                        m_strSessionId = value.SessionId;
                         m_icChannel.Faulted += new EventHandler(m_icChannel_Faulted);
                         // A working connection resets the retry budget.
                         m_iRetryCount = 0;
@@ -71,9 +72,22 @@ namespace EncoreClientLibraryWCF
                 bool bConnected = false;
                 if (m_icChannel != null)
                 {
-                    bConnected = (m_icChannel.State == CommunicationState.Opened);
+                    bConnected = (m_icChannel.State == CommunicationState.Opened) && !SessionLost;
                 }
                 return bConnected;
+            }
+        }
+
+        /// <summary>
+        /// True when the service ended the session. Mono never faults a channel: when the service closes or restarts,
+        /// the channel stays Opened and only its session is replaced (a new SessionId), so RestoreConnection checks
+        /// this as well.
+        /// </summary>
+        protected bool SessionLost
+        {
+            get
+            {
+                return m_icChannel != null && m_icChannel.State == CommunicationState.Opened && m_icChannel.SessionId != m_strSessionId;
             }
         }
 
@@ -111,6 +125,7 @@ namespace EncoreClientLibraryWCF
         }
 
         private IClientChannel m_icChannel;
+        private string m_strSessionId;
         /// <summary>
         /// 60 seconds: the wait after five failed retries before the next round.
         /// </summary>

@@ -32,11 +32,11 @@ namespace EncoreClientLibraryWCF
         }
 
         /// <summary>
-        /// Rebuilds the proxy only when it is Faulted; other states are used as they are.
+        /// Rebuilds the proxy only when it is Faulted or lost its session; other states are used as they are.
         /// </summary>
         protected override void RestoreConnection()
         {
-            if (m_Client?.State == CommunicationState.Faulted)
+            if (m_Client?.State == CommunicationState.Faulted || SessionLost)
             {
                 Ixmeren.TraceLib.Logger.LogError($"{nameof(EncoreCommonClient)}: Connection is faulted, Restoring Connection...");
                 m_Client = null;

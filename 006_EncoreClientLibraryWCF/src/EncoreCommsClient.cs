@@ -42,12 +42,12 @@ namespace EncoreClientLibraryWCF
         {
         }
         /// <summary>
-        /// Only a faulted channel is rebuilt. Closed, closing or null clients are left alone, so
+        /// Only a faulted channel or a lost session is rebuilt. Closed, closing or null clients are left alone, so
         /// after Stop the proxy stays down until Start is called explicitly.
         /// </summary>
         protected override void RestoreConnection()
         {
-            if(m_Client?.State == CommunicationState.Faulted)
+            if(m_Client?.State == CommunicationState.Faulted || SessionLost)
             {
                 Logger.LogError("EncoreCommsClient: Connection is faulted, Restoring Connection...");
                 // Start only builds a client when m_Client is null, so the faulted instance must
@@ -536,7 +536,9 @@ namespace EncoreClientLibraryWCF
 				try 
 				{
 					RestoreConnection();
-					result = m_Client.SaveConnection(bsConnection);
+					// Sent as a plain BaseSettings (the same settings): the derived types (IPSettings, FBBSettings...)
+					// are no data contracts the service knows, and it reads the connection from its settings.
+					result = m_Client.SaveConnection(new BaseSettings(bsConnection));
 				}
 				catch(Exception ex)
 				{
@@ -553,7 +555,7 @@ namespace EncoreClientLibraryWCF
 				try 
 				{
 					RestoreConnection();
-					result = m_Client.SaveConnectionOnly(bsConnection);
+					result = m_Client.SaveConnectionOnly(new BaseSettings(bsConnection));
 				}
 				catch(Exception ex)
 				{
@@ -624,7 +626,7 @@ namespace EncoreClientLibraryWCF
 				try
 				{
 					RestoreConnection();
-					result = m_Client.StartSession(bsConnection, strToken);
+					result = m_Client.StartSession(new BaseSettings(bsConnection), strToken);
 				}
 				catch(Exception ex)
 				{
@@ -944,7 +946,7 @@ namespace EncoreClientLibraryWCF
 				try 
 				{
 					RestoreConnection();
-					result = m_Client.SaveTerminal(bsTerminal);
+					result = m_Client.SaveTerminal(new BaseSettings(bsTerminal));
 				}
 				catch(Exception ex)
 				{
@@ -961,7 +963,7 @@ namespace EncoreClientLibraryWCF
 				try 
 				{
 					RestoreConnection();
-					result = m_Client.SaveTerminalOnly(bsTerminal);
+					result = m_Client.SaveTerminalOnly(new BaseSettings(bsTerminal));
 				}
 				catch(Exception ex)
 				{

@@ -48,9 +48,9 @@ namespace EncoreClientLibraryWCF
 
         protected override void RestoreConnection()
         {
-            // Only a Faulted channel is rebuilt here; a Closed or never-started client is left as
+            // Only a Faulted channel or a lost session is rebuilt here; a Closed or never-started client is left as
             // it is, and the callers then skip the call through the null-conditional.
-            if (m_Client?.State == CommunicationState.Faulted) 
+            if (m_Client?.State == CommunicationState.Faulted || SessionLost) 
             {
                 Logger.LogError("EncoreHistoryClient: Connection is faulted, Restoring Connection...");
                 // Clearing the field before Start makes Start build a new proxy instead of calling

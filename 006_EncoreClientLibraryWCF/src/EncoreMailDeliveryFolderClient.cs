@@ -56,12 +56,12 @@ namespace EncoreClientLibraryWCF
         }
 
         /// <summary>
-        /// Rebuilds only a Faulted proxy; a null proxy is not started here, so the calls below then
+        /// Rebuilds only a Faulted proxy or a lost session; a null proxy is not started here, so the calls below then
         /// throw NullReferenceException.
         /// </summary>
         protected override void RestoreConnection()
         {
-            if (m_Client?.State == CommunicationState.Faulted)
+            if (m_Client?.State == CommunicationState.Faulted || SessionLost)
             {
                 Logger.LogError("EncoreMailDeliveryFolderClient: Connection is faulted, Restoring Connection...");
                 // Cleared first so Start creates a new proxy rather than trying to stop the

@@ -393,13 +393,13 @@ namespace EncoreClientLibraryWCF
         }
 
         /// <summary>
-        /// Rebuilds the proxy only when it is Faulted. A null proxy gives a null State through ?.,
+        /// Rebuilds the proxy only when it is Faulted or lost its session. A null proxy gives a null State through ?.,
         /// which is not Faulted, so nothing happens and the caller's next call on the proxy runs
         /// against null.
         /// </summary>
         protected override void RestoreConnection()
         {
-            if (m_MailSettingsClient?.State == CommunicationState.Faulted)
+            if (m_MailSettingsClient?.State == CommunicationState.Faulted || SessionLost)
             {
                 Logger.LogError("EncoreMailSettingsClient: Connection is faulted, Restoring Connection...");
                 // The proxy is cleared first so that Start builds a new one. A faulted WCF channel

@@ -82,13 +82,13 @@ namespace EncoreClientLibraryWCF
         }
 
         /// <summary>
-        /// Rebuilds only a Faulted channel; Created, Opened or Closed channels are left as they
+        /// Rebuilds only a Faulted channel or a lost session; Created, Opened or Closed channels are left as they
         /// are. When m_Client is null the null-conditional yields null, which is not Faulted, so
         /// nothing happens and Start must already have run.
         /// </summary>
         protected override void RestoreConnection()
         {
-            if (m_Client?.State == CommunicationState.Faulted) {
+            if (m_Client?.State == CommunicationState.Faulted || SessionLost) {
                 Logger.LogError("EncoreMailSettingsClientN: Connection is faulted, Restoring Connection...");
                 // Start builds a client only when m_Client is null, so the faulted one must be
                 // dropped first. Otherwise Start would return without reconnecting.

@@ -56,12 +56,12 @@ namespace EncoreClientLibraryWCF
 
 
         /// <summary>
-        /// Only a Faulted proxy is replaced; a Closed or never-started proxy is left as it is, so
+        /// Only a Faulted proxy or a lost session is replaced; a Closed or never-started proxy is left as it is, so
         /// callers that dereference m_Client directly can still hit a null or unusable proxy.
         /// </summary>
         protected override void RestoreConnection()
         {
-            if (m_Client?.State == CommunicationState.Faulted)
+            if (m_Client?.State == CommunicationState.Faulted || SessionLost)
             {
                 Logger.LogError("EncoreMailbagClient: Connection is faulted, Restoring Connection...");
                 // Clearing the field first makes Start build a new proxy instead of calling Stop

@@ -100,7 +100,7 @@ namespace EncoreClientLibraryWCF
         {
             // A Faulted proxy is dropped without Abort and rebuilt; Start then skips Stop because
             // the field is already null.
-            if (m_Client?.State == CommunicationState.Faulted)
+            if (m_Client?.State == CommunicationState.Faulted || SessionLost)
             {
                 Ixmeren.TraceLib.Logger.LogError("EncoreTariffClient: Connection is faulted, Restoring Connection...");
                 m_Client = null;

@@ -106,11 +106,11 @@ namespace EncoreClientLibraryWCF
 
         /// <summary>
         /// Called before every service call; it rebuilds the proxy only when the channel is
-        /// Faulted, so a Closed or never-opened proxy is used as is.
+        /// Faulted or lost its session, so a Closed or never-opened proxy is used as is.
         /// </summary>
         protected override void RestoreConnection()
         {
-            if (mUserDataDAOClient?.State == CommunicationState.Faulted)
+            if (mUserDataDAOClient?.State == CommunicationState.Faulted || SessionLost)
             {
                 Ixmeren.TraceLib.Logger.LogError($"{nameof(EncoreUserDataClient)}: Connection is faulted, Restoring Connection...");
                 // Clearing the field makes Start build a new proxy, because a faulted WCF channel

@@ -54,9 +54,9 @@ namespace EncoreClientLibraryWCF
 
         protected override void RestoreConnection()
         {
-            // Only a faulted channel is rebuilt; a closed or never-opened one is left alone, so
+            // Only a faulted channel or a lost session is rebuilt; a closed or never-opened one is left alone, so
             // calls after Stop still see a null client and do nothing.
-            if (m_Client?.State == System.ServiceModel.CommunicationState.Faulted)
+            if (m_Client?.State == System.ServiceModel.CommunicationState.Faulted || SessionLost)
             {
                 Logger.LogError("GpsDataClient: Connection is faulted, Restoring Connection...");
                 // The client must be cleared before Start, because Start only builds a new proxy

@@ -48,9 +48,9 @@ namespace EncoreClientLibraryWCF
 
         protected override void RestoreConnection()
         {
-            // Only a Faulted proxy is rebuilt; a proxy that was never started stays null, and the
+            // Only a Faulted proxy or a lost session is rebuilt; a proxy that was never started stays null, and the
             // methods below without a null check then throw NullReferenceException.
-            if (_namedUserDAOClient?.State == CommunicationState.Faulted)
+            if (_namedUserDAOClient?.State == CommunicationState.Faulted || SessionLost)
             {
                 Logger.LogError("NamedUserDataClient: Connection is faulted, Restoring Connection...");
                 _namedUserDAOClient = null;

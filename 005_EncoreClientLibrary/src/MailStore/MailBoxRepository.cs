@@ -430,7 +430,8 @@ namespace EncoreClientLibrary.MailStore
 
         private string GetSqlConnectionString(string dbFileName)
         {
-            return @"Data Source=" + dbFileName + @";";
+            // Not joined to an ambient transaction (see SQLiteDatabase).
+            return @"Data Source=" + dbFileName + @";Enlist=false;";
         }
 
         private void CreateMailFolderDBFile(string userMailFolderDir)

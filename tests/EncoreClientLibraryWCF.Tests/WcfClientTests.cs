@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.ServiceModel;
+using System.Threading;
+using EncoreClientLibrary.Classes;
+using EncoreClientLibrary.DAO;
+using EncoreClientLibrary.Settings;
+using EncoreClientLibrary.Types;
+using EncoreClientLibrary.WCFService;
+using EncoreUtils;
+using Xunit;
+
+namespace EncoreClientLibraryWCF.Tests
+{
+    /// <summary>
+    /// The DAOs built as the mail and comms services build them, on a temporary base folder, and their WCF services
+    /// hosted from App.config as EncoreClientServiceBase.CreateServiceHosts hosts them. The DAOs and clients are
+    /// process-wide singletons, so one fixture serves every test.
+    /// </summary>
+    public sealed class ServicesFixture : IDisposable
+    {
+        public readonly string BaseDir = Path.Combine(Path.GetTempPath(), "EncoreClientLibraryWCF.Tests." + Guid.NewGuid().ToString("N"));
+        public readonly MailSettingsDAO MailSettings;
+        private readonly Dictionary<Type, ServiceHost> _hosts = new Dictionary<Type, ServiceHost>();
+
+        public ServicesFixture()
+        {
+            HelperUtils.SetSystemBaseDir(BaseDir);
+            Directory.CreateDirectory(HelperUtils.DataBasePath);
+            Directory.CreateDirectory(HelperUtils.ConnectionsBaseDir);
+            MailSettings = MailSettingsDAO.GetInstance(EncoreClientSettings.GetDefaultEncoreClientMailSettings(), EncoreClientSettings.GetUpdateSettings());
+            ClientUserDataDAO.GetInstance(MailSettings);
+            // Connections are kept by the DAO itself; sessions (the comms engine) are not needed here.
+            CommsDAO.GetInstance(MailSettings, null);
+            Open(typeof(EncoreConfigUserDataWCF));
+            Open(typeof(EncoreConfigMailSettingsWCF));
+            Open(typeof(EncoreCommsWCF));
+        }
+
+        public void Open(Type serviceType)
+        {
+            ServiceHost host = new ServiceHost(serviceType);
+            host.Open();
+            _hosts[serviceType] = host;
+        }
+
+        public void Close(Type serviceType)
+        {
+            _hosts[serviceType].Close();
+        }
+
+        public static void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 150 && !condition(); i++)
+            {
+                Thread.Sleep(200);
+            }
+            Assert.True(condition());
+        }
+
+        public void Dispose()
+        {
+            foreach (ServiceHost host in _hosts.Values)
+            {
+                host.Abort();
+            }
+            try
+            {
+                Directory.Delete(BaseDir, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+
+    [CollectionDefinition("Services")]
+    public class ServicesCollection : ICollectionFixture<ServicesFixture>
+    {
+    }
+
+    [Collection("Services")]
+    public class WcfClientTests
+    {
+        private readonly ServicesFixture _services;
+
+        public WcfClientTests(ServicesFixture services)
+        {
+            _services = services;
+        }
+
+        private static EncoreUserDataClient UserDataClient()
+        {
+            EncoreUserDataClient client = EncoreUserDataClient.GetInstance("System Data");
+            if (!client.Connected)
+            {
+                client.Start();
+            }
+            return client;
+        }
+
+        /// <summary>
+        /// Saves a user through the client and waits for the service to push the saved user back.
+        /// </summary>
+        private static UserData SaveAndAwaitPush(EncoreUserDataClient client, string name)
+        {
+            UserData pushed = null;
+            EncoreUserDataEventHandler handler = (sender, e) => { if (e.EventObject.UserName == name) pushed = e.EventObject; };
+            client.OnUserDataEvent += handler;
+            try
+            {
+                string email = name + "@ship.example";
+                client.SaveUser(new UserData(0, name, name, "secret-" + name, new List<string> { email }, email, 0, 0));
+                ServicesFixture.WaitFor(() => pushed != null);
+            }
+            finally
+            {
+                client.OnUserDataEvent -= handler;
+            }
+            return pushed;
+        }
+
+        [Fact]
+        public void UserSavedThroughTheClientIsStoredAndPushedBack()
+        {
+            EncoreUserDataClient client = UserDataClient();
+            UserData pushed = SaveAndAwaitPush(client, "dave");
+
+            Assert.Equal(pushed.IDUserData, ClientUserDataDAO.GetInstance().GetUser("dave").IDUserData);
+            Assert.True(client.AuthenticateUser("dave", "secret-dave", out string error));
+            Assert.Equal("dave@ship.example", client.DetermineUser("dave").PrimaryEmail);
+        }
+
+        [Fact]
+        public void MailSettingsAreReadAndSavedThroughTheClient()
+        {
+            EncoreMailSettingsClientN client = EncoreMailSettingsClientN.GetInstance("System Settings");
+            client.Start();
+            bool updated = false;
+            client.OnSettingsUpdated += (sender, e) => updated = true;
+
+            Assert.Equal(_services.MailSettings.GetSmtpPort(), client.GetSmtpPort());
+            client.SetSmtpPort(2525);
+            Assert.Equal(2525, _services.MailSettings.GetSmtpPort());
+            ServicesFixture.WaitFor(() => updated);
+        }
+
+        [Fact]
+        public void CommsConnectionIsSavedThroughTheClient()
+        {
+            EncoreCommsClient client = new EncoreCommsClient("Communications");
+            client.Start();
+            bool updated = false;
+            client.OnConnectionsUpdateEvent += (sender, e) => updated = true;
+
+            Assert.True(client.SaveConnection(new IPSettings() { ConnectionName = "Shore office", HostAddress = "127.0.0.1", HostPort = 2525 }));
+            Assert.Equal(2525, new IPSettings(client.GetConnection("Shore office")).HostPort);
+            ServicesFixture.WaitFor(() => updated);
+            Assert.Contains(client.ConnectionsList, connection => connection.ConnectionName == "Shore office");
+        }
+
+        [Fact]
+        public void ClientReconnectsAfterTheHostRestarts()
+        {
+            EncoreUserDataClient client = UserDataClient();
+            SaveAndAwaitPush(client, "erin");
+
+            _services.Close(typeof(EncoreConfigUserDataWCF));
+            ServicesFixture.WaitFor(() => !client.Connected);
+            _services.Open(typeof(EncoreConfigUserDataWCF));
+
+            Assert.Equal("frank", SaveAndAwaitPush(client, "frank").UserName);
+            Assert.True(client.Connected);
+        }
+    }
+}
