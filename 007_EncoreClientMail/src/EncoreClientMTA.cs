@@ -1,7 +1,6 @@
 using System;
 using EncoreClientLibrary;
 using EncoreClientLibrary.Classes;
-using EncoreClientLibrary.Generic;
 using EncoreClientLibrary.Interfaces;
 using EncoreClientLibrary.Types;
 using Chilkat;
@@ -225,7 +224,7 @@ namespace EncoreClientMail
           autoSavesList.AddRange(list.FindAll(x => 
             string.Compare(x.FromAddr, from.ToLower(), StringComparison.InvariantCultureIgnoreCase) == 0 
             && recipients.Contains(x.Recipient, StringComparer.InvariantCultureIgnoreCase) &&
-            subject == x.Subject && x.SubjectMatchType == SubjectMatching.Absolute));
+            subject == x.Subject && x.SubjectMatchType == SubjectMatching.Matches));
 
           Ixmeren.TraceLib.Logger.LogEssential(string.Format("AutoSave::{0} matches {1} rules", MTAMsg.MessageID, autoSavesList.Count));
 
@@ -332,7 +331,7 @@ namespace EncoreClientMail
                   }
                 }
                 using(FileStream fileStream = new FileStream(fileName, FileMode.Create)) {
-                  part.ContentObject.DecodeTo(fileStream);
+                  part.Content.DecodeTo(fileStream);
                 }
                 // Names are quoted for the %f substitution in the command arguments.
                 fileNames.Add("\"" + fileName + "\"");
@@ -553,7 +552,7 @@ namespace EncoreClientMail
 				sHeaderFileName = "";
 				tJobType = FindAndLockNextJobInQueue( RemoteConfigResultsPath(""), ref sHeaderFileName, HDR_FILE_SUFFIX);
 
-				if( tJobType == MTAJobTypes.MJT_NONE)
+				if( tJobType == MTAJobTypes.UNDEFINED)
 					break;
 
 				sLockFileName = "";
@@ -563,7 +562,7 @@ namespace EncoreClientMail
 
 				// Only simple transfer-out jobs get a lock file name. Any other type counts as bad
 				// and has no file to move.
-				if( tJobType == MTAJobTypes.MJT_SIMPLETRANSFEROUT)
+				if( tJobType == MTAJobTypes.REMOTE_CONFIG)
 				{
 					sLockFileName = RemoteConfigResultsPath( MTALockFileName( sHeaderFileName));
 					EncoreUtils.TraceLogger.WriteLine( 1, "Processing remote config job [{0}]", new object[]{Path.GetFileNameWithoutExtension(sHeaderFileName)});
@@ -661,7 +660,7 @@ namespace EncoreClientMail
     {
       get
       {
-        return MTAModes.MTA_FIELDAGENT;
+        return MTAModes.CLIENT;
       }
     }
 
@@ -802,20 +801,20 @@ namespace EncoreClientMail
     /// <returns></returns>
     public override MTARouteStatus FindMailbox( string sRoute, bool bRemoteConfig, ref string sMailbox, ref bool bRouteForeign, ref string ixmerenStream)
     {
-      MTARouteStatus        tRouteStatus =  MTARouteStatus.MRS_DEFAULT;
+      MTARouteStatus        tRouteStatus =  MTARouteStatus.ROUTE_DEFAULT;
 
       //First try to find a username with an address assigned to it
       UserData user;
       // Users are tried before named users, so a user wins when both share an address. Without a
-      // match the status stays MRS_DEFAULT and sMailbox is left unchanged.
+      // match the status stays ROUTE_DEFAULT and sMailbox is left unchanged.
       if (m_UserDataDAO.GetUserFromEmailAddress(sRoute, out user)) {
         sMailbox = user.UserName;
-        tRouteStatus = MTARouteStatus.MRS_FOUND;
+        tRouteStatus = MTARouteStatus.ROUTE_FOUND;
       } else {
         ClientNamedUser namedUser;
         if (_namedUserDAO.GetNamedUserFromEmailAddress(sRoute, out namedUser)) {
           sMailbox = namedUser.Username;
-          tRouteStatus = MTARouteStatus.MRS_FOUND;
+          tRouteStatus = MTARouteStatus.ROUTE_FOUND;
         }
       }
       return tRouteStatus;
@@ -1423,13 +1422,13 @@ namespace EncoreClientMail
             UserData user;
             if (m_UserDataDAO.GetUserFromEmailAddress(mtaMSG.XSender, out user)) {
               // The last argument is the message count or the size value, chosen by QuotaLimit.
-              int messageCount = _history.GetRemainingQuota(user.IDUserData, policy.QuotaLimit, policy.QuotaPeriod, policy.QuotaLimit == QuotaLimitType.Message ? policy.QuotaMessagesValue : policy.QuotaSizeValue);
+              int messageCount = _history.GetRemainingQuota(user.IDUserData, policy.QuotaLimit, policy.QuotaPeriod, policy.QuotaLimit == QuotaLimitType.Messages ? policy.QuotaMessagesValue : policy.QuotaSizeValue);
               // A remaining quota of 0 blocks the message. A sender that does not resolve to a
               // user skips the quota check.
               if (messageCount == 0) {
                 blockedByPolicy = true;
                 string quotaPeriod = policy.QuotaPeriod.ToString().ToLowerInvariant();
-                if (policy.QuotaLimit == QuotaLimitType.Message) {
+                if (policy.QuotaLimit == QuotaLimitType.Messages) {
                   policyReason = string.Format("User Policy Quota does not allow sending of more than {0} messages {1}.", policy.QuotaMessagesValue, quotaPeriod);
                 } else {
                   policyReason = string.Format("User Policy Quota does not allow sending of more than {0}MB of messages {1}.", policy.QuotaSizeValue, quotaPeriod);
@@ -1690,7 +1689,7 @@ namespace EncoreClientMail
                   string sMailbox = "";
           bool bRouteForeign = false;
           string ixmerenStream = string.Empty;
-                  if(FindMailbox(mtaMSG.FromAddress, false, ref sMailbox, ref bRouteForeign, ref ixmerenStream) == MTARouteStatus.MRS_FOUND)
+                  if(FindMailbox(mtaMSG.FromAddress, false, ref sMailbox, ref bRouteForeign, ref ixmerenStream) == MTARouteStatus.ROUTE_FOUND)
                   {
                       ArrayList journalRouteFoundReceivers = new ArrayList();
                       BuildXReceiverList(ref mtaMSG, ref journalRouteFoundReceivers, EncoreMTABase.XReceiverTrackingItem.STATUS, EncoreMTABase.XReceiverTrackingItem.STATUS_FOUND);
@@ -1724,7 +1723,7 @@ namespace EncoreClientMail
                               string	sRecipientMailbox = "";
                               bool	bRecipientRouteForeign = false;
                 ixmerenStream = string.Empty;
-                              if(FindMailbox(sRoute, false, ref sRecipientMailbox, ref bRecipientRouteForeign, ref ixmerenStream) == MTARouteStatus.MRS_FOUND)
+                              if(FindMailbox(sRoute, false, ref sRecipientMailbox, ref bRecipientRouteForeign, ref ixmerenStream) == MTARouteStatus.ROUTE_FOUND)
                               {
                                   ++nTotalLocalRecipients;
 

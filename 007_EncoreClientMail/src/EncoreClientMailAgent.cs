@@ -22,6 +22,7 @@ using EncoreClientLibrary.Classes;
 using EncoreClientLibraryWCF;
 using EncoreClientLibrary.Types;
 using EncoreClientLibrary.Interfaces;
+using EncoreClientLibrary.MailStore;
 
 using MimeKit;
 using System.Threading.Tasks;
@@ -57,6 +58,8 @@ namespace EncoreClientMail
     MailSettingsDAO mMailSettingsDAO;
     MailDeliveryFolderDAO mMailDeliveryFolderDAO;
     EncoreClientMTA mClientMTA;
+    EncoreMailDelivery mMailDelivery;
+    CancellationTokenSource mMailDeliveryCancellation;
     SupportDAO mSupportDAO;
     EncoreUDPServer mUDPServer;
     ClientJobProcessor m_ClientJobProcessor;
@@ -115,15 +118,16 @@ namespace EncoreClientMail
         m_AutoSaveDAO = ClientAutoSaveDAO.GetInstance(mMailSettingsDAO);
         namedUserDAO = ClientNamedUserDAO.GetInstance(mMailSettingsDAO);
 
-        Types.SQLDatabaseBase backupInformationDatabase = new SQLiteDatabase(GetSqlBackupInfoConnectionString(dbDirectory));
+        SQLDatabaseBase backupInformationDatabase = new SQLiteDatabase(GetSqlBackupInfoConnectionString(dbDirectory));
         m_ifBackupInfoDAO = BackupInfoDAO.GetInstance(backupInformationDatabase);
         m_ClientAlertsClient = ClientAlertsClient.GetInstance("ClientAlerts");
 
-        Types.SQLDatabaseBase historyInformationDatabase = new SQLiteDatabase(GetSqlHistoryConnectionString(dbDirectory));
+        SQLDatabaseBase historyInformationDatabase = new SQLiteDatabase(GetSqlHistoryConnectionString(dbDirectory));
         _history = HistoryDAO.GetInstance(historyInformationDatabase, true);
 
 
         mClientMTA = new EncoreClientMTA(mMailSettingsDAO, mClientUserDataDAO, mMailDeliveryFolderDAO, m_AutoSaveDAO, _history, m_AutoAttachmentDAO, namedUserDAO);
+        mMailDelivery = new EncoreMailDelivery(mMailSettingsDAO, mClientUserDataDAO, mMailDeliveryFolderDAO, namedUserDAO);
         mSupportDAO = SupportDAO.GetInstance();
         // This lets the support DAO call back into GenerateSupportMessage on this agent.
         mSupportDAO.IFEncoreCommonSupport = this;
@@ -443,8 +447,8 @@ namespace EncoreClientMail
 
       var strMsgPickUpDir = mMailSettingsDAO.GetEncoreClientMailDeliveryMsgPickUpDir();
 
-      IEnumerable<MailboxAddress> fromAddresses = new List<MailboxAddress> { new MailboxAddress("donotreply") };
-      IEnumerable<MailboxAddress> toAddresses = new List<MailboxAddress> { new MailboxAddress(user.PrimaryEmail) };
+      IEnumerable<MailboxAddress> fromAddresses = new List<MailboxAddress> { new MailboxAddress("", "donotreply") };
+      IEnumerable<MailboxAddress> toAddresses = new List<MailboxAddress> { new MailboxAddress("", user.PrimaryEmail) };
 
       DateTime now = DateTime.UtcNow.Date;
 
@@ -687,7 +691,7 @@ namespace EncoreClientMail
         string strDirectoryName = mMailSettingsDAO.GetEncoreClientMailGatewayMsgPickUpDir() + "\\" + e.EventObject.GatewayName;
         try
         {
-          if (e.EventType == EventTypeEnum.Create)
+          if (e.EventType == EventTypeEnum.Insert)
           {
             // Gateway added.
             if (!Directory.Exists(strDirectoryName))
@@ -767,6 +771,8 @@ namespace EncoreClientMail
           base.OnStart(args);
 
           mClientMTA.Start();
+          mMailDeliveryCancellation = new CancellationTokenSource();
+          mMailDelivery.Start(mMailDeliveryCancellation.Token);
           mUDPServer.Start();
           m_ClientJobProcessor.Start();
 
@@ -800,6 +806,8 @@ namespace EncoreClientMail
           // Components stop in the reverse order of OnStart.
           m_ClientJobProcessor.Stop();
           mUDPServer.Stop();
+          mMailDeliveryCancellation.Cancel();
+          mMailDelivery.Stop();
           mClientMTA.Stop();
 
           base.OnStop();
@@ -814,7 +822,7 @@ namespace EncoreClientMail
       systemManager.InstallStateService();
     }
 
-    public void GenerateSupportMessage(Types.EncoreSupportMessage encoreSupportMessage)
+    public void GenerateSupportMessage(EncoreSupportMessage encoreSupportMessage)
     {
       using (TraceLogger.LogEntryExit(5, "EncoreClientMailAgent::GenerateSupportMessage()"))
       {
@@ -1358,9 +1366,9 @@ namespace EncoreClientMail
 
     private void BackupCleanupTask()
     {
-      // Any pending backup whose status is not None is treated as failed; each is handled on its
-      // own, so one failure is logged and the rest still go.
-      var failedItems = m_ifBackupInfoDAO.GetPendingBackupInfoList().FindAll(backup => backup.BackupStatus != BackupStatus.None);
+      // Any pending backup whose status is not Pending (not begun) is treated as failed; each is
+      // handled on its own, so one failure is logged and the rest still go.
+      var failedItems = m_ifBackupInfoDAO.GetPendingBackupInfoList().FindAll(backup => backup.BackupStatus != BackupStatus.Pending);
       foreach (var item in failedItems)
       {
         try

@@ -15,7 +15,6 @@ using Chilkat;
 using MimeKit;
 using System.Xml.Serialization;
 using EncoreClientLibrary.Classes;
-using EncoreClientLibrary.Enumerations;
 using System.Runtime.Serialization.Formatters.Binary;
 using EmailValidation;
 using System.Linq.Expressions;
@@ -927,7 +926,7 @@ namespace EncoreMTABase
       IEnumerable<FileInfo> tmpFilesSortedByLastWrite;
       try
       {
-        tmpFilesSortedByLastWrite = new DirectoryInfo(sPath).GetFilesOrderByLastWrite( "*" + sSuffix );
+        tmpFilesSortedByLastWrite = new DirectoryInfo(sPath).GetFilesOrderByLastWrite("*").Where(fi => fi.Extension.Equals(sSuffix, StringComparison.OrdinalIgnoreCase));
       }
       catch
       {
@@ -2522,7 +2521,7 @@ namespace EncoreMTABase
       message.Headers.Add("Auto-Submitted", "auto-replied");
       
       MimePart bodyPart = new MimePart("text/plain");
-      bodyPart.ContentObject = new MimeKit.ContentObject(new MemoryStream(Encoding.UTF8.GetBytes(sMessageBody)), ContentEncoding.Default);
+      bodyPart.Content = new MimeContent(new MemoryStream(Encoding.UTF8.GetBytes(sMessageBody)), ContentEncoding.Default);
       bodyPart.ContentType.Charset = "utf-8";
       multipart.Add(bodyPart);
 
@@ -2587,7 +2586,7 @@ namespace EncoreMTABase
           break;
       }
 
-      reportPart.ContentObject = new MimeKit.ContentObject(new MemoryStream(Encoding.UTF8.GetBytes(strReportInfo)), ContentEncoding.Default);
+      reportPart.Content = new MimeContent(new MemoryStream(Encoding.UTF8.GetBytes(strReportInfo)), ContentEncoding.Default);
       reportPart.ContentType.Charset = "utf-8"; 
       multipart.Add(reportPart);
       
@@ -2598,7 +2597,7 @@ namespace EncoreMTABase
                                  string.Format("Date: {0}", sDate) + Environment.NewLine +
                                  "To: \"Unavailable\" <>" + Environment.NewLine +
                                  "Cc: \"Unavailable\" <>";
-          bodyHeaders.ContentObject = new MimeKit.ContentObject(new MemoryStream(Encoding.UTF8.GetBytes(headerContent)), ContentEncoding.Default);
+          bodyHeaders.Content = new MimeContent(new MemoryStream(Encoding.UTF8.GetBytes(headerContent)), ContentEncoding.Default);
           bodyHeaders.ContentType.Charset = "utf-8";
           multipart.Add(bodyHeaders);
       }
@@ -2719,7 +2718,7 @@ namespace EncoreMTABase
         {
           if (sAttachmentFilename.EndsWith(strRCPFileSuffix))
           {
-            tmpMessage.SetAttachmentFilename(tmpMessage.NumAttachedMessages, Path.GetFileNameWithoutExtension(sAttachmentFilename));
+            tmpMessage.SetAttachmentFilename(tmpMessage.NumAttachments - 1, Path.GetFileNameWithoutExtension(sAttachmentFilename));
           }
         }
         else

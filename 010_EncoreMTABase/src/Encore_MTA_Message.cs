@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using EDSUtils;
 using System.IO;
-using EDSService;
 using EncoreClientLibrary.Types;
 
 namespace EncoreMTABase
@@ -45,14 +43,14 @@ namespace EncoreMTABase
 			get
 			{
 				bool bRetVal = false;
-				if (this.QuarantineMatchingFilterType == QuarantineFilterType.Filter_Type_AntiVirus)
+				if (this.QuarantineMatchingFilterType == QuarantineFilterType.AV)
 				{
 					if (this.QuarantineReason.IndexOf("virus", StringComparison.OrdinalIgnoreCase) >= 0)
 					{
 						bRetVal = true;
 					}
 				}
-				else if (this.OtherQuarantineMatchingFilterTypes.Contains(QuarantineFilterType.Filter_Type_AntiVirus))
+				else if (this.OtherQuarantineMatchingFilterTypes.Contains(QuarantineFilterType.AV))
 				{
 					if (this.OtherQuarantineReasons.Any(a => a.IndexOf("virus", StringComparison.OrdinalIgnoreCase) >= 0))
 					{
@@ -102,7 +100,7 @@ namespace EncoreMTABase
         {
             QuarantineMessage = false;
             QuarantineReason = "";
-            QuarantineMatchingFilterType = EncoreClientLibrary.Types.QuarantineFilterType.Filter_Type_None;
+            QuarantineMatchingFilterType = EncoreClientLibrary.Types.QuarantineFilterType.None;
             // New lists are assigned rather than cleared, so anything still holding the old lists
             // keeps its contents.
             OtherQuarantineReasons = new List<string>();

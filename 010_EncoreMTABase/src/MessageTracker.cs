@@ -851,7 +851,7 @@ namespace EncoreMTABase
 				// If direction is in then this message may have been returned from a customer mailbox
 				// and we now have a loop.
 				// A loop can also result from a single mailbox changing domain without actually leaving the cluster.
-    			if (m_MTAMode == Encore_MTA.MTAModes.MTA_OUT)
+    			if (m_MTAMode == Encore_MTA.MTAModes.SERVER)
 				{
 					bDefaultGateway = true;
 					lPostPopulateDefault = Count();

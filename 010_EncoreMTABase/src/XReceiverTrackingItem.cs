@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using EDSUtils;
 using EncoreClientLibrary.Types;
 
 namespace EncoreMTABase
@@ -23,6 +22,13 @@ namespace EncoreMTABase
 	/// </summary>
 	public class XReceiverTrackingItem
 	{
+		public const String STATUS = XReceiverTrackingFields.STATUS_FIELD;
+		public const String PROCESSED = XReceiverTrackingFields.PROCESSED_FIELD;
+		public const String STATUS_FOUND = "found";
+		public const String STATUS_UNKNOWN = "unknown";
+		public const String STATUS_DEFAULT = "default";
+		public const String STATUS_OVERRULED = "overruled";
+
         private List<String> m_sParameters = new List<String>();
 
 		private String m_sRoute;
