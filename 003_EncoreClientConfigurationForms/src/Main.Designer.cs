@@ -336,6 +336,8 @@ namespace EncoreClientConfiguration.Forms
             this.tbAccountID.Name = "tbAccountID";
             this.tbAccountID.Size = new System.Drawing.Size(137, 20);
             this.tbAccountID.TabIndex = 1;
+            this.tbAccountID.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.tbAccountID_KeyPress);
+            this.tbAccountID.Validating += new System.ComponentModel.CancelEventHandler(this.tbAccountID_Validating);
             // 
             // lblAccountID
             // 

@@ -658,10 +658,8 @@ namespace EncoreClientConfiguration.Forms
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            if (ConfirmClose() == true)
-            {
-                Close();
-            }
+            // Main_FormClosing asks for the confirmation.
+            Close();
         }
 
         private bool ConfirmClose()

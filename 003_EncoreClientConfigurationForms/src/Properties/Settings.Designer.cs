@@ -1,0 +1,31 @@
+namespace EncoreClientConfiguration.Properties {
+    
+    
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "17.0.0.0")]
+    internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
+        
+        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+        
+        public static Settings Default {
+            get {
+                return defaultInstance;
+            }
+        }
+        
+        /// <summary>
+        /// The users offered on a new client, each "username,display name,password".
+        /// </summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("<?xml version=\"1.0\" encoding=\"utf-16\"?>\r\n<ArrayOfString xmlns:xsi=\"http://www.w3." +
+            "org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">\r\n  <s" +
+            "tring>master,Master,changeme</string>\r\n  <string>crew,Crew,changeme</string>\r\n  <" +
+            "string>postmaster,Postmaster,changeme</string>\r\n</ArrayOfString>")]
+        public global::System.Collections.Specialized.StringCollection DefaultUsers {
+            get {
+                return ((global::System.Collections.Specialized.StringCollection)(this["DefaultUsers"]));
+            }
+        }
+    }
+}
