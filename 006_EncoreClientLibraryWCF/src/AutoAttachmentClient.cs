@@ -139,7 +139,7 @@ namespace EncoreClientLibraryWCF
                         if (m_AutoAttachmentDAOClient.State == CommunicationState.Opened)
                         {
                             m_AutoAttachmentDAOClient.Unsubscribe();
-                            m_AutoAttachmentDAOClient.Close();
+                            CloseProxy(m_AutoAttachmentDAOClient);
                         }
                         else
                             m_AutoAttachmentDAOClient.Abort();

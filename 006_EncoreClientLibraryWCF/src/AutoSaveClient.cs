@@ -143,7 +143,7 @@ namespace EncoreClientLibraryWCF
                         if (m_AutoSaveDAOClient.State == CommunicationState.Opened)
                         {
                             m_AutoSaveDAOClient.Unsubscribe();
-                            m_AutoSaveDAOClient.Close();
+                            CloseProxy(m_AutoSaveDAOClient);
                         }
                         else
                             m_AutoSaveDAOClient.Abort();

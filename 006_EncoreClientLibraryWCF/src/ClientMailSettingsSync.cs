@@ -80,7 +80,7 @@ namespace EncoreClientLibraryWCF
                     if (mMailSettingsDAOClient.State == CommunicationState.Opened)
                     {
                         mMailSettingsDAOClient.Unsubscribe();
-                        mMailSettingsDAOClient.Close();
+                        CloseProxy(mMailSettingsDAOClient);
                     }
                 }
             }

@@ -2,6 +2,7 @@ using EncoreClientLibrary.Classes;
 using EncoreClientLibrary.Interfaces;
 using EncoreUtils;
 using System;
+using System.Runtime.InteropServices;
 using System.ServiceModel;
 using System.ServiceModel.Description;
 using System.Threading;
@@ -198,6 +199,23 @@ namespace EncoreClientLibraryWCF
             // The timer is stopped first so it cannot start a connection again after this Stop.
             m_tAutoRecoveryTimer.Stop();
             Stop();
+        }
+
+        /// <summary>
+        /// Closes a proxy in Stop, after its Unsubscribe. Under Mono the Close of a duplex proxy waits for the channel's
+        /// receive loop, which stays blocked on the socket until the close timeout (60 seconds, whatever the binding
+        /// sets) runs out, and then throws; off Windows the proxy is aborted instead, which drops the connection at once.
+        /// </summary>
+        protected static void CloseProxy(ICommunicationObject proxy)
+        {
+            if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
+            {
+                proxy.Close();
+            }
+            else
+            {
+                proxy.Abort();
+            }
         }
 
         protected void AttemptRecoveryAfterException()

@@ -118,7 +118,7 @@ namespace EncoreClientLibraryWCF
 					if(m_Client != null && m_Client.State == CommunicationState.Opened)
 					{
 						m_Client.Unsubscribe();
-						m_Client.Close();
+						CloseProxy(m_Client);
 					}
 				}
 				catch(FaultException fex)

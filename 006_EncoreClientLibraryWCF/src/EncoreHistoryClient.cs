@@ -122,7 +122,7 @@ namespace EncoreClientLibraryWCF
                     {
                         m_Client.Unsubscribe();
 
-                        m_Client.Close();
+                        CloseProxy(m_Client);
                     }
                     else
                     {

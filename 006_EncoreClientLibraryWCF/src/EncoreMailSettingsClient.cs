@@ -454,7 +454,7 @@ namespace EncoreClientLibraryWCF
                 if ((m_MailSettingsClient != null) && (m_MailSettingsClient.State == CommunicationState.Opened))
                 {
                     m_MailSettingsClient.Unsubscribe();
-                    m_MailSettingsClient.Close();
+                    CloseProxy(m_MailSettingsClient);
                 }
             }
             catch (FaultException fEx)

@@ -157,7 +157,7 @@ namespace EncoreClientLibraryWCF
                         if (m_Client.State == CommunicationState.Opened)
                         {
                             m_Client.Unsubscribe();
-                            m_Client.Close();
+                            CloseProxy(m_Client);
                         }
                 }
                 catch (FaultException fe)

@@ -150,7 +150,7 @@ namespace EncoreClientLibraryWCF
                             // Unsubscribe first so the server stops sending callbacks before the
                             // channel goes away.
                             m_Client.Unsubscribe();
-                            m_Client.Close();
+                            CloseProxy(m_Client);
                         }
                         else
                         {

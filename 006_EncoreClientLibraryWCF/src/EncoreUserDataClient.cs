@@ -177,7 +177,7 @@ namespace EncoreClientLibraryWCF
                 if (mUserDataDAOClient != null && mUserDataDAOClient.State == CommunicationState.Opened)
                 {
                     mUserDataDAOClient.Unsubscribe();
-                    mUserDataDAOClient.Close();
+                    CloseProxy(mUserDataDAOClient);
                 }
             }
             catch (FaultException ex)

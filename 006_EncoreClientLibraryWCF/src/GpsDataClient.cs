@@ -127,7 +127,7 @@ namespace EncoreClientLibraryWCF
                         if (m_Client.State == System.ServiceModel.CommunicationState.Opened)
                         {
                             m_Client.Unsubscribe();
-                            m_Client.Close();
+                            CloseProxy(m_Client);
                         }
                         else
                         {

@@ -118,7 +118,7 @@ namespace EncoreClientLibraryWCF
                     {
                         _namedUserDAOClient.Unsubscribe();
 
-                        _namedUserDAOClient.Close();
+                        CloseProxy(_namedUserDAOClient);
                     }
                     else
                     {

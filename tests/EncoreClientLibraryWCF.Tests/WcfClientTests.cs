@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.ServiceModel;
 using System.Threading;
@@ -158,6 +159,19 @@ namespace EncoreClientLibraryWCF.Tests
             Assert.Equal(2525, new IPSettings(client.GetConnection("Shore office")).HostPort);
             ServicesFixture.WaitFor(() => updated);
             Assert.Contains(client.ConnectionsList, connection => connection.ConnectionName == "Shore office");
+        }
+
+        [Fact]
+        public void StopReturnsPromptly()
+        {
+            EncoreCommsClient client = new EncoreCommsClient("Communications");
+            client.Start();
+            Assert.True(client.Connected);
+
+            Stopwatch watch = Stopwatch.StartNew();
+            client.Stop();
+            Assert.True(watch.Elapsed < TimeSpan.FromSeconds(10), "Stop took " + watch.Elapsed);
+            Assert.False(client.Connected);
         }
 
         [Fact]
