@@ -1,8 +1,12 @@
 using EncoreClientLibrary.Classes;
+using EncoreClientLibrary.DAO;
 using EncoreClientLibrary.Interfaces;
+using EncoreClientLibrary.WCFService;
 using EncoreClientLibraryWCF;
+using EncoreLibrary.SQLDBs;
 using EncoreUtils;
 using System.ComponentModel;
+using System.IO;
 
 namespace EncoreClientComms
 {
@@ -16,6 +20,39 @@ namespace EncoreClientComms
         private IGpsDataDAO? mGpsDataDAO;
         private IClientAlerts? mClientAlerts;
         private IContainer? components;
+
+        public EncoreClientCommsAgent()
+        {
+            using (TraceLogger.LogEntryExit(5, "EncoreClientCommsAgent()"))
+            {
+                InitializeComponent();
+
+                m_ServiceTypes.Add(typeof(EncoreCommsWCF));
+                m_ServiceTypes.Add(typeof(EncoreMailbagWCF));
+                m_ServiceTypes.Add(typeof(EncoreTariffWCF));
+                m_ServiceTypes.Add(typeof(GpsDataWCF));
+                m_ServiceTypes.Add(typeof(ClientAlertsWCF));
+
+                // Make sure the database, GPS settings and session log directories exist
+                string dbDirectory = HelperUtils.DataBasePath;
+                Directory.CreateDirectory(dbDirectory);
+                Directory.CreateDirectory(HelperUtils.GPSSettingsDir);
+                Directory.CreateDirectory(HelperUtils.SessionLogsPath);
+
+                // The local mail settings are a copy of the mail service's, kept in step by the
+                // sync object; the WCF singletons fetch the DAOs below with GetInstance when the
+                // hosts open.
+                MailSettingsDAO mailSettingsDAO = MailSettingsDAO.GetInstance(EncoreClientSettings.GetDefaultEncoreClientMailSettings(), EncoreClientSettings.GetUpdateSettings());
+                m_MailSettingsDAO = mailSettingsDAO;
+                m_MasterSettings = EncoreMailSettingsClientN.GetInstance("Mail Settings");
+                m_ClientMailSettingsSync = new ClientMailSettingsSync(mailSettingsDAO.GetVersion(), "Mail Settings");
+                m_ClientMailSettingsSync.UpdatedMailSettings = mailSettingsDAO.SaveSettings;
+
+                mClientCommsTariffDAO = ClientCommsTariffDAO.GetInstance(m_MailSettingsDAO, new SQLiteDatabase(GetSqlConnectionString(dbDirectory)), true);
+                mGpsDataDAO = GpsDataDAO.GetInstance(new SQLiteDatabase(GetSqlGpsConnectionString(dbDirectory)));
+                mClientAlerts = ClientAlertsDAO.GetInstance(m_MailSettingsDAO, new SQLiteDatabase(GetSqlAlertsConnectionString(dbDirectory)));
+            }
+        }
 
         protected override void OnStart(string[] args)
         {
