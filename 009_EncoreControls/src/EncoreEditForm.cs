@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using EncoreUtils;
 
@@ -16,6 +17,8 @@ namespace EncoreControls
 
         private bool m_bEditMode = false;
         private string m_strCaption = null;
+        private bool m_bClosingAllowed = false;
+        private DialogResult m_PendingResult = DialogResult.None;
 
         public EncoreEditForm()
         {
@@ -54,6 +57,44 @@ namespace EncoreControls
                     m_strCaption = Text;
                 }
                 return m_strCaption;
+            }
+        }
+
+        /// <summary>
+        /// The edit forms keep the dialog open after a failed check by setting None in their Save
+        /// handler, after the button has set its own result. Mono closes a modal form as soon as a
+        /// result is set, so there the closing waits until the handlers have run and then takes the
+        /// result last set.
+        /// </summary>
+        public new DialogResult DialogResult
+        {
+            get { return base.DialogResult; }
+            set
+            {
+                base.DialogResult = value;
+                m_PendingResult = value;
+            }
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (!RuntimeInformation.IsOSPlatform(OSPlatform.Windows) && Modal && base.DialogResult != DialogResult.None && !m_bClosingAllowed)
+            {
+                m_PendingResult = base.DialogResult;
+                e.Cancel = true;
+                BeginInvoke(new MethodInvoker(ApplyPendingResult));
+                return;
+            }
+            base.OnFormClosing(e);
+        }
+
+        private void ApplyPendingResult()
+        {
+            if (m_PendingResult != DialogResult.None && !IsDisposed)
+            {
+                m_bClosingAllowed = true;
+                base.DialogResult = m_PendingResult;
+                m_bClosingAllowed = false;
             }
         }
 

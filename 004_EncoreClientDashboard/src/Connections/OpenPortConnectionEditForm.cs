@@ -55,7 +55,7 @@ namespace EncoreClientDashboard.Connections
                 // We're editing, so make sure the edit mode is set before copying the parent connection to get the
                 // connection type into our own member variable straight away
                 SetEditMode();
-                m_bsConnection = new IPSettings(bsConnection);
+                m_bsConnection = new OpenPortSettings(bsConnection);
             }
         }
 

@@ -132,7 +132,7 @@ namespace EncoreClientDashboard.Forms
             if(useNetworkCheckBox.Checked && _userCredentials is null)
             {
                 HasNetworkCredentials = false;
-                HelperUtils.InfoDialog(HelperStrings.NoNetworkCredentialsDefined);
+                HelperUtils.InfoDialog(string.Format(HelperStrings.NoNetworkCredentialsDefined, backupLocation.Text));
             }
 
             // The schedule is persisted only when both checks pass. Otherwise nothing is written.
@@ -149,7 +149,7 @@ namespace EncoreClientDashboard.Forms
             {
                 // None cancels the OK result so the user can correct the input.
                 DialogResult = DialogResult.None;
-                epErrors.SetError(useNetworkCheckBox, HelperStrings.NoNetworkCredentialsDefined);
+                epErrors.SetError(useNetworkCheckBox, string.Format(HelperStrings.NoNetworkCredentialsDefined, backupLocation.Text));
                 return;
             }
 
@@ -178,7 +178,7 @@ namespace EncoreClientDashboard.Forms
             // Only warns here; the box stays checked. The save handler blocks saving in that case.
             if(_userCredentials is null && useNetworkCheckBox.Checked)
             {
-                HelperUtils.InfoDialog(HelperStrings.NoNetworkCredentialsDefined);
+                HelperUtils.InfoDialog(string.Format(HelperStrings.NoNetworkCredentialsDefined, backupLocation.Text));
             }
         }
         #endregion

@@ -84,7 +84,7 @@ namespace EncoreClientDashboard.Forms
             if (useNetworkCheckBox.Checked && _userCredentials is null)
             {
                 HasNetworkCredentials = false;
-                HelperUtils.InfoDialog(HelperStrings.NoNetworkCredentialsDefined);
+                HelperUtils.InfoDialog(string.Format(HelperStrings.NoNetworkCredentialsDefined, backupLocation.Text));
             }
 
             // The backup request is saved, and the confirmation shown, only when both checks pass.
@@ -99,7 +99,7 @@ namespace EncoreClientDashboard.Forms
             if (!HasNetworkCredentials)
             {
                 DialogResult = DialogResult.None;
-                epErrors.SetError(useNetworkCheckBox, HelperStrings.NoNetworkCredentialsDefined);
+                epErrors.SetError(useNetworkCheckBox, string.Format(HelperStrings.NoNetworkCredentialsDefined, backupLocation.Text));
                 return;
             }
 
@@ -128,7 +128,7 @@ namespace EncoreClientDashboard.Forms
             // Only warns; the box stays checked. The create handler refuses the request later.
             if (_userCredentials is null && useNetworkCheckBox.Checked)
             {
-                HelperUtils.InfoDialog(HelperStrings.NoNetworkCredentialsDefined);
+                HelperUtils.InfoDialog(string.Format(HelperStrings.NoNetworkCredentialsDefined, backupLocation.Text));
             }
         }
     }

@@ -149,6 +149,7 @@ namespace EncoreClientDashboard.Forms
             // clear any previous errors
             epErrors.SetError(this.tbName, string.Empty);
             epErrors.SetError(this.tbSMTPPort, string.Empty);
+            epErrors.SetError(this.tbSMTPHost, string.Empty);
 
             // Name checks run only for new gateways. In edit mode the name box is read-only and
             // keeps the stored name.

@@ -44,18 +44,12 @@ namespace EncoreClientDashboard.Forms
       strHostPath = Path.GetDirectoryName(HelperUtils.HostExe);
       strRestoreFile = Path.Combine(strHostPath, "EncoreClientConfiguration.exe");
 
-      // Nothing runs unless a location is shown and the user confirms. The folder is cleared
-      // before the copy, so the old configuration is gone whether or not the copy succeeds.
+      // Nothing runs unless a location is shown and the user confirms.
       if (txtLocation.Text.Length > 0 && EncoreUtils.HelperUtils.ConfirmationDialog(HelperStrings.RestoreWarning))
       {
-        // Delete the Encore Home directory and all of it's contents
-        HelperUtils.ClearDirectory(HelperUtils.ClientConfigurationBaseDir);
-
-
         if (this.cbUseNetwork.Checked)
         {
-          // The cast assumes the mail settings object also implements IMailSettingsWCF. If it does
-          // not, an InvalidCastException is thrown after the folder has been cleared.
+          // The cast assumes the mail settings object also implements IMailSettingsWCF.
           var credentials = NetworkHelper.GetCredentials(((IMailSettingsWCF)this.m_ifMailSettingsDAO).GetNetworkCredentials());
 
           // With no credentials nothing is copied, bRetVal stays false, and the restore step is
@@ -66,14 +60,14 @@ namespace EncoreClientDashboard.Forms
             // file access still runs as the current user.
             SimpleImpersonation.Impersonation.RunAsUser(credentials, SimpleImpersonation.LogonType.NewCredentials, () =>
             {
-              bRetVal = RestoreHelper.CopyExportedBackup(this.ofdBackup.FileName, HelperUtils.ClientConfigurationBaseDir);
+              bRetVal = CopyBackupToConfiguration();
             });
           }
 
         }
         else
         {
-          bRetVal = RestoreHelper.CopyExportedBackup(this.ofdBackup.FileName, HelperUtils.ClientConfigurationBaseDir);
+          bRetVal = CopyBackupToConfiguration();
         }
 
 
@@ -129,6 +123,22 @@ namespace EncoreClientDashboard.Forms
 
 
       }
+    }
+
+    /// <summary>
+    /// Empties the client configuration folder and copies the chosen backup into it, once that
+    /// backup is there to be copied; the old configuration stays when it is not.
+    /// </summary>
+    private bool CopyBackupToConfiguration()
+    {
+      bool bCopied = false;
+      if (File.Exists(this.ofdBackup.FileName))
+      {
+        // Delete the Encore Home directory and all of it's contents
+        HelperUtils.ClearDirectory(HelperUtils.ClientConfigurationBaseDir);
+        bCopied = RestoreHelper.CopyExportedBackup(this.ofdBackup.FileName, HelperUtils.ClientConfigurationBaseDir);
+      }
+      return bCopied;
     }
 
     private RestoreBackupForm()

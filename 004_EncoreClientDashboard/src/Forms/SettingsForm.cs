@@ -692,11 +692,9 @@ namespace EncoreClientDashboard.Forms
                 };
 
                 // Cater for the TLS ports too
-                if (m_Client.EnableTLS)
+                if (enableTLSCheckBox.Checked)
                 {
-                    // The TLS ports join the uniqueness check only when the client's stored
-                    // EnableTLS is set. btnSave copies the checkbox into that property only after
-                    // validation succeeds. With TLS, seven distinct texts are required.
+                    // With TLS switched on in this dialog, seven distinct texts are required.
                     requiredSize = 7;
                     ports.Add(pop3TLSTextBox.Text);
                     ports.Add(imapTLSTextBox.Text);
@@ -717,7 +715,7 @@ namespace EncoreClientDashboard.Forms
                     epErrors.SetError(tbIMAPPort, portMessage);
                     epErrors.SetError(tbSMTPPort, portMessage);
                     epErrors.SetError(tbWebMailPort, portMessage);
-                    if (m_Client.EnableTLS)
+                    if (enableTLSCheckBox.Checked)
                     {
                         // Also apply the message to all the TLS ports
                         epErrors.SetError(pop3TLSTextBox, portMessage);
@@ -971,8 +969,7 @@ namespace EncoreClientDashboard.Forms
         }
 
         /// <summary>
-        /// The TLS port boxes follow the checkbox, while the duplicate check uses the client's
-        /// stored flag.
+        /// The TLS port boxes follow the checkbox, as does the duplicate check.
         /// </summary>
         private void EnableTLSPorts()
         {

@@ -44,8 +44,8 @@ namespace EncoreClientDashboard.Forms
             {
                 m_strAccountEmail = m_ifMailSettingsDAO.GetAccountDetails().EmailAddress;
 
-                // Index 0 of both lists is the default policy or gateway.
-                cmbPolicy.Items.Add(Properties.Resources.DefaultString);
+                // Index 0 of the gateways is the default gateway. Policy 0 marks a system user, so
+                // only stored policies are offered; the first is the default policy.
                 foreach (Policy policy in m_ifUserDataDAO.PolicyList)
                 {
                     cmbPolicy.Items.Add(policy);
@@ -135,7 +135,10 @@ namespace EncoreClientDashboard.Forms
                 // An empty password leaves the stored one unchanged.
                 m_UserData.Password = tbPassword.Text;
                 Policy policy = cmbPolicy.SelectedItem as Policy;
-                m_UserData.IDPolicy = (policy == null) ? 0 : policy.IDPolicy;
+                if (policy != null)
+                {
+                    m_UserData.IDPolicy = policy.IDPolicy;
+                }
                 EncoreClientGateway gateway = cmbGateway.SelectedItem as EncoreClientGateway;
                 m_UserData.IDGateway = (gateway == null) ? 0 : gateway.IDEncoreClientGateway;
                 m_ifUserDataDAO.SaveUser(m_UserData);

@@ -319,7 +319,7 @@ namespace EncoreClientDashboard.Panels
                                         process.StartInfo = new ProcessStartInfo()
                                         {
                                             FileName = strClientConfiguration,
-                                            Arguments = strArgs,
+                                            Arguments = strArgs2,
                                             UseShellExecute = true,
                                             Verb = "runas"
                                         };
