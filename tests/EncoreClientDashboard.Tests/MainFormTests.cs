@@ -9,11 +9,17 @@ using Xunit;
 
 namespace EncoreClientDashboard.Tests
 {
+    /// <summary>
+    /// The collection's window: one per user, as its single-instance pipe is.
+    /// </summary>
+    [Collection("Dashboard")]
     public class MainFormTests
     {
-        private static T Field<T>(object owner, string name)
+        private readonly DashboardFixture _dashboard;
+
+        public MainFormTests(DashboardFixture dashboard)
         {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+            _dashboard = dashboard;
         }
 
         private static void Fire(EncoreMainPanel panel, PanelType panelType)
@@ -23,26 +29,22 @@ namespace EncoreClientDashboard.Tests
         }
 
         [Fact]
-        public void MainWindowShowsThePanelItsPanelsAskFor()
+        public void MainWindowShowsThePanelItsPanelsAskForAndComesToFrontForASecondStart()
         {
-            // No service answers (the test's configuration names no endpoints), so the window opens
-            // on its home view with every client retrying in the background.
-            using (MainForm form = new MainForm("localhost", true, null))
+            MainForm form = _dashboard.Window;
+            DataTransferActivePanel activePanel = DashboardFixture.Field<DataTransferActivePanel>(form, "m_DataTransferActivePanel");
+            try
             {
-                form.Show();
-                Application.DoEvents();
-                Assert.Null(form.CurrentPanel);
-
-                DataTransferActivePanel activePanel = Field<DataTransferActivePanel>(form, "m_DataTransferActivePanel");
-                Fire(activePanel, PanelType.DataTransferActivePanel);
+                _dashboard.Ui(() => Fire(activePanel, PanelType.DataTransferActivePanel));
                 Assert.Same(activePanel, form.CurrentPanel);
-                Assert.True(activePanel.Visible);
+                Assert.True(_dashboard.Ui(() => activePanel.Visible));
 
-                Fire(activePanel, PanelType.HomePanel);
+                _dashboard.Ui(() => Fire(activePanel, PanelType.HomePanel));
                 Assert.Null(form.CurrentPanel);
-                Assert.False(activePanel.Visible);
+                Assert.False(_dashboard.Ui(() => activePanel.Visible));
 
                 // A second start finds the window through its pipe and hands it "ECDA" (Program).
+                _dashboard.Ui(() => form.WindowState = FormWindowState.Minimized);
                 string pipeName = (string)typeof(MainForm).Assembly.GetType("EncoreClientDashboard.Program")
                     .GetMethod("GetPipeName", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
                 using (NamedPipeClientStream pipe = new NamedPipeClientStream(".", pipeName, PipeDirection.Out))
@@ -51,7 +53,11 @@ namespace EncoreClientDashboard.Tests
                     byte[] ba = Encoding.UTF8.GetBytes("ECDA");
                     pipe.Write(ba, 0, ba.Length);
                 }
-                form.Close();
+                DashboardFixture.WaitFor(() => _dashboard.Ui(() => form.WindowState) == FormWindowState.Normal);
+            }
+            finally
+            {
+                _dashboard.Ui(() => form.ShowPanel(PanelType.SettingsPanel));
             }
         }
     }

@@ -242,6 +242,11 @@ namespace EncoreClientDashboard.Connections
         {
             if (!DesignMode)
             {
+                // A copy comes as the service lists it, a plain BaseSettings: it becomes the editor's own settings type.
+                if (m_bCopy)
+                {
+                    m_bsConnection = GetSettings(m_bsConnection);
+                }
                 m_strOriginalName = m_bsConnection.ConnectionName;
                 SetupForm();
                 SetupFields();

@@ -126,7 +126,7 @@ namespace EncoreClientDashboard.Forms
                     {
                         // Integer division truncates, so 512 of 2048 bytes gives 25% and 999 of
                         // 1000 gives 99%. A zero size is shown as 0% rather than dividing by zero.
-                        iProgress = (dhHeader.Progress * 100)/dhHeader.CompressedSize;
+                        iProgress = (int)((long)dhHeader.Progress * 100 / dhHeader.CompressedSize);
                     }
 
                     ListViewItem.ListViewSubItem lvsiProgress = new ListViewItem.ListViewSubItem();

@@ -137,6 +137,7 @@ namespace EncoreClientDashboard.Panels
                 elvAlerts.Items.Add(lvi);
 
             }
+            EnableControls();
         }
         private void EnableControls()
         {
