@@ -363,6 +363,9 @@ namespace EncoreClientDashboard.Tests
                 }
             });
             speaker.Start();
+            // the store the beacon announces, which the wizard tests before it takes it
+            PacketStore.PacketStoreServer store = new PacketStore.PacketStoreServer("http://127.0.0.2:8181/", Path.Combine(_dashboard.BaseDir, "IxmerenStore"), "secret");
+            store.Start();
             _dashboard.Begin(() => typeof(MainForm).GetMethod("tsmiIxmeren_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .Invoke(_dashboard.Window, new object[] { null, EventArgs.Empty }));
             IxmerenConfiguration wizard = _dashboard.Dialog<IxmerenConfiguration>();
@@ -376,6 +379,7 @@ namespace EncoreClientDashboard.Tests
             {
                 sending = false;
                 speaker.Join();
+                store.Dispose();
             }
             Assert.Equal("VESSEL0001", _dashboard.Ui(() => DashboardFixture.Field<Label>(wizard, "lblIxmerenAccountValue").Text));
             _dashboard.Click(wizard, "btnNext");

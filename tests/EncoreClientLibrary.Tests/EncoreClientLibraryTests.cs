@@ -100,6 +100,16 @@ namespace EncoreClientLibrary.Tests
         }
 
         [Fact]
+        public void IxmerenTestFailsWhereNoStoreAnswers()
+        {
+            System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Assert.False(Agent.MailSettings.TestIxmeren("127.0.0.1", port));
+        }
+
+        [Fact]
         public void UserWithEmailIsSavedAuthenticatedAndFoundByAddress()
         {
             UserData user = Agent.NewUser("alice");

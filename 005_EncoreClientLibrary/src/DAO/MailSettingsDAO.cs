@@ -1170,8 +1170,8 @@ namespace EncoreClientLibrary.DAO
         }
 
         /// <summary>
-        /// Returns true only if TestConnection returns without throwing. The endpoint is passed as
-        /// "address:port", for example "host:54321".
+        /// Returns true only if TestConnection returns without throwing. The store is asked at
+        /// "http://address:port", for example "http://host:54321".
         /// </summary>
         public bool TestIxmeren(string address, int port)
         {
@@ -1180,8 +1180,8 @@ namespace EncoreClientLibrary.DAO
             try
             {
                 string tempPath = HelperUtils.IxmerenDropDir; // temp path enough as we're only testing
-                Client client = new Client(Ixmeren.PacketStore.ClientLib.Services.Mail, tempPath, string.Format("{0}:{1}", address, port));
-                client.TestConnection();
+                Client client = new Client(Ixmeren.PacketStore.ClientLib.Services.Mail, tempPath, string.Format("http://{0}:{1}", address, port));
+                client.TestConnection().GetAwaiter().GetResult();
                 bOk = true;
             }
             catch (Exception x)
