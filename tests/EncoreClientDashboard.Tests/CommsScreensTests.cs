@@ -42,10 +42,7 @@ namespace EncoreClientDashboard.Tests
 
         public CommsFixture()
         {
-            // Under Mono each duplex channel holds a pool thread and the pool grows slowly, which holds the
-            // services' events back for seconds; DashboardFixture, the collection's, has set the base folder
-            // and made the mail settings.
-            System.Threading.ThreadPool.SetMinThreads(64, 64);
+            // DashboardFixture, the collection's, has set the base folder, the pool's size and made the mail settings.
             MailSettingsDAO mailSettings = MailSettingsDAO.GetInstance();
             Directory.CreateDirectory(HelperUtils.GPSSettingsDir);
             Directory.CreateDirectory(HelperUtils.SessionLogsPath);
@@ -116,7 +113,7 @@ namespace EncoreClientDashboard.Tests
     /// pages the unknown licence refuses are shown as a click on their button shows them once it allows them.
     /// </summary>
     [Collection("Dashboard")]
-    public class CommsScreensTests : IClassFixture<CommsFixture>
+    public class CommsScreensTests : IClassFixture<CommsFixture>, IDisposable
     {
         private readonly DashboardFixture _dashboard;
         private readonly CommsFixture _comms;
@@ -126,6 +123,11 @@ namespace EncoreClientDashboard.Tests
             _dashboard = dashboard;
             _comms = comms;
             _comms.Connect(dashboard);
+        }
+
+        public void Dispose()
+        {
+            _dashboard.CloseDialogs();
         }
 
         private void Fill(Form form, params object[] controlsAndValues)

@@ -41,6 +41,9 @@ namespace EncoreClientDashboard.Tests
 
         public DashboardFixture()
         {
+            // Under Mono each duplex channel holds a pool thread (a client's and its service's, both here) and the
+            // pool grows slowly, which holds the services' events back for seconds.
+            ThreadPool.SetMinThreads(64, 64);
             HelperUtils.SetSystemBaseDir(BaseDir);
             Directory.CreateDirectory(HelperUtils.DataBasePath);
             MailSettings = MailSettingsDAO.GetInstance(EncoreClientSettings.GetDefaultEncoreClientMailSettings(), EncoreClientSettings.GetUpdateSettings());
@@ -234,6 +237,20 @@ namespace EncoreClientDashboard.Tests
             ErrorProvider errors = Field<ErrorProvider>(form, "epErrors");
             Control target = Field<Control>(form, control);
             return Ui(() => errors.GetError(target));
+        }
+
+        /// <summary>
+        /// Closes what a failed test left open, so that its modal form does not hold the window from the next test.
+        /// </summary>
+        public void CloseDialogs()
+        {
+            Ui(() =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(form => form != Window && form.Visible).ToList())
+                {
+                    form.Close();
+                }
+            });
         }
 
         public void Dispose()

@@ -25,13 +25,18 @@ namespace EncoreClientDashboard.Tests
     /// users a test adds beyond its own are removed again, as the licence allows two.
     /// </summary>
     [Collection("Dashboard")]
-    public class MailScreensTests
+    public class MailScreensTests : IDisposable
     {
         private readonly DashboardFixture _dashboard;
 
         public MailScreensTests(DashboardFixture dashboard)
         {
             _dashboard = dashboard;
+        }
+
+        public void Dispose()
+        {
+            _dashboard.CloseDialogs();
         }
 
         private void SaveUser(string name)
@@ -88,7 +93,7 @@ namespace EncoreClientDashboard.Tests
 
             _dashboard.Select(users, "elvUsers", "carol");
             _dashboard.Click(users, "tsbDelete");
-            _dashboard.Answer(DialogResult.Yes);
+            Assert.Contains("carol", _dashboard.Answer(DialogResult.Yes));
             DashboardFixture.WaitFor(() => !_dashboard.Items(users, "elvUsers").Contains("carol"));
             Assert.Null(_dashboard.UserData.GetUser("carol"));
             _dashboard.UserData.DeleteUser(_dashboard.UserData.GetUser("dave"));
