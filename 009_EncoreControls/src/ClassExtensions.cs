@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 
 namespace EncoreControls
@@ -26,6 +27,20 @@ namespace EncoreControls
             {
                 that.Value = value;
             }
+        }
+
+        /// <summary>
+        /// Under Mono, Invoke on a control that has no handle yet (a page not shown so far) runs the delegate on
+        /// the calling thread; as on Windows, this runs it on the thread of the nearest parent that has a handle.
+        /// </summary>
+        public static object InvokeOnHandle(this Control that, Delegate method)
+        {
+            Control target = that;
+            while (!target.IsHandleCreated && target.Parent != null)
+            {
+                target = target.Parent;
+            }
+            return target.Invoke(method);
         }
     }
 }

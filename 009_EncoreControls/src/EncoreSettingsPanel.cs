@@ -21,18 +21,12 @@ namespace EncoreControls
         }
 
         /// <summary>
-        /// The services' events arrive on pool threads and the panels hand them on with Invoke. Under Mono,
-        /// Invoke on a control that has no handle yet (a page not shown so far) runs the delegate on the calling
-        /// thread; as on Windows, it runs here on the thread of the nearest parent that has a handle.
+        /// The services' events arrive on pool threads and the panels hand them on with Invoke (see
+        /// ClassExtensions.InvokeOnHandle).
         /// </summary>
         public new object Invoke(Delegate method)
         {
-            Control target = this;
-            while (!target.IsHandleCreated && target.Parent != null)
-            {
-                target = target.Parent;
-            }
-            return target == this ? base.Invoke(method) : target.Invoke(method);
+            return this.InvokeOnHandle(method);
         }
 
         protected override void Dispose(bool disposing)
