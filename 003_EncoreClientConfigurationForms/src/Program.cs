@@ -28,6 +28,7 @@ namespace EncoreClientConfiguration
         [STAThread]
         static int Main(string[] args)
         {
+            Logger.Start(false);
             int iExitCode = 0;
             List<string> lstrArgs = new List<string>();
 

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
+using Ixmeren.TraceLib;
 
 [assembly: InternalsVisibleTo( "MailboxRepositoryExplorer.Tests" )]
 
@@ -14,6 +15,7 @@ namespace MailboxRepositoryExplorer
         [STAThread]
         static void Main()
         {
+            Logger.Start( false );
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault( false );
             Application.Run( new Main() );

@@ -295,8 +295,8 @@ namespace MailboxRepositoryExplorer
         }
 
         /// <summary>
-        /// Returns full paths in lower case with the index database removed. On any error the
-        /// result is empty, or holds whatever was gathered before the failure.
+        /// Returns full paths as the file system names them, with the index database removed. On
+        /// any error the result is empty, or holds whatever was gathered before the failure.
         /// </summary>
         public static List<string>  GetFiles(string strFolder)
         {
@@ -304,11 +304,9 @@ namespace MailboxRepositoryExplorer
             try
             {
                 files.AddRange(Directory.GetFiles(strFolder));
-                // Lower-casing lets Remove match the database path and the paths built in
-                // AnalyseFolder regardless of case. For example, C:\Mail\A\MSG1.EML and
-                // c:\mail\a\msg1.eml compare equal after this.
-                files = files.ConvertAll(lower => { return lower.ToLowerInvariant(); });     // make lower conversion
-                files.Remove(GetDBFilename(strFolder).ToLowerInvariant());
+                // Matched regardless of case, as the paths built in AnalyseFolder are. For example,
+                // C:\Mail\A\MSG1.EML and c:\mail\a\msg1.eml match.
+                files.RemoveAll(strFile => string.Equals(strFile, GetDBFilename(strFolder), StringComparison.OrdinalIgnoreCase));
             }
             catch{}
 
@@ -345,9 +343,7 @@ namespace MailboxRepositoryExplorer
                         foreach(var re in emails)
                         {
                             FireProgress(iCurrent, emails.Count);
-                            // Lower-cased so that the Remove call below matches the lower-cased
-                            // entries from GetFiles.
-                            var strEmail            = Path.Combine(strFolder, re.EmailFileName).ToLowerInvariant();
+                            var strEmail            = Path.Combine(strFolder, re.EmailFileName);
                             if(!File.Exists(strEmail))
                             {
                                 fa.Missing.Add(re);
@@ -358,7 +354,7 @@ namespace MailboxRepositoryExplorer
                             }
                             // Removes the file from the candidate orphans whether it exists or
                             // not, so a missing file is never also listed as orphaned.
-                            files.Remove(strEmail);
+                            files.RemoveAll(strFile => string.Equals(strFile, strEmail, StringComparison.OrdinalIgnoreCase));
                             iCurrent++;
                         }
                         fa.Orphaned = files;

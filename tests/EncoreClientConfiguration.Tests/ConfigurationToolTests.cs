@@ -104,7 +104,8 @@ namespace EncoreClientConfiguration.Tests
 
         /// <summary>
         /// "Restore file", as the dashboard starts the tool: the backup's users replace the
-        /// service's, and the exit code is 1 once the progress form is closed.
+        /// service's, the exit code is 1 once the progress form is closed, and the restore log
+        /// reaches Logs/Restores.
         /// </summary>
         [Fact]
         public void RestoreStartBringsBackTheBackupsUsers()
@@ -122,6 +123,8 @@ namespace EncoreClientConfiguration.Tests
             Application.Idle -= closeProgress;
             Assert.Equal(1, exitCode);
             Assert.Equal(new[] { "bosun" }, userData.GetUserList().Where(user => !user.SystemUser).Select(user => user.UserName));
+            string strLogs = Path.Combine(m_Service.BaseDir, "Logs", "Restores");
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => Directory.GetFiles(strLogs, "RestoreLog-*.txt").Any(strLog => new FileInfo(strLog).Length > 0), 5000));
         }
     }
 }

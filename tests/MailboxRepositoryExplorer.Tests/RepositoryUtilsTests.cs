@@ -16,7 +16,7 @@ namespace MailboxRepositoryExplorer.Tests
 
         public RepositoryUtilsTests()
         {
-            m_strFolder = Path.Combine(m_strRepository, "captain", "inbox");
+            m_strFolder = Path.Combine(m_strRepository, "captain", "Inbox");
             Directory.CreateDirectory(m_strFolder);
         }
 
@@ -56,6 +56,29 @@ namespace MailboxRepositoryExplorer.Tests
             Assert.Equal("msg1.822", fa.OK.Single().EmailFileName);
             Assert.Equal("msg3.822", Path.GetFileName(fa.Orphaned.Single()));
             Assert.Equal("There are missing and/or orphaned emails, please fix", fa.Status);
+        }
+
+        /// <summary>
+        /// The mail store's folder is named Inbox and an orphan may carry capitals: neither is lower-cased on the way.
+        /// </summary>
+        [Fact]
+        public void AnalyseAndAddOrphanedKeepTheCaseOfThePaths()
+        {
+            MakeBrokenFolder();
+            WriteEmail("msg2.822", "Report 2");
+            WriteEmail("msg4.822", "Report 4");
+            RepositoryUtils.FixOrphanedEmails(m_strFolder, new[] { new ListViewItem("msg2.822"), new ListViewItem("msg4.822") }, 2, false);
+            File.Delete(Path.Combine(m_strFolder, "msg4.822"));
+            File.Move(Path.Combine(m_strFolder, "msg3.822"), Path.Combine(m_strFolder, "Dropped-C.EML"));
+
+            FolderAnalysis fa = RepositoryUtils.AnalyseFolder(m_strFolder, 2);
+            Assert.Equal(new[] { 2, 2, 1 }, new[] { fa.OK.Count, fa.Missing.Count, fa.Orphaned.Count });
+            Assert.Equal(new[] { "msg0.822", "msg4.822" }, fa.Missing.Select(re => re.EmailFileName));
+
+            RepositoryUtils.FixOrphanedEmails(m_strFolder, new[] { new ListViewItem(Path.GetFileName(fa.Orphaned.Single())) }, 1, false);
+            fa = RepositoryUtils.AnalyseFolder(m_strFolder, 2);
+            Assert.Equal("Dropped-C.EML", fa.OK.Last().EmailFileName);
+            Assert.Empty(fa.Orphaned);
         }
 
         [Fact]
