@@ -75,6 +75,14 @@ namespace EncoreClientComms
             using (TraceLogger.LogEntryExit(5, "EncoreClientCommsEngine::Start()"))
             {
                 m_eStop.Reset();
+                // A fresh base gets the terminal definitions shipped beside the service, as an installation places them.
+                if (Directory.GetFiles(HelperUtils.TerminalsBaseDir, "*.xml").Length == 0)
+                {
+                    foreach (string strFile in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Terminals"), "*.xml"))
+                    {
+                        File.Copy(strFile, HelperUtils.TerminalsBaseDir + Path.GetFileName(strFile));
+                    }
+                }
                 m_CommsDAO.Start();
                 m_MailbagDAO.Start();
                 StartQueueWatcher();

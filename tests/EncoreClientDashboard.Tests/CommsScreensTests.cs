@@ -169,6 +169,28 @@ namespace EncoreClientDashboard.Tests
             });
         }
 
+        /// <summary>
+        /// The engine's start put the terminal definitions shipped with the comms service on the fixture's fresh base:
+        /// New lists a category for each connection editor, and an Internet connection is saved on the shipped terminal.
+        /// </summary>
+        [Fact]
+        public void NewConnectionOnAFreshBaseListsTheShippedCategories()
+        {
+            ConnectionsPanel connections = _dashboard.Page<ConnectionsPanel>("m_ConnectionsPanel");
+            _dashboard.Click(connections, "tsbNew");
+            CreateConnectionForm create = _dashboard.Dialog<CreateConnectionForm>();
+            ListBox categories = DashboardFixture.Field<ListBox>(create, "lbCategories");
+            Assert.Equal(Enum.GetValues(typeof(TerminalCategoryEnum)).Cast<TerminalCategoryEnum>().Where(category => category != TerminalCategoryEnum.XGate),
+                _dashboard.Ui(() => categories.Items.Cast<TerminalCategoryHelper>().Select(helper => helper.Category).ToList()));
+            _dashboard.Ui(() => categories.SelectedItem = categories.Items.Cast<TerminalCategoryHelper>().Single(helper => helper.Category == TerminalCategoryEnum.Internet));
+            _dashboard.Click(create, "btnNext");
+            IPConnectionEditForm edit = _dashboard.Dialog<IPConnectionEditForm>();
+            Fill(edit, "cmbRemoteAddress", "127.0.0.1", "tbRemotePort", "51625", "tbName", "Shore LAN");
+            _dashboard.Click(edit, "btnSave");
+            DashboardFixture.WaitFor(() => _dashboard.Items(connections, "elvConnections").Contains("Shore LAN"));
+            Assert.Equal("Internet", _comms.Comms.GetConnection("Shore LAN").TerminalType);
+        }
+
         [Fact]
         public void ConnectionsAreCreatedThroughEachEditorAndEditedCopiedAndDeleted()
         {
