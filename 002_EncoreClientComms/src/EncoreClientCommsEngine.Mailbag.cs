@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using EncoreClientLibrary.Classes;
 using EncoreClientLibrary.Settings;
 using EncoreClientLibrary.Types;
 using EncoreUtils;
@@ -233,7 +234,7 @@ namespace EncoreClientComms
             MimeMessage message = MimeMessage.Load(strFile);
             if (message.Headers.Remove(APPROVAL_HEADER))
             {
-                message.WriteTo(strFile + ".$$$");
+                message.DosWriteTo(strFile + ".$$$");
                 File.Delete(strFile);
                 File.Move(strFile + ".$$$", strFile);
             }
@@ -248,14 +249,18 @@ namespace EncoreClientComms
             MimeMessage original = MimeMessage.Load(strFile);
             string strSender = original.Headers["x-sender"] ?? original.From.Mailboxes.First().Address;
             MimeMessage notice = new MimeMessage();
-            notice.Headers.Add("x-sender", "postmaster");
-            notice.Headers.Add("x-receiver", strSender);
             notice.From.Add(new MailboxAddress("Postmaster", "postmaster"));
             notice.To.Add(MailboxAddress.Parse(strSender));
             notice.Subject = "Message rejected: " + original.Subject;
             notice.Body = new TextPart("plain") { Text = string.Format("Your message \"{0}\" to {1} was rejected and not sent.\r\n{2}", original.Subject, original.To, strNote) };
             string strTarget = Path.Combine(RouterPickUpDir, Guid.NewGuid().ToString() + ".EML");
-            notice.WriteTo(strTarget + ".$$$");
+            using (StreamWriter writer = new StreamWriter(strTarget + ".$$$") { NewLine = "\r\n" })
+            {
+                writer.WriteLine("x-sender: " + m_ifMailSettingsDAO.GetAccountDetails().EmailAddress);
+                writer.WriteLine("x-receiver: " + strSender);
+                writer.Flush();
+                notice.DosWriteTo(writer.BaseStream);
+            }
             File.Move(strTarget + ".$$$", strTarget);
         }
 

@@ -182,11 +182,11 @@ namespace EncoreClientLibraryWCF
             }
         }
 
-        public int GetRemainingQuota(int idUserData, QuotaLimitType quotaLimit, QuotaPeriodType quotaPeriod, int limit)
+        public long GetRemainingQuota(int idUserData, QuotaLimitType quotaLimit, QuotaPeriodType quotaPeriod, int limit)
         {
             // If the service cannot be reached or throws, the caller gets back the limit it passed
             // in, meaning the whole quota counts as remaining.
-            int retValue = limit;
+            long retValue = limit;
 
             try
             {

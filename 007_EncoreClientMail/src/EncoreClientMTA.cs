@@ -1422,7 +1422,7 @@ namespace EncoreClientMail
             UserData user;
             if (m_UserDataDAO.GetUserFromEmailAddress(mtaMSG.XSender, out user)) {
               // The last argument is the message count or the size value, chosen by QuotaLimit.
-              int messageCount = _history.GetRemainingQuota(user.IDUserData, policy.QuotaLimit, policy.QuotaPeriod, policy.QuotaLimit == QuotaLimitType.Messages ? policy.QuotaMessagesValue : policy.QuotaSizeValue);
+              long messageCount = _history.GetRemainingQuota(user.IDUserData, policy.QuotaLimit, policy.QuotaPeriod, policy.QuotaLimit == QuotaLimitType.Messages ? policy.QuotaMessagesValue : policy.QuotaSizeValue);
               // A remaining quota of 0 blocks the message. A sender that does not resolve to a
               // user skips the quota check.
               if (messageCount == 0) {

@@ -465,11 +465,11 @@ namespace EncoreClientMail
 
       // The user name plus a new GUID keeps each report's file name unique, even when the task
       // runs again on the same day.
-      string messageFile = Path.Combine(strMsgPickUpDir, string.Format("{0}@{1}.eml", user.UserName, Guid.NewGuid()));
+      string messageFile = Path.Combine(strMsgPickUpDir, string.Format("{0}@{1}.EML", user.UserName, Guid.NewGuid()));
 
-      // The report is dropped into the delivery pickup folder as a .eml file and not sent directly
+      // The report is dropped into the delivery pickup folder as a .EML file and not sent directly
       // from here.
-      message.WriteTo(messageFile);
+      message.DosWriteTo(messageFile);
     }
 
     private string GetRemaining(Policy policy, UserData user)
@@ -479,7 +479,7 @@ namespace EncoreClientMail
       // Limit is passed to the history lookup and shown to the user.
       int Limit = policy.QuotaLimit == QuotaLimitType.Messages ? policy.QuotaMessagesValue : policy.QuotaSizeValue;
 
-      int Used = _history.GetRemainingQuota(user.IDUserData,
+      long Used = _history.GetRemainingQuota(user.IDUserData,
             policy.QuotaLimit, policy.QuotaPeriod, Limit);
 
       if (policy.QuotaLimit == QuotaLimitType.Messages)

@@ -2864,7 +2864,7 @@ namespace EncoreMTABase
                       outStream.Position = 0;
                       var mimeMsg = MimeKit.MimeMessage.Load(outStream);
                       mimeMsg.Subject = "[JOURNALLED MESSAGE] " + mimeMsg.Subject;
-                      mimeMsg.WriteTo(targetStream);
+                      mimeMsg.DosWriteTo(targetStream);
                     }
                     else
                     {
@@ -2925,7 +2925,7 @@ namespace EncoreMTABase
             {
               var mimeMsg = MimeKit.MimeMessage.Load(sourceStream);
               mimeMsg.Subject = "[JOURNALLED MESSAGE] " + mimeMsg.Subject;
-              mimeMsg.WriteTo(targetStream);
+              mimeMsg.DosWriteTo(targetStream);
             }
           }
         }

@@ -175,6 +175,7 @@ namespace EncoreClientLibrary.Tests
             Agent.History.AddClientMessage(new ClientMessage(42, "mts-2", "x@ship.example", "two", DateTime.UtcNow, 1048576, "y@shore.example", 1));
             Assert.Equal(3, Agent.History.GetRemainingQuota(42, QuotaLimitType.Messages, QuotaPeriodType.Weekly, 5));
             Assert.Equal(2 * 1048576, Agent.History.GetRemainingQuota(42, QuotaLimitType.Size, QuotaPeriodType.Monthly, 5));
+            Assert.Equal(9997L * 1048576, Agent.History.GetRemainingQuota(42, QuotaLimitType.Size, QuotaPeriodType.Monthly, 10000));
             Assert.Equal(0, Agent.History.GetRemainingQuota(42, QuotaLimitType.Messages, QuotaPeriodType.Monthly, 1));
         }
 
@@ -333,7 +334,7 @@ namespace EncoreClientLibrary.Tests
             {
                 string results = Path.Combine(configDir, "Results");
                 Agent.WaitFor(() => Directory.GetFiles(results, "*.HDR").Length > 0);
-                string result = Directory.GetFiles(results, "*-u-1.xml").Single();
+                string result = Directory.GetFiles(results, "*-u-1.XML").Single();
                 var xdResult = new XmlDocument();
                 xdResult.Load(result);
                 Assert.Equal("1", xdResult.SelectSingleNode("/Results/PutUserData/@success").Value);

@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using EncoreClientLibrary.MailStore;
 using EncoreClientLibrary.Types;
 using MailKit.Net.Pop3;
 using MailKit.Net.Smtp;
 using MimeKit;
+using PacketStore;
 using Xunit;
 
 namespace EncoreClientLibrary.Tests
@@ -154,6 +156,64 @@ namespace EncoreClientLibrary.Tests
             }
 
             Assert.Empty(Repository.GetEmailInfo("popuser", "Inbox"));
+        }
+
+        [Fact]
+        public void GatewayRelaySendsTheMessageTheMtaLeftForTheGateway()
+        {
+            // Named as the MTA names a message for a gateway user: <mailbox>.<id>.EML beside its .EML.HDR.
+            string folder = Directory.CreateDirectory(Path.Combine(Agent.BaseDir, "GatewayMsg", "shore")).FullName;
+            string message = Path.Combine(folder, "gwuser.7.EML");
+            NewMessage("office@shore.example", "Relayed report").WriteTo(message);
+            File.WriteAllText(message + ".HDR", "x-sender: captain@ship.example\r\nx-receiver: office@shore.example\r\n");
+
+            new Classes.SmtpClient().ProcessPickUpDir(folder, new EncoreClientGateway { SMTPHost = "127.0.0.1", SMTPPort = mServers.SmtpPort }, false);
+
+            Assert.Empty(Directory.GetFiles(folder));
+            string file = Assert.Single(Directory.GetFiles(Agent.MailSettings.GetEncoreClientMailRouterMsgPickUpDir(), "SmtpRx.*.eml"));
+            Assert.Equal("X-Receiver: office@shore.example", File.ReadAllLines(file)[1]);
+            Assert.Equal("Relayed report", MimeMessage.Load(file).Subject);
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void RepositoryScanKeepsTheFolderIndexAndAddsAnOrphanedMessage()
+        {
+            StoreFor("scanuser", "Indexed");
+            string inbox = Path.Combine(Agent.MailSettings.GetMailBoxRepositoryBaseFolder(), "scanuser", "Inbox");
+            NewMessage("scanuser@ship.example", "Orphaned").WriteTo(Path.Combine(inbox, Guid.NewGuid() + ".822"));
+
+            // The scan the repository runs when it starts (its start reads the mail service's own database).
+            typeof(MailBoxRepository).GetMethod("ScanMailboxRepository", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Repository, null);
+            Assert.Equal(2, Repository.GetEmailInfo("scanuser", "Inbox").Count);
+        }
+
+        [Fact]
+        public void IxmerenSyncPassFilesTheWaitingRaftPacketIntoTheInbox()
+        {
+            UserData raft = Agent.NewUser("raftuser");
+            mServers.Store.AddMailBox(raft);
+            raft.LegacyPOP3Service = POP3Service.RAFT;
+            raft.LastAccess = DateTime.UtcNow;
+            Agent.UserData.SaveUser(raft);
+            int port = FreePort();
+            using (var store = new PacketStoreServer($"http://127.0.0.1:{port}/", Path.Combine(Agent.BaseDir, "PacketStore"), null))
+            {
+                store.Start();
+                string packets = store.ServiceFolder("RAFT", PacketStoreServer.Packets);
+                NewMessage("raftuser@ship.example", "Weather routing").WriteTo(Path.Combine(packets, "raft-1"));
+                Agent.MailSettings.SetIxmerenAddress("127.0.0.1");
+                Agent.MailSettings.SetIxmerenPort(port);
+
+                // One pass of the sync the mail store holds.
+                object sync = typeof(MailStore.MailStore).GetField("mIxmerenPOP3Sync", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mServers.Store);
+                typeof(IxmerenPOP3Sync).GetMethod("DoSync", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(sync, null);
+
+                Agent.WaitFor(() => Directory.GetFiles(packets).Length == 0);
+                var summaries = new List<EmailSummary>();
+                Repository.GetEmailSummary("raftuser", "Inbox", ref summaries);
+                Assert.Equal("Weather routing", Assert.Single(summaries).Header_Subject);
+            }
         }
     }
 }

@@ -255,7 +255,7 @@ namespace EncoreClientLibrary.Classes
                 var sDropPath = string.Format("{0}\\{1}.eml", this.m_ifMailSettingsDAO.GetEncoreClientMailRouterMsgPickUpDir(), Guid.NewGuid());
                 using (Stream stream = new FileStream(sDropPath, FileMode.CreateNew))
                 {
-                    message.WriteTo(stream);
+                    message.DosWriteTo(stream);
                 }
             }
             catch (Exception e)

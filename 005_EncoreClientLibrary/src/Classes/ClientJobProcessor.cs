@@ -582,7 +582,7 @@ namespace EncoreClientLibrary.Classes
                     {
                         // Save our results file to a file for uploading
                         string strResultsFile =
-                            String.Format("{0}\\{1}-{2}.xml",
+                            String.Format("{0}\\{1}-{2}.XML",
                                 m_strConfigResultsFolder,
                                 strAccount,
                                 strUniqueID);
@@ -3560,14 +3560,14 @@ namespace EncoreClientLibrary.Classes
                 }
 
                 // File names start with a fourteen-digit UTC timestamp followed by a dash, for
-                // example 20240131235959-<guid>.xml. GetArchiveDirectory splits on the first dash
+                // example 20240131235959-<guid>.XML. GetArchiveDirectory splits on the first dash
                 // and reads the year, month and day from these digits, so this format and the
                 // archive layout must change together.
-                string strJobFileName = string.Format("{0}-{1}.xml", dtNow.ToString("yyyyMMddHHmmss"), uniqueID);
+                string strJobFileName = string.Format("{0}-{1}.XML", dtNow.ToString("yyyyMMddHHmmss"), uniqueID);
                 string strJobFile = Path.Combine(jobLocation, strJobFileName);
 
                 // The prefix is the job file name without its extension. BackupData uses it to
-                // find the .xml it has just written, and the .bck, .dat and .db backup files share
+                // find the .XML it has just written, and the .bck, .dat and .db backup files share
                 // it so a restore can find them beside each other.
                 filePrefix = string.Format("{0}-{1}", dtNow.ToString("yyyyMMddHHmmss"), uniqueID);
 
@@ -3855,8 +3855,8 @@ namespace EncoreClientLibrary.Classes
                 this.CreateJob("GetClientConfig", xnTask.InnerXml, backup.Remote, "Remote Backup", backup.Path, out filePrefix);
 
                 // Read that file
-                string filePath = Path.Combine(backup.Path, filePrefix + ".xml");
-                // CreateJob has just saved this file as <prefix>.xml in backup.Path, so the path
+                string filePath = Path.Combine(backup.Path, filePrefix + ".XML");
+                // CreateJob has just saved this file as <prefix>.XML in backup.Path, so the path
                 // is rebuilt from the same prefix rather than taken from the return value.
                 string fileText = File.ReadAllText(filePath);
 

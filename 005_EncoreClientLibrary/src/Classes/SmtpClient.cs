@@ -13,7 +13,7 @@ namespace EncoreClientLibrary.Classes
 {
     /// <summary>
     /// Sends the mail files found in a pickup folder through an SMTP server. Each message has a
-    /// matching ".hdr" file that gives its sender and recipients.
+    /// matching ".HDR" file that gives its sender and recipients.
     /// </summary>
     public class SmtpClient
     {
@@ -30,7 +30,7 @@ namespace EncoreClientLibrary.Classes
             recipientList = new List<string>();
 
             // read the headers to identify the sender and the recipient(s)            
-            string gatewayFile = emailFileName + ".hdr";
+            string gatewayFile = emailFileName + ".HDR";
             Boolean bGatewayFileSafe = true;
             try
             {
@@ -118,7 +118,7 @@ namespace EncoreClientLibrary.Classes
                         }
                         // Files are deleted only after SendMessage returns without throwing.
                         System.IO.File.Delete(emailFileName);
-                        System.IO.File.Delete(emailFileName + ".hdr");
+                        System.IO.File.Delete(emailFileName + ".HDR");
                     }
                 }
                 catch (SocketException se)
@@ -146,7 +146,7 @@ namespace EncoreClientLibrary.Classes
 
         /// <summary>
         /// When bAttemptRetries is set, ".ret" files are first renamed back to their original name.
-        /// That puts them into this same pass over the ".eml" files.
+        /// That puts them into this same pass over the ".EML" files.
         /// </summary>
         public void ProcessPickUpDir(string gatewayPickUpDir, EncoreClientLibrary.Types.EncoreClientGateway encoreClientGateway, Boolean bAttemptRetries)
         {
@@ -157,7 +157,7 @@ namespace EncoreClientLibrary.Classes
                 {
                     try
                     {
-                        // Removing the extension turns "x.eml.ret" back into "x.eml".
+                        // Removing the extension turns "x.EML.ret" back into "x.EML".
                         string originalEmlFile = System.IO.Path.ChangeExtension(emlRetryFile, null);
                         System.IO.File.Move(emlRetryFile, originalEmlFile);
                     }
@@ -168,7 +168,7 @@ namespace EncoreClientLibrary.Classes
                 }
             }
 
-            string[] files = System.IO.Directory.GetFiles(gatewayPickUpDir, "*.eml");
+            string[] files = System.IO.Directory.GetFiles(gatewayPickUpDir, "*.EML");
             foreach (string emailFile in files)
             {
                 if (emailFile.ToLower().EndsWith(".eml"))

@@ -171,9 +171,9 @@ namespace EncoreClientLibrary.DAO
         /// <param name="quotaLimit">Limit type</param>
         /// <param name="quotaPeriod">Period type</param>
         /// <returns>Result of calculation</returns>
-        public int GetRemainingQuota(int idUserData, QuotaLimitType quotaLimit, QuotaPeriodType quotaPeriod, int limit)
+        public long GetRemainingQuota(int idUserData, QuotaLimitType quotaLimit, QuotaPeriodType quotaPeriod, int limit)
         {
-            int quota = limit;
+            long quota = limit;
 
             if (quotaLimit == QuotaLimitType.Size)
                 quota *= 1048576;
@@ -191,7 +191,7 @@ namespace EncoreClientLibrary.DAO
                 // has no messages in the period.
                 if (dt.Rows.Count == 1)
                 {
-                    int iUsage = Convert.ToInt32(dt.Rows[0][0]);
+                    long iUsage = Convert.ToInt64(dt.Rows[0][0]);
                     // Usage at or above the quota gives zero rather than a negative remainder.
                     if (iUsage >= quota)
                         quota = 0;

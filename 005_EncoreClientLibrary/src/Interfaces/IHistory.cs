@@ -18,7 +18,7 @@ namespace EncoreClientLibrary.Interfaces
         /// </summary>
         [OperationContract]
         [FaultContract(typeof(WCFExceptionMsg))]
-        int GetRemainingQuota(int idUserData, QuotaLimitType quotaLimit, QuotaPeriodType quotaPeriod, int limit);
+        long GetRemainingQuota(int idUserData, QuotaLimitType quotaLimit, QuotaPeriodType quotaPeriod, int limit);
     }
 
     [ServiceContract(CallbackContract = typeof(IHistoryWCFCallback))]

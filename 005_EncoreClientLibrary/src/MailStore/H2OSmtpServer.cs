@@ -273,7 +273,7 @@ namespace EncoreClientLibrary.MailStore
                 string targetFileName = Path.ChangeExtension(fileName, "eml");
                 using (FileStream fileStream = new FileStream(fileName, FileMode.Create))
                 {
-                    using (StreamWriter sw = new StreamWriter(fileStream))
+                    using (StreamWriter sw = new StreamWriter(fileStream) { NewLine = "\r\n" })
                     {
 #pragma warning disable 612
                         sw.WriteLine(string.Format("X-Sender: {0}", ToHeaderValue(Convert.ToString(e.Session.Tags["XSender"]))));

@@ -125,6 +125,11 @@ namespace EncoreClientLibrary.MailStore
             // INBOX - 5 = NBOX
             return $"{UserINBOX}{folder.Remove(0, 5)}";
         }
+        private string FolderOnDisk(string folder)
+        {
+            // IMAP names the folder "Inbox" "INBOX" (FixFolderName); on disk it keeps the name it was made with
+            return folder.Equals(UserINBOX, StringComparison.OrdinalIgnoreCase) || folder.StartsWith($"{UserINBOX}.", StringComparison.OrdinalIgnoreCase) ? $"{UserInboxName}{folder.Remove(0, 5)}" : folder;
+        }
         private void OnMailboxRepositoryScanEvent(object sender, MailboxRepositoryScanEventArgs e)
         {
             Logger.LogEssential($"OnMailboxRepositoryScanEvent() - {e.EventObject}");
@@ -1422,7 +1427,7 @@ namespace EncoreClientLibrary.MailStore
                 }
 			}
 
-			if (success) physicalFolderName = Path.Combine(GetUserMailStoreBaseFolder(imapUserName), imapFolderName.Replace('.', '\\'));
+			if (success) physicalFolderName = Path.Combine(GetUserMailStoreBaseFolder(imapUserName), FolderOnDisk(imapFolderName).Replace('.', '\\'));
 
             return success;
         }
@@ -1452,7 +1457,7 @@ namespace EncoreClientLibrary.MailStore
                 }
             }
             
-            if (success) physicalFolderName = Path.Combine(GetUserMailStoreBaseFolder(imapUserName), imapFolderName.Replace('.', '\\'));
+            if (success) physicalFolderName = Path.Combine(GetUserMailStoreBaseFolder(imapUserName), FolderOnDisk(imapFolderName).Replace('.', '\\'));
 
             return success;
         }
@@ -2312,7 +2317,7 @@ namespace EncoreClientLibrary.MailStore
             {
                 var folderDBFile = Path.Combine(fullFolderDir, cMailStoreFolderDB).ToLower();
 
-                var fi = HelperUtils.FileInfoWithRetry(folderDBFile);
+                var fi = HelperUtils.FileInfoWithRetry(Path.Combine(fullFolderDir, cMailStoreFolderDB));
 
                 Logger.LogEssential("Locking: " + folderDBFile);
 

@@ -38,6 +38,8 @@ namespace EncoreClientLibrary.MailStore
 
         private INamedUserDAO _namedUserDAO;
 
+        private IxmerenPOP3Sync mIxmerenPOP3Sync;
+
         private MailStore(IMailSettingsDAO mailSettingsDAO, IUserDataDAO userDataDAO, IMailDeliveryFolderDAO mailDeliveryFolderDAO, MailBoxRepository mailBoxRepository, INamedUserDAO namedUserDAO)
         {
             mSmtpServer = H2OSmtpServer.GetInstance(mailSettingsDAO, mailBoxRepository, userDataDAO, namedUserDAO);
@@ -55,6 +57,8 @@ namespace EncoreClientLibrary.MailStore
             mMailBoxRepository = mailBoxRepository;
 
             _namedUserDAO = namedUserDAO;
+
+            mIxmerenPOP3Sync = new IxmerenPOP3Sync(userDataDAO, mailSettingsDAO, mailBoxRepository);
 
             // The subscriptions keep mailboxes in step with account changes. ClearMailStore drops
             // the reference, but these handlers stay attached to the DAOs.
@@ -250,6 +254,8 @@ namespace EncoreClientLibrary.MailStore
 
             Logger.LogEssential("mMailBoxRepository::Start() Complete");
 
+            mIxmerenPOP3Sync.Start();
+
             Logger.LogEssential("MailStore::Start() : Complete");
         }
 
@@ -394,6 +400,8 @@ namespace EncoreClientLibrary.MailStore
             mPop3Server.Stop();
 
             mImapServer.Stop();
+
+            mIxmerenPOP3Sync.Stop();
         }
 
         public List<string> GetMailBoxNames() {

@@ -110,7 +110,7 @@ namespace EncoreClientLibrary.WCFService
             _ifHistory.AddClientMessage(clientMessage);
         }
 
-        public int GetRemainingQuota(int idUserData, QuotaLimitType quotaLimit, QuotaPeriodType quotaPeriod, int limit)
+        public long GetRemainingQuota(int idUserData, QuotaLimitType quotaLimit, QuotaPeriodType quotaPeriod, int limit)
         {
             return _ifHistory.GetRemainingQuota(idUserData, quotaLimit, quotaPeriod, limit);
         }

@@ -13,10 +13,10 @@ namespace EncoreClientLibraryWCF.EncoreHistoryWCFClient {
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IHistoryOperations/GetRemainingQuota", ReplyAction="http://tempuri.org/IHistoryOperations/GetRemainingQuotaResponse")]
         [System.ServiceModel.FaultContractAttribute(typeof(EncoreClientLibrary.Types.WCFExceptionMsg), Action="http://tempuri.org/IHistoryOperations/GetRemainingQuotaWCFExceptionMsgFault",
             Name="WCFExceptionMsg", Namespace="http://schemas.datacontract.org/2004/07/EncoreClientLibrary.Types")]
-        int GetRemainingQuota(int idUserData, EncoreClientLibrary.Types.QuotaLimitType quotaLimit, EncoreClientLibrary.Types.QuotaPeriodType quotaPeriod, int limit);
+        long GetRemainingQuota(int idUserData, EncoreClientLibrary.Types.QuotaLimitType quotaLimit, EncoreClientLibrary.Types.QuotaPeriodType quotaPeriod, int limit);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IHistoryOperations/GetRemainingQuota", ReplyAction="http://tempuri.org/IHistoryOperations/GetRemainingQuotaResponse")]
-        System.Threading.Tasks.Task<int> GetRemainingQuotaAsync(int idUserData, EncoreClientLibrary.Types.QuotaLimitType quotaLimit, EncoreClientLibrary.Types.QuotaPeriodType quotaPeriod, int limit);
+        System.Threading.Tasks.Task<long> GetRemainingQuotaAsync(int idUserData, EncoreClientLibrary.Types.QuotaLimitType quotaLimit, EncoreClientLibrary.Types.QuotaPeriodType quotaPeriod, int limit);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IHistoryWCF/Subscribe", ReplyAction="http://tempuri.org/IHistoryWCF/SubscribeResponse")]
         bool Subscribe();

@@ -35,11 +35,11 @@ namespace EncoreClientLibraryWCF.EncoreHistoryWCFClient {
             return base.Channel.AddClientMessageAsync(clientMessage);
         }
         
-        public int GetRemainingQuota(int idUserData, EncoreClientLibrary.Types.QuotaLimitType quotaLimit, EncoreClientLibrary.Types.QuotaPeriodType quotaPeriod, int limit) {
+        public long GetRemainingQuota(int idUserData, EncoreClientLibrary.Types.QuotaLimitType quotaLimit, EncoreClientLibrary.Types.QuotaPeriodType quotaPeriod, int limit) {
             return base.Channel.GetRemainingQuota(idUserData, quotaLimit, quotaPeriod, limit);
         }
         
-        public System.Threading.Tasks.Task<int> GetRemainingQuotaAsync(int idUserData, EncoreClientLibrary.Types.QuotaLimitType quotaLimit, EncoreClientLibrary.Types.QuotaPeriodType quotaPeriod, int limit) {
+        public System.Threading.Tasks.Task<long> GetRemainingQuotaAsync(int idUserData, EncoreClientLibrary.Types.QuotaLimitType quotaLimit, EncoreClientLibrary.Types.QuotaPeriodType quotaPeriod, int limit) {
             return base.Channel.GetRemainingQuotaAsync(idUserData, quotaLimit, quotaPeriod, limit);
         }
         
