@@ -45,11 +45,11 @@ namespace EncoreClientComms.Tests
         /// <summary>
         /// Puts a message into the outbound queue as the MTA does.
         /// </summary>
-        public string QueueMessage(string name, string subject)
+        public string QueueMessage(string name, string subject, string header = "")
         {
             Directory.CreateDirectory(CommsPickUpDir);
             string path = Path.Combine(CommsPickUpDir, name);
-            File.WriteAllText(path, "x-sender: master@ship.example\r\nx-receiver: office@shore.example\r\nFrom: master@ship.example\r\nTo: office@shore.example\r\nSubject: " + subject + "\r\n\r\nAll well.\r\n");
+            File.WriteAllText(path, "x-sender: master@ship.example\r\nx-receiver: office@shore.example\r\n" + header + "From: master@ship.example\r\nTo: office@shore.example\r\nSubject: " + subject + "\r\n\r\nAll well.\r\n");
             return path;
         }
 

@@ -96,6 +96,26 @@ namespace EncoreClientComms.Tests
         }
 
         [Fact]
+        public void ApprovedAndRejectedMessagesAreWrittenAsTheMtaReadsThem()
+        {
+            EncoreMailbagClient mailbag = EncoreMailbagClient.GetInstance("Mailbag");
+            mailbag.Start();
+            string approved = _service.QueueMessage("ship1.501.EML", "Bunker order", "x-gtmailplus-approval-needed:  true\r\n");
+            _service.QueueMessage("ship1.502.EML", "Crew list");
+            mailbag.UpdateMessageHeaders(new MessageUpdateList(new[] { new MessageUpdate(0, "ship1.501.EML", MessageUpdateEnum.Queued, new System.Collections.Generic.List<string>()),
+                new MessageUpdate(0, "ship1.502.EML", MessageUpdateEnum.Deleted, new System.Collections.Generic.List<string> { "True", "Too large" }) }));
+
+            // Line ends stay CRLF; the notice starts with its routing lines, as the SMTP server stores mail.
+            string text = File.ReadAllText(approved);
+            Assert.DoesNotContain("approval", text);
+            Assert.Equal(text.Split('\n').Length, text.Split(new[] { "\r\n" }, StringSplitOptions.None).Length);
+            string notice = File.ReadAllText(Assert.Single(Directory.GetFiles(_service.RouterPickUpDir, "*.EML"), f => File.ReadAllText(f).Contains("Message rejected: Crew list")));
+            Assert.StartsWith("x-sender: ship1@ship.example\r\nx-receiver: master@ship.example\r\nFrom: Postmaster <postmaster>\r\n", notice);
+            Assert.Equal(notice.Split('\n').Length, notice.Split(new[] { "\r\n" }, StringSplitOptions.None).Length);
+            File.Delete(approved);
+        }
+
+        [Fact]
         public void SessionOnAnIPConnectionSendsTheQueueAndCollectsInboundMail()
         {
             IPSettings connection = ShoreConnection("Shore");

@@ -2,12 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Reflection;
 using System.Threading;
+using EncoreClientLibrary.Classes;
+using EncoreClientLibrary.DAO;
+using EncoreClientLibrary.MailStore;
 using EncoreClientLibrary.Types;
 using EncoreClientLibraryWCF;
+using EncoreUtils;
+using MimeKit;
 using Xunit;
 
 // One mail service (fixed WCF and UDP ports) serves every test.
@@ -71,9 +78,20 @@ namespace EncoreClientMail.Tests
             File.Move(fileName, Path.ChangeExtension(fileName, "eml"));
         }
 
-        public static string[] WaitForFiles(string folder, string pattern)
+        /// <summary>
+        /// The mail settings in this process, on the service's base folder: the service runs its mail store only
+        /// with a valid licence key, so a test runs the parts that come after that check here, on the same folders.
+        /// </summary>
+        public MailSettingsDAO LocalSettings()
         {
-            for (int i = 0; i < 300 && (!Directory.Exists(folder) || Directory.GetFiles(folder, pattern).Length == 0); i++)
+            HelperUtils.SetSystemBaseDir(BaseDir);
+            Directory.CreateDirectory(HelperUtils.DataBasePath);
+            return MailSettingsDAO.GetInstance(EncoreClientSettings.GetDefaultEncoreClientMailSettings(), EncoreClientSettings.GetUpdateSettings());
+        }
+
+        public static string[] WaitForFiles(string folder, string pattern, int count = 1)
+        {
+            for (int i = 0; i < 300 && (!Directory.Exists(folder) || Directory.GetFiles(folder, pattern).Length < count); i++)
                 Thread.Sleep(100);
             return Directory.GetFiles(folder, pattern);
         }
@@ -124,7 +142,82 @@ namespace EncoreClientMail.Tests
         public void MailForUnknownExternalAddressGoesToTheCommsPickup()
         {
             _service.Submit("bob@ship.example", "carol@shore.example");
-            Assert.Single(MailService.WaitForFiles(_service.Folder("ClientComms", "CommsMsg"), "*.EML"));
+            Assert.Contains(MailService.WaitForFiles(_service.Folder("ClientComms", "CommsMsg"), "*.EML"), f => File.ReadAllText(f).Contains("carol@shore.example"));
+        }
+
+        [Fact]
+        public void MailLeftForTheMtaBySmtpAndAutoAttachmentIsRoutedWithItsFrom()
+        {
+            _service.UserData.SaveUser(new UserData(0, "dave", "dave", "secret-dave", new List<string> { "dave@ship.example" }, "dave@ship.example", 0, 0));
+            MailSettingsDAO settings = _service.LocalSettings();
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            settings.SetSmtpPort(((IPEndPoint)listener.LocalEndpoint).Port);
+            listener.Stop();
+            settings.SetEnableTLS(false);
+            settings.SetEncoreServices(EncoreServicesEnum.SMTP);
+            MailStore store = MailStore.GetInstance(settings, ClientUserDataDAO.GetInstance(settings), MailDeliveryFolderDAO.GetInstance(settings), ClientNamedUserDAO.GetInstance(settings));
+            store.Start();
+            try
+            {
+                using (var client = new MailKit.Net.Smtp.SmtpClient())
+                {
+                    client.Connect("127.0.0.1", settings.GetSmtpPort(), MailKit.Security.SecureSocketOptions.None);
+                    client.Send(new MimeMessage(new[] { MailboxAddress.Parse("captain@shore.example") }, new[] { MailboxAddress.Parse("dave@ship.example") }, "By SMTP", new TextPart("plain") { Text = "Hello" }));
+                    client.Disconnect(true);
+                }
+            }
+            finally
+            {
+                store.Stop();
+            }
+            string folder = Directory.CreateDirectory(_service.Folder("Outgoing")).FullName;
+            File.WriteAllText(Path.Combine(folder, "noon.txt"), "Noon position");
+            new AutoAttachmentProcessor(settings, new List<AutoAttachment> { new AutoAttachment { Folder = folder, FromAddr = "office@shore.example", Recipient = "dave@ship.example",
+                Subject = "Noon report", MultipleItemHandling = MultipleFileHandling.SingleEmail, PostSendAction = PostSendAction.Delete } }).Process();
+
+            string[] delivered = MailService.WaitForFiles(_service.Folder("ClientMail", "MailDeliveryMsg"), "dave@*.EML", 2).Select(File.ReadAllText).ToArray();
+            Assert.Contains(delivered, text => text.Contains("\r\nFrom: captain@shore.example\r\n") && text.Contains("Subject: By SMTP"));
+            Assert.Contains(delivered, text => text.Contains("\r\nFrom: office@shore.example\r\n") && text.Contains("Subject: Noon report"));
+        }
+
+        [Fact]
+        public void DailyQuotaReportIsFiledIntoTheUsersInbox()
+        {
+            MailSettingsDAO settings = _service.LocalSettings();
+            ClientUserDataDAO users = ClientUserDataDAO.GetInstance(settings);
+            users.SaveUser(new UserData(0, "frank", "frank", "secret-frank", new List<string> { "frank@ship.example" }, "frank@ship.example", 0, 0));
+            var agent = new EncoreClientMailAgent();
+            Policy policy = new Policy { PolicyName = "Crew" };
+            policy.QuotaMessagesValue = 5;
+
+            // The daily task's report for one user of a policy with a quota, then the mail store's pick-up pass.
+            typeof(EncoreClientMailAgent).GetMethod("SendQuotaUsage", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(agent, new object[] { policy, users.GetUser("frank") });
+            object delivery = typeof(EncoreClientMailAgent).GetField("mMailDelivery", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(agent);
+            delivery.GetType().GetMethod("ProcessIncomingMailStoreMessages", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(delivery, null);
+
+            Assert.Empty(Directory.GetFiles(_service.Folder("ClientMail", "MailDeliveryMsg"), "frank@*"));
+            string report = File.ReadAllText(Assert.Single(Directory.GetFiles(Path.Combine(settings.GetMailBoxRepositoryBaseFolder(), "frank", "Inbox"), "*.822")));
+            Assert.Contains("\r\nSubject: Quota Usage Report", report);
+        }
+
+        [Fact]
+        public void RemoteConfigurationResultsAreSentAshore()
+        {
+            EncoreMailSettingsClientN settings = EncoreMailSettingsClientN.GetInstance("System Settings");
+            settings.Start();
+            settings.SetAccountDetails(new ClientDetails { AccountName = "Ship", AccountID = "ship1", Password = "secret", EmailAddress = "ship1@ship.example", LicenseKey = string.Empty });
+            string config = _service.Folder("ClientMail", "Config");
+            string job = "20240131235959-" + Guid.NewGuid();
+            File.WriteAllText(Path.Combine(config, "Pickup", job + ".xml"), "<Job uniqueid=\"u-5\"><PutUserData><UserData tasktype=\"Insert\"><Username>erin</Username>" +
+                "<Password>pw</Password><PrimaryEmail>erin@ship.example</PrimaryEmail><Email>erin@ship.example</Email></UserData></PutUserData></Job>");
+            File.WriteAllText(Path.Combine(config, "Pickup", job + ".HDR"), "<Header subject=\"\"><File sequence=\"0\" filename=\"" + job + ".xml\" /></Header>");
+
+            string comms = _service.Folder("ClientComms", "CommsMsg");
+            for (int i = 0; i < 300 && !Directory.GetFiles(comms, "*.EML").Any(f => File.ReadAllText(f).Contains("-u-5.XML")); i++)
+                Thread.Sleep(100);
+            Assert.Contains(Directory.GetFiles(comms, "*.EML"), f => File.ReadAllText(f).Contains("-u-5.XML"));
+            Assert.Empty(Directory.GetFiles(Path.Combine(config, "Results")));
         }
 
         [Fact]
