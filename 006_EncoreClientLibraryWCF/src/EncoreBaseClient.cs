@@ -40,7 +40,8 @@ namespace EncoreClientLibraryWCF
         }
 
         /// <summary>
-        /// A new channel takes the Faulted handler over from the one it replaces.
+        /// A new channel takes the Faulted handler over from the one it replaces, and the replaced one is let go, so
+        /// the service no longer calls back through it.
         /// </summary>
         public IClientChannel ClientChannel
         {
@@ -51,6 +52,7 @@ namespace EncoreClientLibraryWCF
                 if (icOldChannel != null && icOldChannel != value)
                 {
                     icOldChannel.Faulted -= new EventHandler(m_icChannel_Faulted);
+                    icOldChannel.Abort();
                 }
                 if (value != null)
                 {
@@ -81,14 +83,31 @@ namespace EncoreClientLibraryWCF
 
         /// <summary>
         /// True when the service ended the session. Mono never faults a channel: when the service closes or restarts,
-        /// the channel stays Opened and only its session is replaced (a new SessionId), so RestoreConnection checks
-        /// this as well.
+        /// the channel stays Opened, so RestoreConnection checks this as well. Mono renews a channel's session (a new
+        /// SessionId) each time its receive loop comes back empty: every 10 seconds on a live but idle connection, and
+        /// every 50 ms, over and over, once the service has closed it. So a session that keeps its new id for a
+        /// moment is a live one and is kept from then on; one that changes again at once is lost.
         /// </summary>
         protected bool SessionLost
         {
             get
             {
-                return m_icChannel != null && m_icChannel.State == CommunicationState.Opened && m_icChannel.SessionId != m_strSessionId;
+                IClientChannel icChannel = m_icChannel;
+                if (icChannel == null || icChannel.State != CommunicationState.Opened || icChannel.SessionId == m_strSessionId)
+                {
+                    return false;
+                }
+                for (int iCheck = 0; iCheck < 2; iCheck++)
+                {
+                    string strSessionId = icChannel.SessionId;
+                    Thread.Sleep(150);
+                    if (icChannel.SessionId == strSessionId)
+                    {
+                        m_strSessionId = strSessionId;
+                        return false;
+                    }
+                }
+                return true;
             }
         }
 
@@ -125,6 +144,7 @@ namespace EncoreClientLibraryWCF
             }
         }
 
+        private static readonly object s_oStartLock = new object();
         private IClientChannel m_icChannel;
         private string m_strSessionId;
         /// <summary>
@@ -191,7 +211,12 @@ namespace EncoreClientLibraryWCF
 
         private void ThreadStart(object stateInfo)
         {
-            Start();
+            // Under Mono, channel factories built from configuration at the same time corrupt a cache they share
+            // ("Collection was modified"): clients started in the background start one at a time.
+            lock (s_oStartLock)
+            {
+                Start();
+            }
         }
 
         public void Close()

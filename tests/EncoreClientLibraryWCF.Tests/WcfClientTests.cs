@@ -16,8 +16,8 @@ namespace EncoreClientLibraryWCF.Tests
 {
     /// <summary>
     /// The DAOs built as the mail and comms services build them, on a temporary base folder, and their WCF services
-    /// hosted from App.config as EncoreClientServiceBase.CreateServiceHosts hosts them. The DAOs and clients are
-    /// process-wide singletons, so one fixture serves every test.
+    /// hosted from App.config by EncoreClientServiceBase.CreateServiceHost, as the services host them. The DAOs and
+    /// clients are process-wide singletons, so one fixture serves every test.
     /// </summary>
     public sealed class ServicesFixture : IDisposable
     {
@@ -41,7 +41,7 @@ namespace EncoreClientLibraryWCF.Tests
 
         public void Open(Type serviceType)
         {
-            ServiceHost host = new ServiceHost(serviceType);
+            ServiceHost host = EncoreClientServiceBase.CreateServiceHost(serviceType);
             host.Open();
             _hosts[serviceType] = host;
         }
@@ -172,6 +172,56 @@ namespace EncoreClientLibraryWCF.Tests
             client.Stop();
             Assert.True(watch.Elapsed < TimeSpan.FromSeconds(10), "Stop took " + watch.Elapsed);
             Assert.False(client.Connected);
+        }
+
+        [Fact]
+        public void EachEventIsCalledBackOnceAfterTheConnectionIdled()
+        {
+            EncoreCommsClient client = new EncoreCommsClient("Communications");
+            client.Start();
+            int updates = 0;
+            client.OnConnectionsUpdateEvent += (sender, e) => Interlocked.Increment(ref updates);
+            // Mono renews an idle channel's session after 10 seconds.
+            Thread.Sleep(11000);
+
+            Assert.True(client.SaveConnection(new IPSettings() { ConnectionName = "Idle shore", HostAddress = "127.0.0.1", HostPort = 2525 }));
+            ServicesFixture.WaitFor(() => updates > 0);
+            Thread.Sleep(1000);
+            Assert.Equal(1, updates);
+            client.Stop();
+        }
+
+        /// <summary>
+        /// As a logon does: the clients are stopped and new ones started, so the stopped one's callback is still listed
+        /// ahead of the new one.
+        /// </summary>
+        [Fact]
+        public void OutboundFilterSavedWithADeadSubscriberReachesTheLiveOne()
+        {
+            EncoreUserDataClient client = UserDataClient();
+            client.Stop();
+            client.Start();
+            OutboundFilter pushed = null;
+            client.OnOutboundFilterEvent += (sender, e) => pushed = e.EventObject;
+            OutboundFilter filter = new OutboundFilter();
+            filter.EmailValue = "*@shore.example";
+
+            client.SaveOutboundFilter(filter);
+            ServicesFixture.WaitFor(() => pushed != null);
+            Assert.Equal(filter.UniqueID, pushed.UniqueID);
+        }
+
+        [Fact]
+        public void TypedFaultReachesTheCallerAtOnce()
+        {
+            EncoreUserDataClient client = UserDataClient();
+            Stopwatch watch = Stopwatch.StartNew();
+
+            FaultException<WCFExceptionMsg> fault = Assert.Throws<FaultException<WCFExceptionMsg>>(() =>
+                client.SaveUser(new UserData(0, null, "nameless", "secret", new List<string> { "nameless@ship.example" }, "nameless@ship.example", 0, 0)));
+            Assert.True(watch.Elapsed < TimeSpan.FromSeconds(10), "The fault took " + watch.Elapsed);
+            Assert.Contains("DisplayName", fault.Detail.ErrorMsg);
+            Assert.Equal("gina", SaveAndAwaitPush(client, "gina").UserName);
         }
 
         [Fact]

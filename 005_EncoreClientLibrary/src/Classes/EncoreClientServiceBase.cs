@@ -215,7 +215,7 @@ namespace EncoreClientLibrary.Classes
 
             foreach (Type serviceType in m_ServiceTypes)
             {
-                ServiceHost newServiceHost = new ServiceHost(serviceType);
+                ServiceHost newServiceHost = CreateServiceHost(serviceType);
 
                 // Create Events
                 newServiceHost.Opened += new EventHandler(NewServiceHost_Opened);
@@ -228,6 +228,16 @@ namespace EncoreClientLibrary.Classes
             }
 
             DetermineHostPort();
+        }
+
+        /// <summary>
+        /// A host for one WCF service, from its configuration; its typed faults reach the callers under Mono as well.
+        /// </summary>
+        public static ServiceHost CreateServiceHost(Type serviceType)
+        {
+            ServiceHost serviceHost = new ServiceHost(serviceType);
+            serviceHost.Description.Behaviors.Add(new TypedFaultReplies());
+            return serviceHost;
         }
 
         private void NewServiceHost_Opened(object sender, EventArgs e)
@@ -311,6 +321,9 @@ namespace EncoreClientLibrary.Classes
         {
             if (!mRunning)
             {
+                // Under Mono each open duplex WCF channel holds a pool thread, and the pool grows slowly: with several
+                // channels open the services' own work waits seconds for a thread.
+                System.Threading.ThreadPool.SetMinThreads(64, 64);
                 if (_createStartupFile)
                 {
                     CreateStartupFile();

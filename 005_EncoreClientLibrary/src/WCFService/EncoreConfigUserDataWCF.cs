@@ -369,14 +369,15 @@ namespace EncoreClientLibrary.WCFService
                     }
                     else
                     {
-                        mUserDataCallBackClients.Remove(callBack);
+                        // By index: under Mono a callback proxy never equals itself, so Remove(callBack) finds nothing.
+                        mUserDataCallBackClients.RemoveAt(index);
                         TraceLogger.WriteLine(5, "Removing dead subscriber");
                     }
                 }
                 catch (Exception e)
                 {
                     TraceLogger.WriteException("EncoreConfigUserDataWCF::OnOutboundFilter", e);
-                    mUserDataCallBackClients.Remove(callBack);
+                    mUserDataCallBackClients.RemoveAt(index);
                 }
             }
         }
