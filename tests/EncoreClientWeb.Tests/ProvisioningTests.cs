@@ -16,8 +16,16 @@ using Xunit;
 
 namespace EncoreClientWeb.Tests
 {
+    [Collection("Mail service")]
     public class ProvisioningTests
     {
+        private readonly MailServiceFixture _mailService;
+
+        public ProvisioningTests(MailServiceFixture mailService)
+        {
+            _mailService = mailService;
+        }
+
         /// <summary>
         /// The web mail site as the web service's build places it (bin/WebMail), served as AllaVoHost serves it, and the
         /// mail service's users provisioned into it through the AllaVoAdmin service with the web service's client endpoint.
@@ -27,11 +35,9 @@ namespace EncoreClientWeb.Tests
         [Fact]
         public void MailUsersAreProvisionedAndTheirChangesFollow()
         {
-            string baseDir = Path.Combine(Path.GetTempPath(), "EncoreClientWeb.Tests." + Guid.NewGuid().ToString("N"));
-            HelperUtils.SetSystemBaseDir(baseDir);
-            Directory.CreateDirectory(HelperUtils.DataBasePath);
-            MailSettingsDAO mailSettings = MailSettingsDAO.GetInstance(EncoreClientSettings.GetDefaultEncoreClientMailSettings(), EncoreClientSettings.GetUpdateSettings());
-            ClientUserDataDAO userData = ClientUserDataDAO.GetInstance(mailSettings);
+            string baseDir = _mailService.BaseDir;
+            MailSettingsDAO mailSettings = _mailService.MailSettings;
+            ClientUserDataDAO userData = _mailService.UserData;
 
             string output = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
             string root = output;
@@ -71,13 +77,6 @@ namespace EncoreClientWeb.Tests
             finally
             {
                 server.Stop();
-                try
-                {
-                    Directory.Delete(baseDir, true);
-                }
-                catch (IOException)
-                {
-                }
             }
         }
 
