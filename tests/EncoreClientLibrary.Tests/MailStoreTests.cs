@@ -78,10 +78,19 @@ namespace EncoreClientLibrary.Tests
         private static MailBoxRepository Repository =>
             MailBoxRepository.GetInstance(Agent.MailSettings, Agent.MailDeliveryFolders, Agent.UserData, Agent.NamedUsers);
 
-        private void StoreFor(string userName, string subject)
+        /// <summary>
+        /// A new user, once the mail store has made its mailbox on the user's insert event (raised on a pool thread).
+        /// </summary>
+        private static UserData NewMailboxUser(string userName)
         {
             UserData user = Agent.NewUser(userName);
-            mServers.Store.AddMailBox(user);
+            Agent.WaitFor(() => Agent.MailDeliveryFolders.GetSubscribedImapFolders(user.IDUserData).Count > 0);
+            return user;
+        }
+
+        private void StoreFor(string userName, string subject)
+        {
+            UserData user = NewMailboxUser(userName);
             string file = Path.Combine(Agent.BaseDir, userName + ".eml");
             NewMessage(user.PrimaryEmail, subject).WriteTo(file);
             mServers.Store.StoreMsg(userName, file);
@@ -191,8 +200,7 @@ namespace EncoreClientLibrary.Tests
         [Fact]
         public void IxmerenSyncPassFilesTheWaitingRaftPacketIntoTheInbox()
         {
-            UserData raft = Agent.NewUser("raftuser");
-            mServers.Store.AddMailBox(raft);
+            UserData raft = NewMailboxUser("raftuser");
             raft.LegacyPOP3Service = POP3Service.RAFT;
             raft.LastAccess = DateTime.UtcNow;
             Agent.UserData.SaveUser(raft);
