@@ -224,6 +224,10 @@ namespace EncoreClientLibrary.MailStore
         {
             Logger.LogEssential("MailStore::Start()");
 
+            // Started first, so that Stop finds it running even when a server below fails to start (its first pass
+            // comes minutes later).
+            mIxmerenPOP3Sync.Start();
+
             // Folder repair runs before any protocol server starts, so clients never see a
             // half-repaired store.
             PreStartCheck();
@@ -253,8 +257,6 @@ namespace EncoreClientLibrary.MailStore
             mMailBoxRepository.Start();
 
             Logger.LogEssential("mMailBoxRepository::Start() Complete");
-
-            mIxmerenPOP3Sync.Start();
 
             Logger.LogEssential("MailStore::Start() : Complete");
         }
