@@ -315,8 +315,8 @@ namespace EncoreClientLibrary.MailStore
                     var folders = Directory.GetDirectories(userFolder, "*", SearchOption.AllDirectories);
                     foreach (var folder in folders) {
                         // The relative path is stored with '\' separators, e.g.
-                        // "base\\bob\\Inbox\\Work" becomes "Inbox\\Work".
-                        string folderString = folder.Replace(userFolder + "\\", String.Empty);
+                        // "base\\bob\\Inbox\\Work" becomes "Inbox\\Work" (Mono joins what it finds with '/').
+                        string folderString = folder.Substring(userFolder.Length + 1).Replace('/', '\\');
 
                         mMailBoxRepository.CreateMailFolderDBOnly(userData, folderString);
                     }
@@ -346,7 +346,7 @@ namespace EncoreClientLibrary.MailStore
 
                     var folders = Directory.GetDirectories(namedUserFolder, "*", SearchOption.AllDirectories);
                     foreach (var folder in folders) {
-                        string folderString = folder.Replace(namedUserFolder + "\\", String.Empty);
+                        string folderString = folder.Substring(namedUserFolder.Length + 1).Replace('/', '\\');
 
                         mMailBoxRepository.CreateMailFolderDBOnly(namedUser, folderString);
                     }
