@@ -156,17 +156,19 @@ namespace EncoreClientMail.Tests
             listener.Stop();
             settings.SetEnableTLS(false);
             settings.SetEncoreServices(EncoreServicesEnum.SMTP);
-            MailStore store = MailStore.GetInstance(settings, ClientUserDataDAO.GetInstance(settings), MailDeliveryFolderDAO.GetInstance(settings), ClientNamedUserDAO.GetInstance(settings));
+            ClientUserDataDAO users = ClientUserDataDAO.GetInstance(settings);
+            MailDeliveryFolderDAO folders = MailDeliveryFolderDAO.GetInstance(settings);
+            MailStore store = MailStore.GetInstance(settings, users, folders, ClientNamedUserDAO.GetInstance(settings));
             // A user whose mailbox the store made on the user's event, with a sub-folder added on disk before the start.
-            ClientUserDataDAO.GetInstance(settings).SaveUser(new UserData(0, "gina", "gina", "secret-gina", new List<string> { "gina@ship.example" }, "gina@ship.example", 0, 0));
-            int gina = ClientUserDataDAO.GetInstance(settings).GetUser("gina").IDUserData;
-            for (int i = 0; i < 300 && MailDeliveryFolderDAO.GetInstance(settings).GetUserFolders(gina).Count == 0; i++)
+            users.SaveUser(new UserData(0, "gina", "gina", "secret-gina", new List<string> { "gina@ship.example" }, "gina@ship.example", 0, 0));
+            int gina = users.GetUser("gina").IDUserData;
+            for (int i = 0; i < 300 && folders.GetUserFolders(gina).Count == 0; i++)
                 Thread.Sleep(100);
             Directory.CreateDirectory(Path.Combine(settings.GetMailBoxRepositoryBaseFolder(), "gina", "Inbox", "Work"));
             store.Start();
             try
             {
-                Assert.Equal(new[] { "Inbox", "Inbox.Work" }, MailDeliveryFolderDAO.GetInstance(settings).GetUserFolders(gina).Select(f => f.FolderName));
+                Assert.Equal(new[] { "Inbox", "Inbox.Work" }, folders.GetUserFolders(gina).Select(f => f.FolderName));
                 using (var client = new MailKit.Net.Smtp.SmtpClient())
                 {
                     client.Connect("127.0.0.1", settings.GetSmtpPort(), MailKit.Security.SecureSocketOptions.None);
