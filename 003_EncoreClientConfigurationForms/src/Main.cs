@@ -52,7 +52,12 @@ namespace EncoreClientConfiguration.Forms
                 {
                     // Initialise is called on every read, so each check reflects the service's
                     // current values rather than what was cached at construction.
-                    m_ClientMailSettings.Initialise();
+                    try
+                    {
+                        m_ClientMailSettings.Initialise();
+                    }
+                    catch  //db support for older version of database.
+                    { }
                     string strAccountID = m_ClientMailSettings.AccountID;
                     string strAccountName = m_ClientMailSettings.AccountName;
                     string strPassword = m_ClientMailSettings.Password;
