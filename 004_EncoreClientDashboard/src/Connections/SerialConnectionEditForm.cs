@@ -163,8 +163,14 @@ namespace EncoreClientDashboard.Connections
 			{
 				// SelectedItem is null when nothing was picked, and ToString would then throw; the
 				// COM list is only filled for non-XGate connections, which this check matches.
-				settings.COMPort = cmbCOMPort.SelectedItem.ToString();
-				settings.BaudRate = cmbBaudRate.SelectedItem.ToString();
+				if (cmbCOMPort.SelectedItem != null)
+				{
+					settings.COMPort = cmbCOMPort.SelectedItem.ToString();
+				}
+				if (cmbBaudRate.SelectedItem != null)
+				{
+					settings.BaudRate = cmbBaudRate.SelectedItem.ToString();
+				}
 			}
 			if (cmbDialFrame.SelectedItem != null)
 			{
