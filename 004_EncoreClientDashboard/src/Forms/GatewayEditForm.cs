@@ -65,8 +65,8 @@ namespace EncoreClientDashboard.Forms
             m_ifCommon = ifCommon;
             if (m_IUserDataDAO != null)
             {
-                // As in the filter dialog, this handler is detached only on a successful Save, so
-                // cancelling leaves the DAO holding this form.
+                // As in the filter dialog, this handler is detached on a successful Save, and
+                // otherwise when the form is disposed.
                 m_IUserDataDAO.OnGatewayEvent += new EncoreClientGatewayEventHandler(m_IUserDataDAO_OnGatewayEvent);
             }
         }
@@ -276,6 +276,10 @@ namespace EncoreClientDashboard.Forms
             {
                 components.Dispose();
             }
+            if (disposing && m_IUserDataDAO != null)
+            {
+                m_IUserDataDAO.OnGatewayEvent -= new EncoreClientGatewayEventHandler(m_IUserDataDAO_OnGatewayEvent);
+            }
             base.Dispose(disposing);
         }
 
@@ -384,6 +388,7 @@ namespace EncoreClientDashboard.Forms
             this.tbPassword.Location = new System.Drawing.Point(161, 172);
             this.tbPassword.MaxLength = 50;
             this.tbPassword.Name = "tbPassword";
+            this.tbPassword.UseSystemPasswordChar = true;
             this.tbPassword.Size = new System.Drawing.Size(111, 20);
             this.tbPassword.TabIndex = 11;
             // 
