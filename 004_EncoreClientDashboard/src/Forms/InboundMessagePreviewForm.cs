@@ -79,6 +79,8 @@ namespace EncoreClientDashboard.Forms
         {
             if ( Visible )
             {
+                m_ifCommsDAO.OnDynamicProgressEvent -= new DynamicProgressEventHandler(m_ifCommsDAO_OnDynamicProgressEvent);
+                m_ifCommsDAO.OnDynamicHeaderStateEvent -= new DynamicHeaderStateEventHandler(m_ifCommsDAO_OnDynamicHeaderStateEvent);
                 m_ifCommsDAO.OnDynamicProgressEvent += new DynamicProgressEventHandler(m_ifCommsDAO_OnDynamicProgressEvent);
                 m_ifCommsDAO.OnDynamicHeaderStateEvent += new DynamicHeaderStateEventHandler(m_ifCommsDAO_OnDynamicHeaderStateEvent);
 
@@ -333,9 +335,17 @@ namespace EncoreClientDashboard.Forms
 
             if ( elvPreviewMessages.SelectedItems.Count > 1 )
             {
-                // With several rows selected, the first selected row alone decides which actions
-                // are enabled.
+                // With several rows selected, the first selected row decides which actions are
+                // enabled, but a system message anywhere in the selection disables reject.
                 dynamicHeaders = elvPreviewMessages.SelectedItems[0].Tag as DynamicHeaders;
+                foreach ( ListViewItem lviSelected in elvPreviewMessages.SelectedItems )
+                {
+                    DynamicHeaders dhSelected = lviSelected.Tag as DynamicHeaders;
+                    if ( dhSelected != null && dhSelected.SystemMessage )
+                    {
+                        bSystem = true;
+                    }
+                }
             }
 
             if ( dynamicHeaders != null )
@@ -374,7 +384,7 @@ namespace EncoreClientDashboard.Forms
                             break;
                         }
                 }
-                bSystem = dynamicHeaders.SystemMessage;
+                bSystem = bSystem || dynamicHeaders.SystemMessage;
             }
 
             // Every action also needs the token match. Collect All ignores the selection because
@@ -564,6 +574,11 @@ namespace EncoreClientDashboard.Forms
             {
                 e.Cancel = true;
                 Hide();
+            }
+            else
+            {
+                m_ifCommsDAO.OnDynamicProgressEvent -= new DynamicProgressEventHandler(m_ifCommsDAO_OnDynamicProgressEvent);
+                m_ifCommsDAO.OnDynamicHeaderStateEvent -= new DynamicHeaderStateEventHandler(m_ifCommsDAO_OnDynamicHeaderStateEvent);
             }
         }
 
