@@ -156,6 +156,11 @@ namespace EncoreClientDashboard.Forms
                 this._clientSettings.Stop();
                 this._clientNamedUser.Stop();
 
+                if (MessageBox.Show(this,
+                        "A secure connection to the server could not be established. Continue over an unsecured connection?",
+                        this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
+                    return;
+
                 this._clientUserData.OverrideEndPoint("System Data");
                 this._clientSettings.OverrideEndPoint("System Settings");
                 this._clientNamedUser.OverrideEndPoint("Named User");
