@@ -124,6 +124,9 @@ namespace EncoreClientDashboard.Forms {
         private CheckBox cbEnableAutomaticMailboxRepositoryScan;
 
         protected override void Dispose(bool disposing) {
+            if (disposing && m_ifMailDeliveryFolderDAO != null) {
+                m_ifMailDeliveryFolderDAO.OnMailboxRepositoryScanCompleteEvent -= OnMailboxRepositoryScanCompleteEvent;
+            }
             if (disposing && (components != null)) {
                 components.Dispose();
             }
