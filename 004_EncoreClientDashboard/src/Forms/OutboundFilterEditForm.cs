@@ -70,8 +70,8 @@ namespace EncoreClientDashboard.Forms
             m_ifUserDataDAO = ifUserDataDAO;
             if (m_ifUserDataDAO != null)
             {
-                // This subscription is removed only in the Save path. If the dialog is cancelled,
-                // the DAO keeps a reference to this form.
+                // This subscription is removed in the Save path, or when the form is disposed if
+                // the dialog is cancelled.
                 m_ifUserDataDAO.OnOutboundFilterEvent += new OutboundFilterEventHandler(m_ifUserDataDAO_OnOutboundFilterEvent);
             }
         }
@@ -272,6 +272,10 @@ namespace EncoreClientDashboard.Forms
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing && (m_ifUserDataDAO != null))
+            {
+                m_ifUserDataDAO.OnOutboundFilterEvent -= new OutboundFilterEventHandler(m_ifUserDataDAO_OnOutboundFilterEvent);
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
