@@ -141,7 +141,11 @@ namespace EncoreClientDashboard.Forms
                         UpdateDisplay(userResult.User);
 
                         int challenge = int.Parse(userResult.User.OTPCode);
-                        int expectedResponse = int.Parse(responseTextBox.Text);
+                        int expectedResponse;
+                        if (!int.TryParse(responseTextBox.Text, out expectedResponse))
+                        {
+                            return;
+                        }
 
                         int response = HashHelper.GenerateResponse(accountTextBox.Text, userResult.User.UserName, challenge);
 
