@@ -19,6 +19,7 @@ namespace EncoreClientDashboard.Forms
     {
         IUserDataDAO m_ifUserDataDAO = null;
         IMailSettingsDAO m_ifMailSettingsDAO = null;
+        private bool m_importing = false;
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.ComboBox cbPolicies;
         private System.Windows.Forms.Label label1;
@@ -146,6 +147,7 @@ namespace EncoreClientDashboard.Forms
             // The error log shares the results name with a .txt extension.
             string error_log_name = Path.ChangeExtension(result_log_name, "txt");
             Policy policy = cbPolicies.SelectedItem as Policy;
+            m_importing = true;
             try
             {
 
@@ -221,18 +223,33 @@ namespace EncoreClientDashboard.Forms
             {
                 errors.Add("Error: " + u.Message);
             }
+            m_importing = false;
             string message = string.Format("{0} user(s) were created{1}{2}", results.Count, Environment.NewLine, Environment.NewLine);
             if (results.Count > 0)
             {
                 message += "User details are in " + result_log_name + Environment.NewLine + Environment.NewLine;
                 // Results are written only when at least one user was created, and errors only
                 // when there are any.
-                File.WriteAllLines(result_log_name, results);
+                try
+                {
+                    File.WriteAllLines(result_log_name, results);
+                }
+                catch (Exception ex)
+                {
+                    message += "Error: " + ex.Message + Environment.NewLine + string.Join(Environment.NewLine, results) + Environment.NewLine + Environment.NewLine;
+                }
             }
             if (errors.Count > 0)
             {
                 message += "There were some errors, refer to " + error_log_name + Environment.NewLine + Environment.NewLine;
-                File.WriteAllLines(error_log_name, errors);
+                try
+                {
+                    File.WriteAllLines(error_log_name, errors);
+                }
+                catch (Exception ex)
+                {
+                    message += "Error: " + ex.Message + Environment.NewLine + string.Join(Environment.NewLine, errors) + Environment.NewLine + Environment.NewLine;
+                }
             }
             HelperUtils.InfoDialog(message);
             // The dialog closes after every import, whether or not rows failed.
@@ -253,10 +270,18 @@ namespace EncoreClientDashboard.Forms
         }
         private void btnImport_Click(object sender, EventArgs e)
         {
-            if (ValidateUserImport())
+            if (!m_importing && ValidateUserImport())
             {
                 ProcessImport(txtImportFile.Text);
             }
+        }
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (m_importing && e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+            }
+            base.OnFormClosing(e);
         }
         protected override void Dispose(bool disposing)
         {
