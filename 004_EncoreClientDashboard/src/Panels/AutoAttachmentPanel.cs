@@ -201,6 +201,10 @@ namespace EncoreClientDashboard.Panels
 			{
 				components.Dispose();
 			}
+			if (disposing && m_IfAutoAttachementData != null)
+			{
+				m_IfAutoAttachementData.OnAutoAttachmentEvent -= m_IFAutoAttachmentData_OnAutoAttachmentEvent;
+			}
 			base.Dispose(disposing);
 		}
 
