@@ -88,8 +88,12 @@ namespace EncoreClientDashboard.Panels
         private void m_ifCommsDAO_OnConnectionsUpdateEvent(object sender, EventArgs e)
         {
             // The DAO may raise this event off the UI thread, so the refresh is marshalled with
-            // Invoke; Invoke blocks the raising thread until the list is rebuilt, and it throws if
-            // the panel's handle has not been created or has been destroyed.
+            // Invoke; Invoke blocks the raising thread until the list is rebuilt. Updates raised
+            // before the panel's handle exists or after it is gone are skipped; Load rebuilds the list.
+            if (!IsHandleCreated || IsDisposed)
+            {
+                return;
+            }
             Invoke((MethodInvoker)(() => { HandleConnectionsUpdateEvent(); }));
         }
 
