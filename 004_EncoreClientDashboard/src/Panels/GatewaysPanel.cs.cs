@@ -63,8 +63,7 @@ namespace EncoreClientDashboard.Panels
             {
                 RefreshListView();
                 // Subscribed only after the first fill, so an event cannot arrive before the list
-                // exists. The handler is never removed in this class, so the data object keeps
-                // this panel reachable for as long as it lives.
+                // exists. The handler is removed when the panel is disposed.
                 m_IFUserData.OnGatewayEvent += new EncoreClientLibrary.Types.EncoreClientGatewayEventHandler(m_IFUserData_OnGatewayEvent);
             }
         }
@@ -350,6 +349,10 @@ namespace EncoreClientDashboard.Panels
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing && (m_IFUserData != null))
+            {
+                m_IFUserData.OnGatewayEvent -= new EncoreClientLibrary.Types.EncoreClientGatewayEventHandler(m_IFUserData_OnGatewayEvent);
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
