@@ -160,8 +160,8 @@ namespace EncoreClientDashboard.Panels
                 // Both data access objects must be assigned through their setters before the panel
                 // loads, or this subscription throws.
                 m_ifGPSDataDAO.OnGpsDataEvent += m_ifGPSDataDAO_OnGpsDataEvent;
-                // The handlers are added here and never removed in the code shown, so the data
-                // access objects keep a reference to this panel.
+                // The handlers are added here and removed when the panel is disposed, so the data
+                // access objects hold a reference to this panel only until then.
                 m_ifCommsDAO.OnGPSSettingsEvent += m_ifCommsDAO_OnGPSSettingsEvent;
                 // The list is filled after subscribing, so an entry that arrives during the
                 // initial load is not missed.
@@ -214,6 +214,17 @@ namespace EncoreClientDashboard.Panels
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                if (m_ifGPSDataDAO != null)
+                {
+                    m_ifGPSDataDAO.OnGpsDataEvent -= m_ifGPSDataDAO_OnGpsDataEvent;
+                }
+                if (m_ifCommsDAO != null)
+                {
+                    m_ifCommsDAO.OnGPSSettingsEvent -= m_ifCommsDAO_OnGPSSettingsEvent;
+                }
             }
             base.Dispose(disposing);
         }
