@@ -387,6 +387,18 @@ namespace EncoreClientDashboard.Panels
 
     protected override void Dispose(bool disposing)
     {
+      if (disposing)
+      {
+        if (m_ifUserDataDAO != null)
+        {
+          m_ifUserDataDAO.OnUserDataEvent -= new EncoreUserDataEventHandler(this.m_IFUserData_OnUserDataEvent);
+          m_ifUserDataDAO.OnPolicyEvent -= new PolicyEventHandler(this.m_IFUserData_OnPolicyEvent);
+        }
+        if (m_ifMailSettingsDAO is IDataSync dataSync)
+        {
+          dataSync.OnSettingsUpdated -= M_ifMailSettingsDAO_OnSettingsUpdated;
+        }
+      }
       if (disposing && (components != null))
       {
         components.Dispose();
