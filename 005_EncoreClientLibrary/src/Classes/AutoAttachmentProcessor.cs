@@ -137,12 +137,20 @@ namespace EncoreClientLibrary.Classes
                     || (autoAttachment.PostSendAction != PostSendAction.Retain))
                 {
                     Logger.LogEssential(string.Format("Adding {0}", file.Name));
-                    listProcessedFiles.Add(file.FullName);
 
                     if (autoAttachment.MultipleItemHandling == MultipleFileHandling.EmailPerFile)
                     {
-                        CreateEmail(autoAttachment, new List<string>() { file.FullName });
+                        try
+                        {
+                            CreateEmail(autoAttachment, new List<string>() { file.FullName });
+                        }
+                        catch (Exception)
+                        {
+                            continue;
+                        }
                     }
+
+                    listProcessedFiles.Add(file.FullName);
                 }
             }
 
@@ -261,6 +269,7 @@ namespace EncoreClientLibrary.Classes
             catch (Exception e)
             {
                 Logger.LogException("AutoAttachmentProcessor::CreateEmail", e);
+                throw;
             }
         }
 
