@@ -3983,7 +3983,17 @@ namespace EncoreClientLibrary.Classes
 
             // Load xml file
             XmlDocument xdoc = new XmlDocument();
-            xdoc.Load(strFile);
+            try
+            {
+                xdoc.Load(strFile);
+            }
+            catch (Exception e)
+            {
+                Logger.LogException("ClientJobProcessor::RestoreNow", e);
+                RestoreLogger("There was an error loading restore data, see restore log file for details.");
+                this.UpdateRestoreStatus(RestoreStatusEnum.RestoringDataError);
+                failure = true;
+            }
 
             // Find the data file
             string strDatFile = Path.ChangeExtension(strFile, "dat");
@@ -3994,7 +4004,7 @@ namespace EncoreClientLibrary.Classes
             // Only a file whose root has exactly one PutClientConfig child is restored. Anything
             // else skips every step, but services are still restarted and the restore reports
             // Complete.
-            if (xdoc.DocumentElement.ChildNodes.Count == 1)
+            if (!failure && xdoc.DocumentElement.ChildNodes.Count == 1)
             {
                 if (xdoc.DocumentElement.ChildNodes[0].Name == "PutClientConfig")
                 {
