@@ -73,6 +73,7 @@ namespace EncoreClientLibrary.Classes
             TraceLogger.WriteLine(TraceEvent.Start, "Startup");
 
             // Parse Arguments
+            bool bHandled = false;
             if (slArgs.Length > 0)
             {
                 string strExe = HelperUtils.HostExe;
@@ -81,6 +82,7 @@ namespace EncoreClientLibrary.Classes
                 {
                     if (strArg == "/i")
                     {
+                        bHandled = true;
                         try
                         {
                             ManagedInstallerClass.InstallHelper(new string[] { strExe });
@@ -93,6 +95,7 @@ namespace EncoreClientLibrary.Classes
                     }
                     else if (strArg == "/u")
                     {
+                        bHandled = true;
                         try
                         {
                             ManagedInstallerClass.InstallHelper(new string[] { "/u", strExe });
@@ -105,11 +108,12 @@ namespace EncoreClientLibrary.Classes
                     }
                     else if (strArg == "/d")
                     {
+                        bHandled = true;
                         encoreServiceBase.DebugStart(slArgs);
                     }
                 }
             }
-            else
+            if (!bHandled)
             {
                 ServiceBase[] ServicesToRun = new ServiceBase[] { encoreServiceBase };
                 ServiceBase.Run(ServicesToRun);
