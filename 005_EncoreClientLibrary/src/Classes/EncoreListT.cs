@@ -37,6 +37,10 @@ namespace EncoreClientLibrary.Classes
         {
             T FindObject = FindByID(eventObject);
             int iIndex = IndexOf(FindObject);
+            if (iIndex < 0)
+            {
+                return;
+            }
             Delete(FindObject);
             Insert(iIndex, eventObject);
         }
