@@ -104,9 +104,9 @@ namespace EncoreClientLibrary.Classes
 		private bool findAddressBookOU()
 		{
 			bool retVal = false;
-			// Uses a separate DirectoryEntry on the default LDAP port with the same credentials,
+			// Uses a separate DirectoryEntry on the configured LDAP port with the same credentials,
 			// not the bound LdapConnection.
-			string deUrl = "LDAP://" + _server + "/" + _addressBookOU;
+			string deUrl = "LDAP://" + _server + (_ldapPort > 0 ? ":" + _ldapPort : "") + "/" + _addressBookOU;
 			AuthenticationTypes at = AuthenticationTypes.None;
 			var de = new DirectoryEntry(deUrl, _username, _password, at);
 			try
@@ -410,7 +410,7 @@ namespace EncoreClientLibrary.Classes
 				// The uid is escaped because the email fallback can hold filter metacharacters;
 				// the MD5 form never does.
 				string customURI = "uid=" + escapeFilterValue(_uid);
-				string deUrl = "LDAP://" + _server + "/" + _addressBookOU;
+				string deUrl = "LDAP://" + _server + (_ldapPort > 0 ? ":" + _ldapPort : "") + "/" + _addressBookOU;
 				AuthenticationTypes at = AuthenticationTypes.None;
 
 				var de = new DirectoryEntry(deUrl, _username, _password, at);
