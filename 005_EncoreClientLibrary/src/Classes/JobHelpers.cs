@@ -1356,15 +1356,19 @@ namespace EncoreClientLibrary.Classes
                             tAutoSave.Subject = JobHelpers.GetString(xnInner);
                             break;
                         case NODE_SUBJECT_MATCH_TYPE:
-                            // Enum values are read as integers, and non-numeric text parses to 0
-                            // through GetInt32.
-                            tAutoSave.SubjectMatchType = (SubjectMatching)JobHelpers.GetInt32(xnInner);
+                            // Enum values are read by name or as integers, and unparsable text
+                            // gives 0.
+                            SubjectMatching subjectMatching;
+                            Enum.TryParse(JobHelpers.GetString(xnInner), out subjectMatching);
+                            tAutoSave.SubjectMatchType = subjectMatching;
                             break;
                         case NODE_DELIVER_TO_MAILBOX:
                             tAutoSave.DeliverToMailbox = JobHelpers.GetBool(xnInner);
                             break;
                         case NODE_EXISTING_FILE_HANDLING:
-                            tAutoSave.ExistingFileHandling = (ExistingFileHandling)JobHelpers.GetInt32(xnInner);
+                            ExistingFileHandling existingFileHandling;
+                            Enum.TryParse(JobHelpers.GetString(xnInner), out existingFileHandling);
+                            tAutoSave.ExistingFileHandling = existingFileHandling;
                             break;
                         case NODE_ENABLED:
                             tAutoSave.Enabled = JobHelpers.GetBool(xnInner);
