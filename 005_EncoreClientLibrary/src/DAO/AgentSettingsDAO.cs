@@ -212,8 +212,8 @@ namespace EncoreClientLibrary.DAO
                     oAgentSettings.Settings.Remove(EncoreCommonAgentSettings.AGENTID);
                     oAgentSettings.Settings.Remove(EncoreCommonAgentSettings.TRACELEVEL);
                     // Runs even when no shared path is set, which creates a directory derived from
-                    // whatever m_strSharedFilename currently holds. Any failure is logged and
-                    // swallowed, so callers are never told a shared save failed.
+                    // whatever m_strSharedFilename currently holds. Any failure is logged, and
+                    // passed on to the caller when a shared path is set.
                     string strSharedPath = Path.GetDirectoryName(m_strSharedFilename);
 
                     if (!Directory.Exists(strSharedPath))
@@ -230,6 +230,10 @@ namespace EncoreClientLibrary.DAO
                 catch (Exception e)
                 {
                     TraceLogger.WriteException("SetSharedAgentSettings", e);
+                    if (m_strSharedPath != string.Empty)
+                    {
+                        throw;
+                    }
                 }
             }
         }
