@@ -172,6 +172,7 @@ namespace EncoreClientLibrary.DAO
                                 }
                                 else
                                 {
+                                    autoSave.IDAutoSave = existing.IDAutoSave;
                                     this.SaveAutoSaveToDB(cnn, autoSave);
                                 }
                                 transaction.Commit();
