@@ -248,8 +248,8 @@ namespace EncoreClientLibrary.DAO
 
         /// <summary>
         /// Handlers run asynchronously through BeginInvoke and the call returns at once.
-        /// BeginInvoke on a delegate with several targets throws, so this works only while at most
-        /// one handler is subscribed.
+        /// Each subscriber is invoked separately, because BeginInvoke requires a single-target
+        /// delegate.
         /// </summary>
         public void FireOnBackupInfoEvent(EventTypeEnum eEventType, BackupInfo backupInfo)
         {
@@ -257,15 +257,18 @@ namespace EncoreClientLibrary.DAO
             {
                 if (OnBackupInfoEvent != null)
                 {
-                    OnBackupInfoEvent.BeginInvoke(this, new BackupInfoEventArgs( eEventType, backupInfo), null, null);
+                    foreach (Delegate d in OnBackupInfoEvent.GetInvocationList())
+                    {
+                        BackupInfoEventHandler handler = (BackupInfoEventHandler)d;
+                        handler.BeginInvoke(this, new BackupInfoEventArgs( eEventType, backupInfo), null, null);
+                    }
                 }
             }
         }
 
         /// <summary>
         /// Each subscriber is invoked separately, because BeginInvoke requires a single-target
-        /// delegate. The backup row is saved only when at least one handler is subscribed, so with
-        /// no listeners the status change is not persisted.
+        /// delegate. The backup row is saved whether or not any handler is subscribed.
         /// </summary>
         public void FireOnBackupStatusStateEvent(BackupStatusHelper backupHelper)
         {
@@ -276,8 +279,8 @@ namespace EncoreClientLibrary.DAO
                     BackupStatusEventHandler handler = (BackupStatusEventHandler)d;
                     handler.BeginInvoke(this, new BackupStatusStateEventArgs(backupHelper), null, null);
                 }
-                SaveBackupInfo(backupHelper.backupInfo);
             }
+            SaveBackupInfo(backupHelper.backupInfo);
         }
 
         public BackupInfoList GetBackupInfoList()
