@@ -114,8 +114,13 @@ namespace EncoreClientLibrary.DAO
                 {
                     // BeginInvoke runs handlers on a thread-pool thread, so the save or delete
                     // returns before they run and exceptions they throw never reach the caller.
-                    // Delegate BeginInvoke only works when the event has a single subscriber.
-                    OnClientAlertEvent.BeginInvoke(this, new ClientAlertEventArgs(eventType, clientAlert), null, null);
+                    // Delegate BeginInvoke only works with a single target, so each subscriber is
+                    // started on its own.
+                    ClientAlertEventArgs args = new ClientAlertEventArgs(eventType, clientAlert);
+                    foreach (Delegate d in OnClientAlertEvent.GetInvocationList())
+                    {
+                        ((ClientAlertEventHandler)d).BeginInvoke(this, args, null, null);
+                    }
                 }
             }
         }
@@ -222,12 +227,20 @@ namespace EncoreClientLibrary.DAO
                     // Setting the ID to 0 turns each saved row into an INSERT in the new table, so
                     // every alert gets a new ID. Because SaveClientAlert exports, each one is also
                     // queued as a new insert job when exporting is on.
-                    clientAlert.IDClientAlert = 0;
-                    this.SaveClientAlert(clientAlert);
+                    try
+                    {
+                        clientAlert.IDClientAlert = 0;
+                        this.SaveClientAlert(clientAlert);
+                    }
+                    catch (Exception ex)
+                    {
+                        TraceLogger.WriteException("ClientAlertsDAO::UpgradeClientAlertsTable", ex);
+                    }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                TraceLogger.WriteException("ClientAlertsDAO::UpgradeClientAlertsTable", ex);
             }
         }
 
