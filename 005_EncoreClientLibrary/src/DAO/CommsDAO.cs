@@ -297,11 +297,12 @@ namespace EncoreClientLibrary.DAO
         {
             using (TraceLogger.LogEntryExit(TraceLevel.API, "CommsDAO::FireOnTerminalsUpdate()")) {
                 if (OnTerminalsUpdateEvent != null) {
-                    // Here BeginInvoke is called on the whole multicast delegate, not on each
-                    // handler as elsewhere. The CLR allows asynchronous invocation of a delegate
-                    // with exactly one target, so once two handlers subscribe this call throws.
+                    // BeginInvoke is called on each handler, as elsewhere. The CLR allows
+                    // asynchronous invocation of a delegate with exactly one target only.
                     // The same applies to the connections, schedules and schedule-times events.
-                    OnTerminalsUpdateEvent.BeginInvoke(this, EventArgs.Empty, null, null);
+                    foreach(EventHandler eHandler in OnTerminalsUpdateEvent.GetInvocationList()) {
+                        eHandler.BeginInvoke(this, EventArgs.Empty, null, null);
+                    }
                 }
             }
         }
@@ -310,7 +311,9 @@ namespace EncoreClientLibrary.DAO
         {
             using (TraceLogger.LogEntryExit(TraceLevel.API, "CommsDAO::FireOnConnectionsUpdate()")) {
                 if (OnConnectionsUpdateEvent != null) {
-                    OnConnectionsUpdateEvent.BeginInvoke(this, EventArgs.Empty, null, null);
+                    foreach(EventHandler eHandler in OnConnectionsUpdateEvent.GetInvocationList()) {
+                        eHandler.BeginInvoke(this, EventArgs.Empty, null, null);
+                    }
                 }
             }
         }
@@ -319,7 +322,9 @@ namespace EncoreClientLibrary.DAO
         {
             using (TraceLogger.LogEntryExit(TraceLevel.API, "CommsDAO::FireOnSchedulesUpdate()")) {
                 if (OnSchedulesUpdateEvent != null) {
-                    OnSchedulesUpdateEvent.BeginInvoke(this, EventArgs.Empty, null, null);
+                    foreach(EventHandler eHandler in OnSchedulesUpdateEvent.GetInvocationList()) {
+                        eHandler.BeginInvoke(this, EventArgs.Empty, null, null);
+                    }
                 }
             }
         }
@@ -328,7 +333,9 @@ namespace EncoreClientLibrary.DAO
         {
             using (TraceLogger.LogEntryExit(TraceLevel.API, "CommsDAO::FireOnScheduleTimesUpdate()")) {
                 if (OnScheduleTimesUpdateEvent != null) {
-                    OnScheduleTimesUpdateEvent.BeginInvoke(this, new ScheduleTimesEventArgs(scheduleTimes), null, null);
+                    foreach(ScheduleTimesEventHandler stHandler in OnScheduleTimesUpdateEvent.GetInvocationList()) {
+                        stHandler.BeginInvoke(this, new ScheduleTimesEventArgs(scheduleTimes), null, null);
+                    }
                 }
             }
         }
