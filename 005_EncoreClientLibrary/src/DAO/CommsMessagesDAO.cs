@@ -430,9 +430,9 @@ namespace EncoreClientLibrary.DAO
       {
         if (includeSubGroups)
         {
-          // GROUP BY(ID) makes this statement return one count row per link row. ExecuteScalar
-          // reads only the first row of the result.
-          sqlQuery = @"SELECT COUNT(*) 
+          // The inner GROUP BY(ID) gives one row per link row, and the outer COUNT(*) counts
+          // those rows.
+          sqlQuery = @"SELECT COUNT(*) FROM (SELECT COUNT(*) 
                                 FROM tblMessageToMailbox 
                                     INNER JOIN tblMessage USING (IDMessage)
                                 WHERE IDMailbox IN 
@@ -449,14 +449,14 @@ namespace EncoreClientLibrary.DAO
                                           AND Deleted=0) 
                                   AND (" + stateString + @")
                                   AND ((Sender LIKE @filterString) OR (Subject LIKE @filterString) OR (TimeStamp LIKE @filterString))
-                                GROUP BY(ID); ";
+                                GROUP BY(ID)) AS grouped; ";
         }
         else
         {
-          sqlQuery = @"SELECT Count(*) FROM tblMessageToMailbox INNER JOIN tblMessage USING (IDMessage)
-                                WHERE ((IDMailbox IN (SELECT tblMailbox.IDMailbox FROM tblMailbox WHERE IDMailboxGroup=@IDMailboxGroup AND Deleted=0)) AND " + stateString + @")
+          sqlQuery = @"SELECT COUNT(*) FROM (SELECT Count(*) FROM tblMessageToMailbox INNER JOIN tblMessage USING (IDMessage)
+                                WHERE ((IDMailbox IN (SELECT tblMailbox.IDMailbox FROM tblMailbox WHERE IDMailboxGroup=@IDMailboxGroup AND Deleted=0)) AND (" + stateString + @"))
                                   AND ((Sender LIKE @filterString) OR (Subject LIKE @filterString) OR (TimeStamp LIKE @filterString))
-                                GROUP BY(ID); ";
+                                GROUP BY(ID)) AS grouped; ";
         }
 
         sqlParameterList.Add("@filterString", "%" + filterString + "%");
@@ -490,7 +490,7 @@ namespace EncoreClientLibrary.DAO
                         INNER JOIN tblMessage USING (IDMessage) 
                         INNER JOIN tblquarantine USING (IDMessage)
                     WHERE (tblMessageToMailbox.ID IN (" + inStateString + @"))
-                    AND " + stateString;
+                    AND (" + stateString + ")";
 
         if (filterString != null)
         {
@@ -1777,9 +1777,8 @@ namespace EncoreClientLibrary.DAO
               idMessage = Convert.ToInt64(dataRow["IDMessage"]);
               if (idMessageList.Contains(idMessage))
               {
-                // List.Remove drops only the first occurrence, so a repeated ID keeps its later
-                // copies.
-                idMessageList.Remove(idMessage);
+                // RemoveAll drops every occurrence, so a repeated ID is removed entirely.
+                idMessageList.RemoveAll(x => x == idMessage);
               }
             }
             catch
