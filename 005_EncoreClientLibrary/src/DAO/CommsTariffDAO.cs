@@ -72,9 +72,12 @@ namespace EncoreClientLibrary.DAO
                 // Fire the event handler, if any listeners
                 if (OnTariffEvent != null)
                 {
-                    OnTariffEvent.BeginInvoke(this,
-                                                new TariffEventArgs(eEventType, tTariff),
-                                                null, null);
+                    foreach (TariffEventHandler handler in OnTariffEvent.GetInvocationList())
+                    {
+                        handler.BeginInvoke(this,
+                                            new TariffEventArgs(eEventType, tTariff),
+                                            null, null);
+                    }
                 }
             }
         }
