@@ -86,10 +86,15 @@ namespace EncoreClientLibrary.DAO
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // Any failure, not only a missing table, is reported as a missing table and yields
-                // false.
+                // Only a missing table is reported as a missing table and yields false; any other
+                // failure is rethrown.
+                if (!(ex is System.Data.SQLite.SQLiteException) || ex.Message.IndexOf("no such table", StringComparison.OrdinalIgnoreCase) < 0)
+                {
+                    TraceLogger.WriteException("DataSyncBaseDAO::GetDbVersion", ex);
+                    throw;
+                }
                 TraceLogger.WriteLine(4, "{0} does not exist. Please create it.", VersionDataTableName);
             }
 
