@@ -132,7 +132,11 @@ namespace EncoreClientLibrary.DAO
                     // BeginInvoke runs the handlers on a thread-pool thread, so the caller never
                     // waits for subscribers. Their exceptions are not seen here, and handlers may
                     // run after the entry has changed again.
-                    OnGpsDataEvent.BeginInvoke(this, new GpsDataEventArgs(eEventType, gpsEntryClient), null, null);
+                    GpsDataEventArgs args = new GpsDataEventArgs(eEventType, gpsEntryClient);
+                    foreach (GpsDataEventHandler handler in OnGpsDataEvent.GetInvocationList())
+                    {
+                        handler.BeginInvoke(this, args, null, null);
+                    }
                 }
             }
         }
