@@ -100,9 +100,10 @@ namespace EncoreClientLibrary.DAO
             {
                 // BeginInvoke runs the handlers on a thread-pool thread, so listeners must not
                 // assume they run on the caller's thread and cannot delay or fail this call.
-                OnClientMessageEvent.BeginInvoke(this,
-                                                new ClientMessageEventArgs(eventType, clientMessage),
-                                                null, null);
+                foreach (ClientMessageEventHandler handler in OnClientMessageEvent.GetInvocationList())
+                    handler.BeginInvoke(this,
+                                        new ClientMessageEventArgs(eventType, clientMessage),
+                                        null, null);
             }
         }
 
