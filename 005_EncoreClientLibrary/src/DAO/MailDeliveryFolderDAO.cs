@@ -699,10 +699,11 @@ namespace EncoreClientLibrary.DAO
 							}
 							catch (Exception Ex)
 							{
-								// Here the rollback is logged but not rethrown, so the caller
-								// cannot tell whether the cleanup succeeded.
+								// The rollback is logged and the error rethrown, so the caller
+								// can tell whether the cleanup succeeded.
 								dbTran.Rollback();
 								Logger.LogException("MailDeliveryFolderDAO::DeleteAllNamedUserFolders_1", Ex);
+								throw Ex;
 							}
 						}
 					}
@@ -711,6 +712,7 @@ namespace EncoreClientLibrary.DAO
 			catch (Exception Ex)
 			{
 				Logger.LogException("MailDeliveryFolderDAO::DeleteAllNamedUserFolders_2", Ex);
+				throw Ex;
 			}
         }
 
