@@ -406,11 +406,14 @@ namespace EncoreClientLibrary.DAO
         /// </summary>
         private string GetSettingBase64(string key)
         {
-            if (!mMailSettingsData.ContainsKey(key))
+            lock (mSynchObj)
             {
-                mMailSettingsData[key] = GetSettingFromDB(cSettingsTableName, key);
+                if (!mMailSettingsData.ContainsKey(key))
+                {
+                    mMailSettingsData[key] = GetSettingFromDB(cSettingsTableName, key);
+                }
+                return mMailSettingsData[key].ConvertFromBase64();
             }
-            return mMailSettingsData[key].ConvertFromBase64();
         }
 
         /// <summary>
@@ -419,11 +422,14 @@ namespace EncoreClientLibrary.DAO
         /// </summary>
         private string GetSetting(string key)
         {
-            if (!mMailSettingsData.ContainsKey(key))
+            lock (mSynchObj)
             {
-                mMailSettingsData[key] = GetSettingFromDB(cSettingsTableName, key);
+                if (!mMailSettingsData.ContainsKey(key))
+                {
+                    mMailSettingsData[key] = GetSettingFromDB(cSettingsTableName, key);
+                }
+                return mMailSettingsData[key];
             }
-            return mMailSettingsData[key];
         }
 
         /// <summary>
