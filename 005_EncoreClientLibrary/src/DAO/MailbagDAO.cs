@@ -213,9 +213,12 @@ namespace EncoreClientLibrary.DAO
 			{
 				if (OnMailbagEvent != null)
 				{
-					// Unlike the queued events, this is raised at once on a pool thread. A
-					// multicast delegate with more than one subscriber makes BeginInvoke throw.
-					OnMailbagEvent.BeginInvoke(this, new MailbagEventArgs(eventType, mMailbag), null, null);
+					// Unlike the queued events, this is raised at once, each subscriber on its own
+					// pool thread call.
+					foreach (MailbagEventHandler mbEvent in OnMailbagEvent.GetInvocationList())
+					{
+						mbEvent.BeginInvoke(this, new MailbagEventArgs(eventType, mMailbag), null, null);
+					}
 				}
 			}
 		}
