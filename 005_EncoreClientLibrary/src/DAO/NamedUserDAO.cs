@@ -526,6 +526,7 @@ namespace EncoreClientLibrary.DAO
       catch (Exception ex)
       {
         Logger.LogException("NamedUserDAO::AddNamedUserToDB", ex);
+        throw;
       }
     }
     
@@ -554,6 +555,7 @@ namespace EncoreClientLibrary.DAO
       catch (Exception ex)
       {
         Logger.LogException("NamedUserDAO::SaveNamedUserToDB", ex);
+        throw;
       }
     }
 
