@@ -286,8 +286,8 @@ namespace EncoreClientLibrary.DAO
                         conn.Open();
                         using (SQLiteCommand oCommand = conn.CreateCommand())
                         {
-                            oCommand.CommandText = "UPDATE tblUserData SET Username=@Username, DisplayName=@DisplayName, IDGateway=@IDGateway, IDPrimaryEmail=@IDPrimaryEmail, E_FormAccessAllowed=@E_FormAccessAllowed, IDPolicy=@IDPolicy WHERE IDUserData=@IDUserData;";
-                            oCommand.Parameters.Add(new SQLiteParameter("@Password", BCrypt.Net.BCrypt.HashPassword(password)));
+                            oCommand.CommandText = "UPDATE tblUserData SET Password = @Password, EncryptedPassword = 1 WHERE IDUserData = @IDUserData;";
+                            oCommand.Parameters.Add(new SQLiteParameter("@Password", (new H2OEncryptor()).EncryptString(password, true)));
                             oCommand.Parameters.Add(new SQLiteParameter("@IDUserData", idUserData));
                             oCommand.CommandType = CommandType.Text;
                             oCommand.Prepare();
