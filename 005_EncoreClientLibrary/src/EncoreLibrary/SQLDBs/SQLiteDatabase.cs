@@ -253,9 +253,10 @@ namespace EncoreLibrary.SQLDBs
             try
             {
                 SQLiteConnection connection = (SQLiteConnection)conn;
-                // Open is called unconditionally, so passing an already open connection throws
-                // InvalidOperationException.
-                connection.Open();
+                // Open is called only when needed, so an already open connection, for example one
+                // with a transaction begun on it, is used as it is.
+                if (connection.State != ConnectionState.Open)
+                    connection.Open();
                 using (SQLiteCommand command = connection.CreateCommand())
                 {
                     command.CommandType = System.Data.CommandType.Text;
