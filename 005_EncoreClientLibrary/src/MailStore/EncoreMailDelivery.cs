@@ -191,7 +191,10 @@ namespace EncoreClientLibrary.MailStore
             {
                 mGatewayMsgCheckTimer.Stop();                    
                 ProcessIncomingGatewayMessages();                    
-                mGatewayMsgCheckTimer.Start();                
+                if (mRunning)
+                {
+                    mGatewayMsgCheckTimer.Start();
+                }
             }
         }
 
@@ -203,7 +206,10 @@ namespace EncoreClientLibrary.MailStore
             {
                 mMailStoreMsgCheckTimer.Stop();                
                 ProcessIncomingMailStoreMessages();                
-                mMailStoreMsgCheckTimer.Start();                
+                if (mRunning)
+                {
+                    mMailStoreMsgCheckTimer.Start();
+                }
             }
         }
 
