@@ -118,7 +118,9 @@ namespace EncoreClientLibrary.MailStore
                         // Ids are remembered for the life of this object only. An id whose delete
                         // failed, or whose copy stays on the server, is not downloaded again until
                         // the service restarts.
-                        if (!m_ItemsSynced.Contains(packet.Id))   //this might still be here if we fail to delete, so we don't retry
+                        bool bSynced;
+                        lock (m_ItemsSynced) { bSynced = m_ItemsSynced.Contains(packet.Id); }
+                        if (!bSynced)   //this might still be here if we fail to delete, so we don't retry
                         {
                             // A fresh GUID name per download means two packets can never overwrite
                             // each other's file in the shared drop folder.
@@ -139,7 +141,7 @@ namespace EncoreClientLibrary.MailStore
                                         // server and unmarked, so it is retried on a later pass.
                                         m_MailboxRepository.StoreMsg(user.UserName, sourceEML);
                                         File.Delete(sourceEML);
-                                        m_ItemsSynced.Add(packet.Id);
+                                        lock (m_ItemsSynced) { m_ItemsSynced.Add(packet.Id); }
                                         if (syncType == SyncType.MoveToPOP3)
                                         {
                                             var packetRes = await packetClient.Delete(packet.Id, Ixmeren.PacketStore.ClientLib.Folders.Download);
