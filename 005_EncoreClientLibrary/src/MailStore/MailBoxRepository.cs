@@ -388,7 +388,7 @@ namespace EncoreClientLibrary.MailStore
                                                 oMailBoxRepository.CreateMailFolder(ud, userMailStoreBaseFolder, Path.Combine("MessageArchive", DateTime.Now.Year.ToString()));
                                                 oMailBoxRepository.CreateMailFolder(ud, userMailStoreBaseFolder, archiveFolderPath);
 
-                                                oMailBoxRepository.CopyMessage(ud.UserName, folderPath, archiveFolderPath, imapMessageInfoRow);
+                                                oMailBoxRepository.CopyMessage(ud.UserName, imapFolder.FolderName, archiveFolderPath, imapMessageInfoRow);
                                             }
 
                                             oMailBoxRepository.mfw.EnableRaisingEvents = false;
@@ -1003,7 +1003,7 @@ namespace EncoreClientLibrary.MailStore
                 // currently does not exist
                 myUserFolder = new MailDeliveryFolder(0, tmp_imapFolderName, namedUser.IDNamedUser);
                 mMailDeliveryFolderDAO.CreateUserFolder(myUserFolder);
-                SubscribeNamedUserImapFolder(namedUser.Username, tmp_imapFolderName);
+                SubscribeNamedUserImapFolder(namedUser.UniqueID, tmp_imapFolderName);
             }
             else
             {
@@ -1349,7 +1349,7 @@ namespace EncoreClientLibrary.MailStore
 
             foreach (MailDeliverySharedFolder sharedFolder in sharedFolders)
             {
-                if (sharedFolder.SharedFolderName.StartsWith(sharedFolderName))
+                if (sharedFolderName.Equals(sharedFolder.SharedFolderName) || sharedFolderName.StartsWith(sharedFolder.SharedFolderName + cFolderSeperatorChar))
                 {
                     UserData user = mUserDataDAO.GetUserByID(sharedFolder.IDUserData);
 
@@ -1361,7 +1361,7 @@ namespace EncoreClientLibrary.MailStore
                     }
 
                     userName = user.UserName;
-                    userFolderName = folder.FolderName;
+                    userFolderName = folder.FolderName + sharedFolderName.Substring(sharedFolder.SharedFolderName.Length);
                     userNameIsFound = true;
                     break;
                 }
@@ -1388,7 +1388,7 @@ namespace EncoreClientLibrary.MailStore
                     // Check folder names of the assigned user to see if they match
                     foreach (MailDeliveryFolder folder in mMailDeliveryFolderDAO.GetUserFolders(assignedUserData.IDUserData))
                     {
-                        if (folder.FolderName.StartsWith(assignedFolderName))
+                        if (folder.FolderName.Equals(assignedFolderName, StringComparison.InvariantCultureIgnoreCase))
                         {
                             UserData user = mUserDataDAO.GetUserByID(folder.IDUserData);
                             MailDeliveryFolder deliveryFolder = mMailDeliveryFolderDAO.GetUserFolderByID(folder.IDFolder);
@@ -1975,14 +1975,10 @@ namespace EncoreClientLibrary.MailStore
             // Save Email to .822 file 
             //==========================================
 
-            using (var sourceReader = new StreamReader(msgStream))
+            using (msgStream)
+            using (var destinationStream = new FileStream(fileName, FileMode.Create))
             {
-                var msgString = String.Empty;
-
-                using (var destinationWriter = new StreamWriter(fileName))
-                {
-                    destinationWriter.Write(sourceReader.ReadToEnd());
-                }
+                msgStream.CopyTo(destinationStream);
             }
 
             var fi = HelperUtils.FileInfoWithRetry(fileName);
@@ -2023,6 +2019,10 @@ namespace EncoreClientLibrary.MailStore
                     {
                         GetPhysicalFolderFromImapFolder(assigned, folderName, out physicalFolderName);
                     }
+                    else
+                    {
+                        GetPhysicalFolderFromImapFolder(namedUser, folderName, out physicalFolderName);
+                    }
                 }
 
                 // folderName		= "Inbox"
@@ -2038,14 +2038,10 @@ namespace EncoreClientLibrary.MailStore
                 // Save Email to .822 file 
                 //==========================================
 
-                using (var sourceReader = new StreamReader(messageStream))
+                using (messageStream)
+                using (var destinationStream = new FileStream(fileName, FileMode.Create))
                 {
-                    var msgString = String.Empty;
-
-                    using (var destinationWriter = new StreamWriter(fileName))
-                    {
-                        destinationWriter.Write(sourceReader.ReadToEnd());
-                    }
+                    messageStream.CopyTo(destinationStream);
                 }
 
                 var fi = HelperUtils.FileInfoWithRetry(fileName);
@@ -2078,14 +2074,10 @@ namespace EncoreClientLibrary.MailStore
                 // Save Email to .822 file 
                 //==========================================
 
-                using (var sourceReader = new StreamReader(messageStream))
+                using (messageStream)
+                using (var destinationStream = new FileStream(fileName, FileMode.Create))
                 {
-                    var msgString = String.Empty;
-
-                    using (var destinationWriter = new StreamWriter(fileName))
-                    {
-                        destinationWriter.Write(sourceReader.ReadToEnd());
-                    }
+                    messageStream.CopyTo(destinationStream);
                 }
 
                 var fi = HelperUtils.FileInfoWithRetry(fileName);
@@ -2315,7 +2307,7 @@ namespace EncoreClientLibrary.MailStore
         {
             if (mMailDeliveryFolderDAO.GetMailboxRepositoryScanState() != MailboxRepositoryScanStatesEnum.Disabled)
             {
-                var folderDBFile = Path.Combine(fullFolderDir, cMailStoreFolderDB).ToLower();
+                var folderDBFile = Path.Combine(fullFolderDir, cMailStoreFolderDB);
 
                 var fi = HelperUtils.FileInfoWithRetry(Path.Combine(fullFolderDir, cMailStoreFolderDB));
 
@@ -2323,7 +2315,7 @@ namespace EncoreClientLibrary.MailStore
 
                 try
                 {
-                    Monitor.Enter(_namedLock[folderDBFile]);
+                    Monitor.Enter(String.Intern(folderDBFile));
 
                     try
                     {
@@ -2441,7 +2433,7 @@ namespace EncoreClientLibrary.MailStore
                 finally
                 {
                     Logger.LogEssential("Releasing: " + folderDBFile);
-                    _namedLock.Remove(folderDBFile);
+                    Monitor.Exit(String.Intern(folderDBFile));
                 }
             }
         }
@@ -3013,7 +3005,7 @@ namespace EncoreClientLibrary.MailStore
                     continue;
                 }
 
-                string imapFolderName = Path.Combine(cSharedFolderIndicator, sharedFolder.SharedFolderName);
+                string imapFolderName = cSharedFolderIndicator + sharedFolder.SharedFolderName;
 
                 ImapFolder imapFolder = new ImapFolder(imapFolderName, SharedFolderAttributes);
                 imapFolders.Add(imapFolder);
