@@ -56,14 +56,14 @@ namespace EncoreClientLibrary.Terminals.Certus
                     // Remembering the prior state lets Stop leave data on when it was already on
                     // before the session began.
                     _alreadyActive = await GetDataActivityAsync();
+                    success = true;
                     if (_alreadyActive == false)
                     {
                         _sessionLogging.FireOnSessionLogging("Activating Data");
-                        await SetDataActivityAsync(true);                                              
+                        success = await SetDataActivityAsync(true);
                     }
-                    // Success is set even when the PUT was refused, because SetDataActivityAsync
-                    // reports failure only through its return value, which is ignored here.
-                    success = true;
+                    // When data had to be switched on, success follows the result reported by
+                    // SetDataActivityAsync.
                 }
                 catch (Exception e)
                 {
