@@ -48,6 +48,9 @@ namespace EncoreClientLibrary.Types
         private int _maxInvalidLoginAttempts = 10;
         private EncoreUtils.H2OEncryptor _h2OEncryptor = new EncoreUtils.H2OEncryptor();
 
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context) { _h2OEncryptor = new EncoreUtils.H2OEncryptor(); }
+
         #region Constructors
 
         public ClientNamedUser() { }
