@@ -694,6 +694,13 @@ namespace EncoreClientLibrary.Types
             QuotaMessagesValue = copyPolicy.QuotaMessagesValue;
             QuotaSizeValue = copyPolicy.QuotaSizeValue;
             QuotaPeriod = copyPolicy.QuotaPeriod;
+            MessagePreviewAllowed = copyPolicy.MessagePreviewAllowed;
+            OutboundMessageListAllowed = copyPolicy.OutboundMessageListAllowed;
+            OutboundMessageContentAllowed = copyPolicy.OutboundMessageContentAllowed;
+            ApproveAutoHold = copyPolicy.ApproveAutoHold;
+            EnableQuota = copyPolicy.EnableQuota;
+            AllowOverriding = copyPolicy.AllowOverriding;
+            SendDailyQuotaUsage = copyPolicy.SendDailyQuotaUsage;
         }
         #endregion Constructors
 
