@@ -72,15 +72,19 @@ namespace EncoreClientLibrary.Types
         #region IComparable Members
 
         /// <summary>
-        /// Whenever other has a positive Span the result is 1, even if this one does too, so the
-        /// order is not symmetric. With neither Span positive, earlier Daily sorts first, and equal
-        /// times give 1, never 0.
+        /// Triggers with a positive Span sort before those without; two with positive Span are
+        /// ordered by Span. With neither Span positive, earlier Daily sorts first, and equal
+        /// times give 0.
         /// </summary>
         public int CompareTo(TriggerType other)
         {
             int nCompare = 0;
 
-            if (other.Span > 0)
+            if (Span > 0 && other.Span > 0)
+            {
+                nCompare = Span.CompareTo(other.Span);
+            }
+            else if (other.Span > 0)
             {
                 nCompare = 1;
             }
@@ -90,14 +94,7 @@ namespace EncoreClientLibrary.Types
             }
             else
             {
-                if (other.Daily > Daily)
-                {
-                    nCompare = -1;
-                }
-                else
-                {
-                    nCompare = 1;
-                }
+                nCompare = Daily.CompareTo(other.Daily);
             }
             return nCompare;
         }
