@@ -83,11 +83,16 @@ namespace EncoreClientLibrary.WCFService
             using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "AutoAttachmentWCF::OnAutoAttachment"))
             {
                 // Cleanup and dead subscribers
-                WCFHelpers.CleanupDeadSubscribers<IAutoAttachmentWCFCallback>(m_AutoAttachmentClients);
+                List<IAutoAttachmentWCFCallback> clients;
+                lock (m_AutoAttachmentClients)
+                {
+                    WCFHelpers.CleanupDeadSubscribers<IAutoAttachmentWCFCallback>(m_AutoAttachmentClients);
+                    clients = new List<IAutoAttachmentWCFCallback>(m_AutoAttachmentClients);
+                }
 
-                // The list is changed by Subscribe and Unsubscribe with no lock, so a subscribe
-                // during this loop can make the enumeration throw.
-                foreach (IAutoAttachmentWCFCallback callback in m_AutoAttachmentClients)
+                // The loop runs over a copy taken under the lock, so Subscribe and Unsubscribe
+                // can change the list while notices are sent.
+                foreach (IAutoAttachmentWCFCallback callback in clients)
                 {
                     try
                     {
@@ -119,15 +124,18 @@ namespace EncoreClientLibrary.WCFService
 
                 try
                 {
-                    WCFHelpers.CleanupDeadSubscribers<IAutoAttachmentWCFCallback>(m_AutoAttachmentClients);
-
                     IAutoAttachmentWCFCallback callback = OperationContext.Current.GetCallbackChannel<IAutoAttachmentWCFCallback>();
 
-                    // The Contains check keeps one entry per channel, so a client that subscribes
-                    // twice is still notified once.
-                    if (m_AutoAttachmentClients.Contains(callback) == false)
+                    lock (m_AutoAttachmentClients)
                     {
-                        m_AutoAttachmentClients.Add(callback);
+                        WCFHelpers.CleanupDeadSubscribers<IAutoAttachmentWCFCallback>(m_AutoAttachmentClients);
+
+                        // The Contains check keeps one entry per channel, so a client that subscribes
+                        // twice is still notified once.
+                        if (m_AutoAttachmentClients.Contains(callback) == false)
+                        {
+                            m_AutoAttachmentClients.Add(callback);
+                        }
                     }
                 }
                 catch
@@ -152,15 +160,18 @@ namespace EncoreClientLibrary.WCFService
 
                 try
                 {
-                    WCFHelpers.CleanupDeadSubscribers<IAutoAttachmentWCFCallback>(m_AutoAttachmentClients);
-
                     IAutoAttachmentWCFCallback callback = OperationContext.Current.GetCallbackChannel<IAutoAttachmentWCFCallback>();
 
-                    // Unsubscribing a channel that is not in the list is not an error and still
-                    // returns true.
-                    if (m_AutoAttachmentClients.Contains(callback))
+                    lock (m_AutoAttachmentClients)
                     {
-                        m_AutoAttachmentClients.Remove(callback);
+                        WCFHelpers.CleanupDeadSubscribers<IAutoAttachmentWCFCallback>(m_AutoAttachmentClients);
+
+                        // Unsubscribing a channel that is not in the list is not an error and still
+                        // returns true.
+                        if (m_AutoAttachmentClients.Contains(callback))
+                        {
+                            m_AutoAttachmentClients.Remove(callback);
+                        }
                     }
                 }
                 catch
