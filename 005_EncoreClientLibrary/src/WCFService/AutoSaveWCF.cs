@@ -23,8 +23,7 @@ namespace EncoreClientLibrary.WCFService
         // Encore DAO object
         ClientAutoSaveDAO m_ifAutoSaveDAO;
         /// <summary>
-        /// Shared by every client of the single instance and not locked, so concurrent subscription
-        /// changes and event dispatch can race on it.
+        /// Shared by every client of the single instance; every access locks the list itself.
         /// </summary>
         private List<IAutoSaveWCFCallback> m_AutoSaveClients = new List<IAutoSaveWCFCallback>();
         /// <summary>
@@ -78,8 +77,13 @@ namespace EncoreClientLibrary.WCFService
             {
                 // Closed channels are dropped first; the state check in the loop covers channels
                 // that fault during dispatch.
-                WCFHelpers.CleanupDeadSubscribers(m_AutoSaveClients);
-                foreach (IAutoSaveWCFCallback subscriber in m_AutoSaveClients)
+                List<IAutoSaveWCFCallback> subscribers;
+                lock (m_AutoSaveClients)
+                {
+                    WCFHelpers.CleanupDeadSubscribers(m_AutoSaveClients);
+                    subscribers = new List<IAutoSaveWCFCallback>(m_AutoSaveClients);
+                }
+                foreach (IAutoSaveWCFCallback subscriber in subscribers)
                 {
                     try
                     {
@@ -114,15 +118,18 @@ namespace EncoreClientLibrary.WCFService
                 bool bRet = true;
                 try
                 {
-                    WCFHelpers.CleanupDeadSubscribers(m_AutoSaveClients);
-                    // Create a callback channel so that this instance can be called when the
-                    // state and the raised event conditions are met.
-                    IAutoSaveWCFCallback callback = OperationContext.Current.GetCallbackChannel<IAutoSaveWCFCallback>();
-                    // A repeated Subscribe from the same channel keeps one entry, so events are
-                    // not delivered twice.
-                    if (!m_AutoSaveClients.Contains(callback))
+                    lock (m_AutoSaveClients)
                     {
-                        m_AutoSaveClients.Add(callback);
+                        WCFHelpers.CleanupDeadSubscribers(m_AutoSaveClients);
+                        // Create a callback channel so that this instance can be called when the
+                        // state and the raised event conditions are met.
+                        IAutoSaveWCFCallback callback = OperationContext.Current.GetCallbackChannel<IAutoSaveWCFCallback>();
+                        // A repeated Subscribe from the same channel keeps one entry, so events are
+                        // not delivered twice.
+                        if (!m_AutoSaveClients.Contains(callback))
+                        {
+                            m_AutoSaveClients.Add(callback);
+                        }
                     }
                 }
                 catch
@@ -142,12 +149,15 @@ namespace EncoreClientLibrary.WCFService
                 bool bRet = true;
                 try
                 {
-                    WCFHelpers.CleanupDeadSubscribers(m_AutoSaveClients);
-                    IAutoSaveWCFCallback callback = OperationContext.Current.GetCallbackChannel<IAutoSaveWCFCallback>();
-                    // Unsubscribing an unknown channel still returns true.
-                    if (m_AutoSaveClients.Contains(callback))
+                    lock (m_AutoSaveClients)
                     {
-                        m_AutoSaveClients.Remove(callback);
+                        WCFHelpers.CleanupDeadSubscribers(m_AutoSaveClients);
+                        IAutoSaveWCFCallback callback = OperationContext.Current.GetCallbackChannel<IAutoSaveWCFCallback>();
+                        // Unsubscribing an unknown channel still returns true.
+                        if (m_AutoSaveClients.Contains(callback))
+                        {
+                            m_AutoSaveClients.Remove(callback);
+                        }
                     }
                 }
                 catch
