@@ -95,11 +95,16 @@ namespace EncoreClientLibrary.WCFService
             using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "BackupInfoWCF::OnBackupInfo"))
             {
                 // Cleanup and dead subscribers
-                WCFHelpers.CleanupDeadSubscribers<IBackupInfoWCFCallback>(m_BackupInfoClients);
+                List<IBackupInfoWCFCallback> clients;
+                lock (m_BackupInfoClients)
+                {
+                    WCFHelpers.CleanupDeadSubscribers<IBackupInfoWCFCallback>(m_BackupInfoClients);
+                    clients = new List<IBackupInfoWCFCallback>(m_BackupInfoClients);
+                }
 
-                // There is no lock here, so concurrent Subscribe or Unsubscribe calls can
-                // invalidate this enumeration.
-                foreach (IBackupInfoWCFCallback callback in m_BackupInfoClients)
+                // The loop runs over a copy taken under the lock, so concurrent Subscribe or
+                // Unsubscribe calls do not disturb it.
+                foreach (IBackupInfoWCFCallback callback in clients)
                 {
                     try
                     {
@@ -129,15 +134,18 @@ namespace EncoreClientLibrary.WCFService
 
                 try
                 {
-                    WCFHelpers.CleanupDeadSubscribers<IBackupInfoWCFCallback>(m_BackupInfoClients);
-
-                    IBackupInfoWCFCallback callback = OperationContext.Current.GetCallbackChannel<IBackupInfoWCFCallback>();
-
-                    // Duplicate subscriptions from the same channel are ignored, so each client
-                    // gets one notice per event.
-                    if (m_BackupInfoClients.Contains(callback) == false)
+                    lock (m_BackupInfoClients)
                     {
-                        m_BackupInfoClients.Add(callback);
+                        WCFHelpers.CleanupDeadSubscribers<IBackupInfoWCFCallback>(m_BackupInfoClients);
+
+                        IBackupInfoWCFCallback callback = OperationContext.Current.GetCallbackChannel<IBackupInfoWCFCallback>();
+
+                        // Duplicate subscriptions from the same channel are ignored, so each client
+                        // gets one notice per event.
+                        if (m_BackupInfoClients.Contains(callback) == false)
+                        {
+                            m_BackupInfoClients.Add(callback);
+                        }
                     }
                 }
                 catch
@@ -160,14 +168,17 @@ namespace EncoreClientLibrary.WCFService
 
                 try
                 {
-                    WCFHelpers.CleanupDeadSubscribers<IBackupInfoWCFCallback>(m_BackupInfoClients);
-
-                    IBackupInfoWCFCallback callback = OperationContext.Current.GetCallbackChannel<IBackupInfoWCFCallback>();
-
-                    // Removing a channel that was never registered still returns true.
-                    if (m_BackupInfoClients.Contains(callback))
+                    lock (m_BackupInfoClients)
                     {
-                        m_BackupInfoClients.Remove(callback);
+                        WCFHelpers.CleanupDeadSubscribers<IBackupInfoWCFCallback>(m_BackupInfoClients);
+
+                        IBackupInfoWCFCallback callback = OperationContext.Current.GetCallbackChannel<IBackupInfoWCFCallback>();
+
+                        // Removing a channel that was never registered still returns true.
+                        if (m_BackupInfoClients.Contains(callback))
+                        {
+                            m_BackupInfoClients.Remove(callback);
+                        }
                     }
                 }
                 catch
@@ -329,11 +340,16 @@ namespace EncoreClientLibrary.WCFService
         public void OnBackupStatusState(BackupStatusHelper backupHelper)
         {
             // Cleanup and dead subscribers
-            WCFHelpers.CleanupDeadSubscribers<IBackupInfoWCFCallback>(m_BackupInfoClients);
+            List<IBackupInfoWCFCallback> clients;
+            lock (m_BackupInfoClients)
+            {
+                WCFHelpers.CleanupDeadSubscribers<IBackupInfoWCFCallback>(m_BackupInfoClients);
+                clients = new List<IBackupInfoWCFCallback>(m_BackupInfoClients);
+            }
 
             // Uses the same subscriber list as OnBackupInfo, so every backup subscriber gets both
             // kinds of notice.
-            foreach (IBackupInfoWCFCallback callback in m_BackupInfoClients)
+            foreach (IBackupInfoWCFCallback callback in clients)
             {
                 try
                 {
