@@ -80,16 +80,19 @@ namespace EncoreClientLibrary.WCFService
 
 				try
 				{
-					WCFHelpers.CleanupDeadSubscribers<IClientAlertsWCFCallback>(mClientAlertsCallBackClients);
-
-					// Needs a duplex call context; without one the exception is caught and false
-					// is returned.
-					IClientAlertsWCFCallback callback = OperationContext.Current.GetCallbackChannel<IClientAlertsWCFCallback>();
-
-					// Duplicate registration of the same channel is ignored.
-					if (mClientAlertsCallBackClients.Contains(callback) == false)
+					lock (mClientAlertsCallBackClients)
 					{
-						mClientAlertsCallBackClients.Add(callback);
+						WCFHelpers.CleanupDeadSubscribers<IClientAlertsWCFCallback>(mClientAlertsCallBackClients);
+
+						// Needs a duplex call context; without one the exception is caught and false
+						// is returned.
+						IClientAlertsWCFCallback callback = OperationContext.Current.GetCallbackChannel<IClientAlertsWCFCallback>();
+
+						// Duplicate registration of the same channel is ignored.
+						if (mClientAlertsCallBackClients.Contains(callback) == false)
+						{
+							mClientAlertsCallBackClients.Add(callback);
+						}
 					}
 				}
 				catch
@@ -112,14 +115,17 @@ namespace EncoreClientLibrary.WCFService
 
 				try
 				{
-					WCFHelpers.CleanupDeadSubscribers<IClientAlertsWCFCallback>(mClientAlertsCallBackClients);
-
-					IClientAlertsWCFCallback callback = OperationContext.Current.GetCallbackChannel<IClientAlertsWCFCallback>();
-
-					// An unknown channel is ignored, and the call still returns true.
-					if (mClientAlertsCallBackClients.Contains(callback))
+					lock (mClientAlertsCallBackClients)
 					{
-						mClientAlertsCallBackClients.Remove(callback);
+						WCFHelpers.CleanupDeadSubscribers<IClientAlertsWCFCallback>(mClientAlertsCallBackClients);
+
+						IClientAlertsWCFCallback callback = OperationContext.Current.GetCallbackChannel<IClientAlertsWCFCallback>();
+
+						// An unknown channel is ignored, and the call still returns true.
+						if (mClientAlertsCallBackClients.Contains(callback))
+						{
+							mClientAlertsCallBackClients.Remove(callback);
+						}
 					}
 				}
 				catch
@@ -179,12 +185,18 @@ namespace EncoreClientLibrary.WCFService
 		{
 			using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "ClientAlertsWCF::OnClientAlert()"))
 			{
-				// Cleanup and dead subscribers
-				WCFHelpers.CleanupDeadSubscribers<IClientAlertsWCFCallback>(mClientAlertsCallBackClients);
+				List<IClientAlertsWCFCallback> subscribers;
+				lock (mClientAlertsCallBackClients)
+				{
+					// Cleanup and dead subscribers
+					WCFHelpers.CleanupDeadSubscribers<IClientAlertsWCFCallback>(mClientAlertsCallBackClients);
 
-				// There is no lock, so this shares the enumeration hazard with Subscribe and
-				// Unsubscribe.
-				foreach (IClientAlertsWCFCallback callback in mClientAlertsCallBackClients)
+					subscribers = new List<IClientAlertsWCFCallback>(mClientAlertsCallBackClients);
+				}
+
+				// A copy taken under the lock is enumerated, so Subscribe and Unsubscribe may run
+				// meanwhile.
+				foreach (IClientAlertsWCFCallback callback in subscribers)
 				{
 					try
 					{
