@@ -70,16 +70,19 @@ namespace EncoreClientLibrary.WCFService
 
                 try
                 {
-                    // Dead channels are removed first, so a client that reconnects on a new
-                    // channel is added fresh.
-                    WCFHelpers.CleanupDeadSubscribers<IEncoreCommonWCFCallBack>(m_dEncoreCallbacks);
-
-                    IEncoreCommonWCFCallBack callback = OperationContext.Current.GetCallbackChannel<IEncoreCommonWCFCallBack>();
-
-                    // The same channel is registered only once.
-                    if (m_dEncoreCallbacks.Contains(callback) == false)
+                    lock (m_dEncoreCallbacks)
                     {
-                        m_dEncoreCallbacks.Add(callback);
+                        // Dead channels are removed first, so a client that reconnects on a new
+                        // channel is added fresh.
+                        WCFHelpers.CleanupDeadSubscribers<IEncoreCommonWCFCallBack>(m_dEncoreCallbacks);
+
+                        IEncoreCommonWCFCallBack callback = OperationContext.Current.GetCallbackChannel<IEncoreCommonWCFCallBack>();
+
+                        // The same channel is registered only once.
+                        if (m_dEncoreCallbacks.Contains(callback) == false)
+                        {
+                            m_dEncoreCallbacks.Add(callback);
+                        }
                     }
                 }
                 catch
@@ -104,15 +107,18 @@ namespace EncoreClientLibrary.WCFService
 
                 try
                 {
-                    WCFHelpers.CleanupDeadSubscribers<IEncoreCommonWCFCallBack>(m_dEncoreCallbacks);
-
-                    IEncoreCommonWCFCallBack callback = OperationContext.Current.GetCallbackChannel<IEncoreCommonWCFCallBack>();
-
-                    // A channel that is not registered is ignored, and the call still returns
-                    // true.
-                    if (m_dEncoreCallbacks.Contains(callback))
+                    lock (m_dEncoreCallbacks)
                     {
-                        m_dEncoreCallbacks.Remove(callback);
+                        WCFHelpers.CleanupDeadSubscribers<IEncoreCommonWCFCallBack>(m_dEncoreCallbacks);
+
+                        IEncoreCommonWCFCallBack callback = OperationContext.Current.GetCallbackChannel<IEncoreCommonWCFCallBack>();
+
+                        // A channel that is not registered is ignored, and the call still returns
+                        // true.
+                        if (m_dEncoreCallbacks.Contains(callback))
+                        {
+                            m_dEncoreCallbacks.Remove(callback);
+                        }
                     }
                 }
                 catch
@@ -129,11 +135,16 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public void OnAgentSettings()
         {
-            // Cleanup and dead subscribers
-            WCFHelpers.CleanupDeadSubscribers<IEncoreCommonWCFCallBack>(m_dEncoreCallbacks);
+            List<IEncoreCommonWCFCallBack> lstCallbacks;
+            lock (m_dEncoreCallbacks)
+            {
+                // Cleanup and dead subscribers
+                WCFHelpers.CleanupDeadSubscribers<IEncoreCommonWCFCallBack>(m_dEncoreCallbacks);
+                lstCallbacks = new List<IEncoreCommonWCFCallBack>(m_dEncoreCallbacks);
+            }
 
-            // There is no lock; a concurrent subscribe or unsubscribe can break this enumeration.
-            foreach (IEncoreCommonWCFCallBack callback in m_dEncoreCallbacks)
+            // A copy taken under the lock is enumerated, so a concurrent subscribe or unsubscribe does not affect it.
+            foreach (IEncoreCommonWCFCallBack callback in lstCallbacks)
             {
                 try
                 {
