@@ -133,18 +133,21 @@ namespace EncoreClientLibrary.WCFService
 				bool bRetv = true;
 				try
 				{
-					// Dead channels are pruned before the new one is added, so the list does not
-					// grow with clients that disconnected without unsubscribing.
-					WCFHelpers.CleanupDeadSubscribers<ICommsWCFCallback>(mCommsCallBackClients);
-					// GetCallbackChannel needs OperationContext.Current, which exists only while a
-					// client call is being served. Any failure here, or in the pruning above, is
-					// swallowed and reported to the caller as false.
-					var callback = OperationContext.Current.GetCallbackChannel<ICommsWCFCallback>();
-					// A client that subscribes twice on the same channel is held only once, so it
-					// gets one copy of each notification.
-					if (!mCommsCallBackClients.Contains(callback))
+					lock (mCommsCallBackClients)
 					{
-						mCommsCallBackClients.Add(callback);
+						// Dead channels are pruned before the new one is added, so the list does not
+						// grow with clients that disconnected without unsubscribing.
+						WCFHelpers.CleanupDeadSubscribers<ICommsWCFCallback>(mCommsCallBackClients);
+						// GetCallbackChannel needs OperationContext.Current, which exists only while a
+						// client call is being served. Any failure here, or in the pruning above, is
+						// swallowed and reported to the caller as false.
+						var callback = OperationContext.Current.GetCallbackChannel<ICommsWCFCallback>();
+						// A client that subscribes twice on the same channel is held only once, so it
+						// gets one copy of each notification.
+						if (!mCommsCallBackClients.Contains(callback))
+						{
+							mCommsCallBackClients.Add(callback);
+						}
 					}
 				}
                 catch
@@ -167,11 +170,14 @@ namespace EncoreClientLibrary.WCFService
 					// Unsubscribe removes only the calling client's channel. Stale entries left by
 					// other clients are cleared by the pruning in Subscribe and in each broadcast.
 					var callback = OperationContext.Current.GetCallbackChannel<ICommsWCFCallback>();
-					if (mCommsCallBackClients.Contains(callback))
+					lock (mCommsCallBackClients)
 					{
-						// Removing a channel that is not in the list is a no-op, so a client that
-						// never subscribed still gets true.
-						mCommsCallBackClients.Remove(callback);
+						if (mCommsCallBackClients.Contains(callback))
+						{
+							// Removing a channel that is not in the list is a no-op, so a client that
+							// never subscribed still gets true.
+							mCommsCallBackClients.Remove(callback);
+						}
 					}
 				}
                 catch
@@ -185,6 +191,15 @@ namespace EncoreClientLibrary.WCFService
 		#endregion 
 		#region progress event handlers
 
+        private ICommsWCFCallback[] GetLiveSubscribers()
+        {
+            lock (mCommsCallBackClients)
+            {
+                WCFHelpers.CleanupDeadSubscribers<ICommsWCFCallback>(mCommsCallBackClients);
+                return mCommsCallBackClients.ToArray();
+            }
+        }
+
 		public SessionProgress GetProgress(int iEndPointID)
 		{
             return m_CommsDAO.GetProgress(iEndPointID);
@@ -197,8 +212,7 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public void OnProgress(SessionProgress sessionProgress)
 		{
-			WCFHelpers.CleanupDeadSubscribers<ICommsWCFCallback>(mCommsCallBackClients);
-			foreach (ICommsWCFCallback cb in mCommsCallBackClients)
+			foreach (ICommsWCFCallback cb in GetLiveSubscribers())
 			{
 				try
 				{
@@ -232,8 +246,7 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public void OnSessionState(SessionState sessionState)
         {
-            WCFHelpers.CleanupDeadSubscribers<ICommsWCFCallback>(mCommsCallBackClients);
-            foreach (ICommsWCFCallback cb in mCommsCallBackClients)
+            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
             {
                 try
                 {
@@ -255,8 +268,7 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public void OnDynamicProgress(DynamicProgress messageProgress)
 		{
-			WCFHelpers.CleanupDeadSubscribers<ICommsWCFCallback>(mCommsCallBackClients);
-			foreach (ICommsWCFCallback cb in mCommsCallBackClients)
+			foreach (ICommsWCFCallback cb in GetLiveSubscribers())
 			{
 				try
 				{
@@ -274,8 +286,7 @@ namespace EncoreClientLibrary.WCFService
 
         public void OnDynamicState(DynamicHeaderState dynamicState)
         {
-            WCFHelpers.CleanupDeadSubscribers<ICommsWCFCallback>(mCommsCallBackClients);
-            foreach (ICommsWCFCallback cb in mCommsCallBackClients)
+            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
             {
                 try
                 {
@@ -293,8 +304,7 @@ namespace EncoreClientLibrary.WCFService
 
         public void OnSessionLogging(SessionLogging sessionLogging)
         {
-            WCFHelpers.CleanupDeadSubscribers<ICommsWCFCallback>(mCommsCallBackClients);
-            foreach (ICommsWCFCallback cb in mCommsCallBackClients)
+            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
             {
                 try
                 {
@@ -316,8 +326,7 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public void OnTerminalsUpdate()
         {
-            WCFHelpers.CleanupDeadSubscribers<ICommsWCFCallback>(mCommsCallBackClients);
-            foreach (ICommsWCFCallback cb in mCommsCallBackClients)
+            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
             {
                 try
                 {
@@ -335,8 +344,7 @@ namespace EncoreClientLibrary.WCFService
 
         public void OnConnectionsUpdate()
         {
-            WCFHelpers.CleanupDeadSubscribers<ICommsWCFCallback>(mCommsCallBackClients);
-            foreach (ICommsWCFCallback cb in mCommsCallBackClients)
+            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
             {
                 try
                 {
@@ -354,8 +362,7 @@ namespace EncoreClientLibrary.WCFService
 
         public void OnSchedulesUpdate()
         {
-            WCFHelpers.CleanupDeadSubscribers<ICommsWCFCallback>(mCommsCallBackClients);
-            foreach (ICommsWCFCallback cb in mCommsCallBackClients)
+            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
             {
                 try
                 {
@@ -376,8 +383,7 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public void OnScheduleTimesUpdate(ScheduleTimesSettings scheduleTimes)
         {
-            WCFHelpers.CleanupDeadSubscribers<ICommsWCFCallback>(mCommsCallBackClients);
-            foreach (ICommsWCFCallback cb in mCommsCallBackClients)
+            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
             {
                 try
                 {
@@ -395,8 +401,7 @@ namespace EncoreClientLibrary.WCFService
 
         public void OnMailbagInfo(MailbagInfo mailbagInfo)
         {
-            WCFHelpers.CleanupDeadSubscribers<ICommsWCFCallback>(mCommsCallBackClients);
-            foreach (ICommsWCFCallback cb in mCommsCallBackClients)
+            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
             {
                 try
                 {
@@ -414,8 +419,7 @@ namespace EncoreClientLibrary.WCFService
 
         public void OnGPSSettings()
         {
-            WCFHelpers.CleanupDeadSubscribers<ICommsWCFCallback>(mCommsCallBackClients);
-            foreach (ICommsWCFCallback cb in mCommsCallBackClients)
+            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
             {
                 try
                 {
