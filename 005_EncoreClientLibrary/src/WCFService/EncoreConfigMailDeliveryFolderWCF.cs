@@ -282,15 +282,18 @@ namespace EncoreClientLibrary.WCFService
                     // With InstanceContextMode.Single one service object and this one list serve
                     // every session, so dead channels are pruned on each subscribe to keep the
                     // list from growing with clients that dropped without unsubscribing.
-                    WCFHelpers.CleanupDeadSubscribers(mFolderDataCallBackClients);
-                    // OperationContext.Current is only set while a WCF operation is running;
-                    // outside one this throws and the catch below turns it into a false result.
-                    IMailDeliveryFolderWCFCallback subscriber = OperationContext.Current.GetCallbackChannel<IMailDeliveryFolderWCFCallback>();
-                    // A client that subscribes twice on the same channel is kept once, so it gets
-                    // each event only once.
-                    if (!mFolderDataCallBackClients.Contains(subscriber))
+                    lock (mFolderDataCallBackClients)
                     {
-                        mFolderDataCallBackClients.Add(subscriber);
+                        WCFHelpers.CleanupDeadSubscribers(mFolderDataCallBackClients);
+                        // OperationContext.Current is only set while a WCF operation is running;
+                        // outside one this throws and the catch below turns it into a false result.
+                        IMailDeliveryFolderWCFCallback subscriber = OperationContext.Current.GetCallbackChannel<IMailDeliveryFolderWCFCallback>();
+                        // A client that subscribes twice on the same channel is kept once, so it gets
+                        // each event only once.
+                        if (!mFolderDataCallBackClients.Contains(subscriber))
+                        {
+                            mFolderDataCallBackClients.Add(subscriber);
+                        }
                     }
                     return true;
                 }
@@ -307,13 +310,16 @@ namespace EncoreClientLibrary.WCFService
             {
                 try
                 {
-                    WCFHelpers.CleanupDeadSubscribers(mFolderDataCallBackClients);
-                    IMailDeliveryFolderWCFCallback subscriber = OperationContext.Current.GetCallbackChannel<IMailDeliveryFolderWCFCallback>();
-                    // Unsubscribing a channel that was never subscribed, or was already pruned,
-                    // still returns true.
-                    if (mFolderDataCallBackClients.Contains(subscriber))
+                    lock (mFolderDataCallBackClients)
                     {
-                        mFolderDataCallBackClients.Remove(subscriber);
+                        WCFHelpers.CleanupDeadSubscribers(mFolderDataCallBackClients);
+                        IMailDeliveryFolderWCFCallback subscriber = OperationContext.Current.GetCallbackChannel<IMailDeliveryFolderWCFCallback>();
+                        // Unsubscribing a channel that was never subscribed, or was already pruned,
+                        // still returns true.
+                        if (mFolderDataCallBackClients.Contains(subscriber))
+                        {
+                            mFolderDataCallBackClients.Remove(subscriber);
+                        }
                     }
                     return true;
                 }
@@ -331,10 +337,15 @@ namespace EncoreClientLibrary.WCFService
         public void OnSharedFolder(EncoreClientLibrary.Types.EventTypeEnum eventType, EncoreClientLibrary.Types.MailDeliverySharedFolder sharedFolder)
         {
             // The DAO raises this from its own thread while Subscribe and Unsubscribe may change
-            // the list; the list has no lock, so the two can overlap. Dead channels are pruned
-            // first so the loop below only walks live subscribers.
-            WCFHelpers.CleanupDeadSubscribers(mFolderDataCallBackClients);
-            foreach (IMailDeliveryFolderWCFCallback subscriber in mFolderDataCallBackClients)
+            // the list; the list is locked and copied, so the loop walks a stable snapshot. Dead
+            // channels are pruned first so the loop below only walks live subscribers.
+            List<IMailDeliveryFolderWCFCallback> subscribers;
+            lock (mFolderDataCallBackClients)
+            {
+                WCFHelpers.CleanupDeadSubscribers(mFolderDataCallBackClients);
+                subscribers = new List<IMailDeliveryFolderWCFCallback>(mFolderDataCallBackClients);
+            }
+            foreach (IMailDeliveryFolderWCFCallback subscriber in subscribers)
             {
                 try
                 {
@@ -373,8 +384,13 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public void OnMailboxRepositoryScan(EncoreClientLibrary.Types.MailboxRepositoryScanStatesEnum scanState)
         {
-            WCFHelpers.CleanupDeadSubscribers(mFolderDataCallBackClients);
-            foreach (IMailDeliveryFolderWCFCallback subscriber in mFolderDataCallBackClients)
+            List<IMailDeliveryFolderWCFCallback> subscribers;
+            lock (mFolderDataCallBackClients)
+            {
+                WCFHelpers.CleanupDeadSubscribers(mFolderDataCallBackClients);
+                subscribers = new List<IMailDeliveryFolderWCFCallback>(mFolderDataCallBackClients);
+            }
+            foreach (IMailDeliveryFolderWCFCallback subscriber in subscribers)
             {
                 try
                 {
@@ -396,8 +412,13 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public void OnMailboxRepositoryScanComplete()
         {
-            WCFHelpers.CleanupDeadSubscribers(mFolderDataCallBackClients);
-            foreach (IMailDeliveryFolderWCFCallback subscriber in mFolderDataCallBackClients)
+            List<IMailDeliveryFolderWCFCallback> subscribers;
+            lock (mFolderDataCallBackClients)
+            {
+                WCFHelpers.CleanupDeadSubscribers(mFolderDataCallBackClients);
+                subscribers = new List<IMailDeliveryFolderWCFCallback>(mFolderDataCallBackClients);
+            }
+            foreach (IMailDeliveryFolderWCFCallback subscriber in subscribers)
             {
                 try
                 {
