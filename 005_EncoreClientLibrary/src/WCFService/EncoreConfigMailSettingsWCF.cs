@@ -936,18 +936,21 @@ namespace EncoreClientLibrary.WCFService
             {
                 try
                 {
-                    // Dead channels are removed before the duplicate check, so a closed channel
-                    // that compares equal to the new one is not kept.
-                    WCFHelpers.CleanupDeadSubscribers(mDataSyncCallBack);
-                    // This needs a duplex call inside an operation context. Outside WCF,
-                    // OperationContext.Current is null, and the resulting exception is caught
-                    // below as a false return.
-                    IDataSyncCallBack callback = OperationContext.Current.GetCallbackChannel<IDataSyncCallBack>();
-                    // The check keeps one entry per channel, so a client that subscribes twice
-                    // still gets one DataUpdated per change.
-                    if (!mDataSyncCallBack.Contains(callback))
+                    lock (mDataSyncCallBack)
                     {
-                        mDataSyncCallBack.Add(callback);
+                        // Dead channels are removed before the duplicate check, so a closed channel
+                        // that compares equal to the new one is not kept.
+                        WCFHelpers.CleanupDeadSubscribers(mDataSyncCallBack);
+                        // This needs a duplex call inside an operation context. Outside WCF,
+                        // OperationContext.Current is null, and the resulting exception is caught
+                        // below as a false return.
+                        IDataSyncCallBack callback = OperationContext.Current.GetCallbackChannel<IDataSyncCallBack>();
+                        // The check keeps one entry per channel, so a client that subscribes twice
+                        // still gets one DataUpdated per change.
+                        if (!mDataSyncCallBack.Contains(callback))
+                        {
+                            mDataSyncCallBack.Add(callback);
+                        }
                     }
                     return true;
                 }
@@ -970,15 +973,18 @@ namespace EncoreClientLibrary.WCFService
             {
                 try
                 {
-                    // Dead channels are cleared first, so the list shrinks even when the caller
-                    // was not subscribed.
-                    WCFHelpers.CleanupDeadSubscribers(mDataSyncCallBack);
-                    IDataSyncCallBack callback = OperationContext.Current.GetCallbackChannel<IDataSyncCallBack>();
-                    // Returns true even when the channel was never subscribed, so repeated
-                    // Unsubscribe calls are harmless.
-                    if (mDataSyncCallBack.Contains(callback))
+                    lock (mDataSyncCallBack)
                     {
-                        mDataSyncCallBack.Remove(callback);
+                        // Dead channels are cleared first, so the list shrinks even when the caller
+                        // was not subscribed.
+                        WCFHelpers.CleanupDeadSubscribers(mDataSyncCallBack);
+                        IDataSyncCallBack callback = OperationContext.Current.GetCallbackChannel<IDataSyncCallBack>();
+                        // Returns true even when the channel was never subscribed, so repeated
+                        // Unsubscribe calls are harmless.
+                        if (mDataSyncCallBack.Contains(callback))
+                        {
+                            mDataSyncCallBack.Remove(callback);
+                        }
                     }
                     return true;
                 }
@@ -1039,10 +1045,15 @@ namespace EncoreClientLibrary.WCFService
         {
             // Cleanup runs before the loop, so channels that have already closed are not
             // enumerated.
-            WCFHelpers.CleanupDeadSubscribers(mDataSyncCallBack);
+            List<IDataSyncCallBack> subscribers;
+            lock (mDataSyncCallBack)
+            {
+                WCFHelpers.CleanupDeadSubscribers(mDataSyncCallBack);
+                subscribers = new List<IDataSyncCallBack>(mDataSyncCallBack);
+            }
             // Sends to every subscriber in list order. One slow callback delays the notices to
             // those after it.
-            foreach (IDataSyncCallBack callback in mDataSyncCallBack)
+            foreach (IDataSyncCallBack callback in subscribers)
             {
                 try
                 {
