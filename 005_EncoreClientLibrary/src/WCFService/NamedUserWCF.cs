@@ -26,8 +26,8 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         ClientNamedUserDAO namedUserDAO;
         /// <summary>
-        /// Shared by every client because the service is a single instance; the list is not locked,
-        /// so concurrent Subscribe, Unsubscribe and event dispatch can race on it.
+        /// Shared by every client because the service is a single instance; access is locked on the
+        /// list itself, so concurrent Subscribe, Unsubscribe and event dispatch do not race on it.
         /// </summary>
         private List<INamedUserWCFCallback> namedUserClients = new List<INamedUserWCFCallback>();
         /// <summary>
@@ -71,8 +71,13 @@ namespace EncoreClientLibrary.WCFService
         {
             // Dead channels are pruned before iterating so the loop does not try to call closed
             // clients; the state check below still guards channels that close meanwhile.
-            WCFHelpers.CleanupDeadSubscribers(namedUserClients);
-            foreach (INamedUserWCFCallback subscriber in namedUserClients)
+            List<INamedUserWCFCallback> subscribers;
+            lock (namedUserClients)
+            {
+                WCFHelpers.CleanupDeadSubscribers(namedUserClients);
+                subscribers = new List<INamedUserWCFCallback>(namedUserClients);
+            }
+            foreach (INamedUserWCFCallback subscriber in subscribers)
             {
                 try
                 {
@@ -104,15 +109,18 @@ namespace EncoreClientLibrary.WCFService
             bool bRet = true;
             try
             {
-                WCFHelpers.CleanupDeadSubscribers(namedUserClients);
-                // Create a callback channel so that this instance can be called when the
-                // state and the raised event conditions are met.
-                INamedUserWCFCallback callback = OperationContext.Current.GetCallbackChannel<INamedUserWCFCallback>();
-                // Subscribing twice from the same channel leaves a single entry, so the client
-                // gets each event only once.
-                if (!namedUserClients.Contains(callback))
+                lock (namedUserClients)
                 {
-                    namedUserClients.Add(callback);
+                    WCFHelpers.CleanupDeadSubscribers(namedUserClients);
+                    // Create a callback channel so that this instance can be called when the
+                    // state and the raised event conditions are met.
+                    INamedUserWCFCallback callback = OperationContext.Current.GetCallbackChannel<INamedUserWCFCallback>();
+                    // Subscribing twice from the same channel leaves a single entry, so the client
+                    // gets each event only once.
+                    if (!namedUserClients.Contains(callback))
+                    {
+                        namedUserClients.Add(callback);
+                    }
                 }
             }
             catch
@@ -130,13 +138,16 @@ namespace EncoreClientLibrary.WCFService
             bool bRet = true;
             try
             {
-                WCFHelpers.CleanupDeadSubscribers(namedUserClients);
-                INamedUserWCFCallback callback = OperationContext.Current.GetCallbackChannel<INamedUserWCFCallback>();
-                // Unsubscribing a channel that never subscribed is not an error and still returns
-                // true.
-                if (namedUserClients.Contains(callback))
+                lock (namedUserClients)
                 {
-                    namedUserClients.Remove(callback);
+                    WCFHelpers.CleanupDeadSubscribers(namedUserClients);
+                    INamedUserWCFCallback callback = OperationContext.Current.GetCallbackChannel<INamedUserWCFCallback>();
+                    // Unsubscribing a channel that never subscribed is not an error and still returns
+                    // true.
+                    if (namedUserClients.Contains(callback))
+                    {
+                        namedUserClients.Remove(callback);
+                    }
                 }
             }
             catch
