@@ -60,6 +60,11 @@ namespace EncoreClientLibraryWCF
                     {
                         m_strSessionId = value.SessionId;
                         m_icChannel.Faulted += new EventHandler(m_icChannel_Faulted);
+                        // A channel that recovery made does not reopen a client closed meanwhile.
+                        if (!m_bRecoveryStart)
+                        {
+                            m_bClosed = false;
+                        }
                         // A working connection resets the retry budget.
                         m_iRetryCount = 0;
                         FireOnConnectedEvent(true, false);
@@ -152,6 +157,8 @@ namespace EncoreClientLibraryWCF
         /// </summary>
         private System.Timers.Timer m_tAutoRecoveryTimer = new System.Timers.Timer(60000);
         private int m_iRetryCount;
+        private volatile bool m_bClosed;
+        private volatile bool m_bRecoveryStart;
 
 
         protected EncoreBaseClient(string clientWCFEndPointName)
@@ -176,7 +183,7 @@ namespace EncoreClientLibraryWCF
                 // Stopped first so that it fires once per hold period;
                 // AttemptRecoveryAfterException restarts it if the next round also fails.
                 m_tAutoRecoveryTimer.Stop();
-                if (this.AutoRecovery)
+                if (this.AutoRecovery && !m_bClosed)
                 {
                     TraceLogger.WriteLine(TraceLogger.Levels.Verbose, "EncoreBaseClient::m_tAutoRecoveryTimer_Elapsed(): AutoRecovery");
                     // Gives a fresh budget of five quick attempts after each hold.
@@ -190,6 +197,7 @@ namespace EncoreClientLibraryWCF
         {
             using (TraceLogger.LogEntryExit(5, "EncoreBaseClient::Start()", "{0}", ipAddress))
             {
+                m_bClosed = false;
                 mIpAddressOverride = ipAddress;
                 Start();
             }
@@ -204,6 +212,7 @@ namespace EncoreClientLibraryWCF
         {
             using (TraceLogger.LogEntryExit(5, "EncoreBaseClient::BeginStart()", "{0}", strIPAddress))
             {
+                m_bClosed = false;
                 mIpAddressOverride = strIPAddress;
                 ThreadPool.QueueUserWorkItem(new WaitCallback(ThreadStart));
             }
@@ -222,6 +231,7 @@ namespace EncoreClientLibraryWCF
         public void Close()
         {
             // The timer is stopped first so it cannot start a connection again after this Stop.
+            m_bClosed = true;
             m_tAutoRecoveryTimer.Stop();
             Stop();
         }
@@ -250,7 +260,7 @@ namespace EncoreClientLibraryWCF
                 // The old proxy is cleared so Start builds a new one.
                 Stop();
 
-                if (this.AutoRecovery)
+                if (this.AutoRecovery && !m_bClosed)
                 {
                     // Up to five immediate retries; each Start failure calls back here, so the
                     // retries are recursive rather than a loop.
@@ -260,7 +270,20 @@ namespace EncoreClientLibraryWCF
 
                         TraceLogger.WriteLine(TraceLogger.Levels.Detailed, "EncoreBaseClient::AttemptRecoveryAfterException(): Attempt: {0}", m_iRetryCount);
 
-                        Start();
+                        m_bRecoveryStart = true;
+                        try
+                        {
+                            Start();
+                        }
+                        finally
+                        {
+                            m_bRecoveryStart = false;
+                        }
+                        // Close was called while this Start ran: the connection it made is dropped.
+                        if (m_bClosed)
+                        {
+                            Stop();
+                        }
                     }
                     else
                     {
