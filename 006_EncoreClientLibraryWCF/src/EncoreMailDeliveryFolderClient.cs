@@ -321,17 +321,15 @@ namespace EncoreClientLibraryWCF
 
         /// <summary>
         /// The cache is updated before listeners run, so handlers reading SharedFolderList see the
-        /// change. A notification arriving before any load starts a cache holding only notified
-        /// folders, and SharedFolderList will not fetch the rest.
+        /// change. A notification arriving before any load leaves the cache unloaded, so
+        /// SharedFolderList later fetches the full list from the server.
         /// </summary>
         public void OnSharedFolder(EventTypeEnum eventType, MailDeliverySharedFolder sharedFolder)
         {
-            if (mSharedFolders == null)
+            if (mSharedFolders != null)
             {
-                mSharedFolders = new MailDeliverySharedFolderList();
+                mSharedFolders.UpdateCollection(eventType, sharedFolder);
             }
-
-            mSharedFolders.UpdateCollection(eventType, sharedFolder);
 
             if (OnSharedFolderEvent != null)
             {
