@@ -1168,9 +1168,10 @@ namespace EncoreClientMail
         string sAutoMessageToAddr;
         ArrayList	listToAddr = new ArrayList();
 
-        if (m_UserDataDAO.GetUser(sDefaultUser).PrimaryEmail != String.Empty)
+        UserData defaultUser = m_UserDataDAO.GetUser(sDefaultUser);
+        if (defaultUser != null && defaultUser.PrimaryEmail != String.Empty)
         {
-          listToAddr.Add(m_UserDataDAO.GetUser(sDefaultUser).PrimaryEmail);
+          listToAddr.Add(defaultUser.PrimaryEmail);
         }
 
         if(listToAddr.Count == 0)
