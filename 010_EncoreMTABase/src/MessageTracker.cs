@@ -16,6 +16,7 @@ namespace EncoreMTABase
 	{
 		public MessageTracker()
 		{
+			m_MessageData = new MessageData();
 			OtherQuarantineMatchingFilterTypes = new List<QuarantineFilterType>();
 			OtherQuarantineReasons = new List<string>();
 		}
@@ -408,6 +409,8 @@ namespace EncoreMTABase
 		{
 			m_MTAMode = MTAMode;
 			m_MessageData = new MessageData();
+			OtherQuarantineMatchingFilterTypes = new List<QuarantineFilterType>();
+			OtherQuarantineReasons = new List<string>();
 			m_sGUID = Guid.NewGuid().ToString();
 		}
 
@@ -979,6 +982,7 @@ namespace EncoreMTABase
 
 			// Must default to false or this algoritm fails.
 			var bDefaultGateway = false;
+			var bSuccess = true;
 
 			try
 			{
@@ -1054,6 +1058,7 @@ namespace EncoreMTABase
 			catch (Exception e)
 			{
 				TraceLogger.WriteException("EncoreMTA::CreateFromMessage", e);
+				bSuccess = false;
 			}
 
 			if (objRFC822 != null)
@@ -1091,10 +1096,13 @@ namespace EncoreMTABase
 				}
 			}
 
-			var bRetCode = true;
+			var bRetCode = bSuccess;
 			
-			Size = GetFileLength(sRFC822Filename);
-	        Save();
+			if (bRetCode)
+			{
+				Size = GetFileLength(sRFC822Filename);
+		        Save();
+			}
 
 			return bRetCode;
 		}
