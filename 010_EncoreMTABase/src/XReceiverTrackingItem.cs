@@ -85,16 +85,16 @@ namespace EncoreMTABase
 
 
 		/// <summary>
-		/// Returns the text after the name and colon from the first entry containing sName. Returns
-		/// an empty string when no entry contains it, so a missing parameter and an empty value
-		/// look the same.
+		/// Returns the text after the name and colon from the first entry starting with "name:".
+		/// Returns an empty string when no entry starts with it, so a missing parameter and an
+		/// empty value look the same.
 		/// </summary>
 		public String GetParameter(String sName)
 		{
 			String sRetVal = "";
 			for (int i = 0; i < Parameters.Count; i++)
 			{
-				if (Parameters[i].IndexOf(sName) != -1)
+				if (Parameters[i].StartsWith(sName + ":", StringComparison.Ordinal))
 				{
 					// The value is cut at the length of "name:" from the start of the entry.
 					sRetVal = Parameters[i].Substring((sName + ":").Length);
