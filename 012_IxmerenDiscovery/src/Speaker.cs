@@ -8,10 +8,11 @@ namespace Ixmeren.Discovery
     {
         NetMQBeacon _speaker;
         /// <summary>
-        /// Calling Start again replaces the beacon without disposing the previous one.
+        /// Calling Start again silences and disposes the previous beacon before replacing it.
         /// </summary>
         public void Start(BeaconType beaconType, Entity entity, int beaconPort = Helpers.BEACON_PORT, int interval = Helpers.DEFAULT_INTERVAL)
         {
+            Stop();
             _speaker = new NetMQBeacon();
             _speaker.ConfigureAllInterfaces(beaconPort);
             // Payload is "TypeName,base64"; it is resent every interval seconds until Stop.
