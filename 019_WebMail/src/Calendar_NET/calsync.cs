@@ -151,7 +151,7 @@ namespace Calendar_NET
 
                 uData._alltimezones = Convert.ToByte(udTable.Rows[0]["alltimezones"]);
                 uData._autoaddinvitation = (AutoAddInvitationEnum)Convert.ToByte(udTable.Rows[0]["autoaddinvitation"]);
-                // Country is not read here and keeps its empty default, which Save then passes on.
+                uData._country = udTable.Rows[0]["country"].ToString();
                 uData._reminders_web_url = Utils.ConvertFromDBString(null, udTable.Rows[0]["reminders_web_url"].ToString());
             }
 
