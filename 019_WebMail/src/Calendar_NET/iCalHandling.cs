@@ -607,8 +607,8 @@ namespace Calendar_NET
             {
                 if (weekDays == WeekDays.None)
                 {
-                    DateTime getDate = new DateTime(dtStart.Year, dtStart.Month, repeatOrder, dtStart.Hour, dtStart.Minute, dtStart.Second);
-                    return getDate.AddYears(1);
+                    DateTime getDate = new DateTime(dtStart.Year, dtStart.Month, dtStart.Day, dtStart.Hour, dtStart.Minute, dtStart.Second);
+                    return getDate.AddYears(repeatOrder);
                 }
                 else
                 {
