@@ -127,10 +127,10 @@ namespace Calendar_NET
 					
 					if (KeyValueArray.ContainsKey("UNTIL"))
 					{
-						// If UNTIL is not in the exact form yyyyMMddTHHmmssZ, for example a
-						// date-only value, TryParseExact sets MinValue and the rule is treated as
+						// UNTIL is read as yyyyMMddTHHmmssZ, yyyyMMddTHHmmss or yyyyMMdd; for any
+						// other form TryParseExact sets MinValue and the rule is treated as
 						// having no UNTIL.
-						DateTime.TryParseExact(KeyValueArray["UNTIL"], "yyyyMMddTHHmmssZ", CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out _repeat_until);
+						DateTime.TryParseExact(KeyValueArray["UNTIL"], new string[] {"yyyyMMddTHHmmssZ", "yyyyMMddTHHmmss", "yyyyMMdd"}, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out _repeat_until);
 					}
 
 					// UNTIL wins over COUNT when a rule carries both.
@@ -160,7 +160,11 @@ namespace Calendar_NET
 				switch (rrule._repeat_period)
 				{
 					case RepeatPeriodEnum.Daily:
-						res = dtstart.AddDays((double)rrule._repeat_num);
+						int days_order = 1;
+						if (rrule._repeat_order > 0)
+							days_order = rrule._repeat_order;
+
+						res = dtstart.AddDays((double)(rrule._repeat_num - 1) * days_order);
 						break;
 					case RepeatPeriodEnum.Weekly:
 						int weeks_order = 1;
@@ -237,8 +241,8 @@ namespace Calendar_NET
 			count = count == 0 ? 1 : count;
 			
 			// Number of periods from start to last occurrence, e.g. count 5 and interval 2 gives 5
-			// + 4*1 - 1 = 8. With interval 0 it gives 0 for any count.
-			int val = count + (count - 1) * (order - 1) - 1;
+			// + 4*1 - 1 = 8. A missing INTERVAL is taken as 1.
+			int val = count + (count - 1) * (Math.Max(order, 1) - 1) - 1;
 			
 			switch (rrule._repeat_period) { 
 				case RepeatPeriodEnum.Daily:
@@ -272,19 +276,19 @@ namespace Calendar_NET
 					if (rruleDays.Count > 1) { 
 						// Adds the gaps between successive listed days, wrapping to the next week
 						// at the end, e.g. MO,WE,FR from Monday with count 4 gives 2+2+3 = 7 days.
-						// INTERVAL is not applied on this path.
+						// Each wrap skips INTERVAL weeks, so INTERVAL 2 adds one more week per wrap.
 						for (int i = 1; i < count; i++) { 
 							if ((curIndex + 1) < rruleDays.Count) { 
 								dayNumber += (int)(rruleDays [curIndex + 1] - rruleDays [curIndex] ) ;
 								curIndex++;
 							} else { 
-								dayNumber += 7 - (int)rruleDays [curIndex] + (int)rruleDays [0];
+								dayNumber += 7 * Math.Max(order, 1) - (int)rruleDays [curIndex] + (int)rruleDays [0];
 								curIndex = 0;
 							}
 						}
 							
 					} else { 
-						dayNumber = 7 * (count - 1);
+						dayNumber = 7 * Math.Max(order, 1) * (count - 1);
 					}
 					
 					tmpDate = until.AddDays(dayNumber);
@@ -319,19 +323,20 @@ namespace Calendar_NET
 						int yr =  (rrule._repeat_period == RepeatPeriodEnum.Yearly)  ? 1 : 0; //year
 						int day = until.Day;
 						
-						// Start days 29 to 31 do not exist in every month. Construction is retried
-						// period by period and only hits on the same day are counted. The month is
-						// not wrapped past 12, so DateTime rejects it once it goes beyond
-						// December.
+						// Start days 29 to 31 do not exist in every month. Periods are tried one
+						// by one and only those that have that day are counted. The month wraps
+						// past December into the next year.
 						if (day == 29 || day == 30 || day == 31) { 
 							
 							int tmpi = 0;
 							int i = 0;
-							// This step size is INTERVAL + 1, not INTERVAL.
-							order += 1;
+							// The step size is INTERVAL, or 1 when INTERVAL is missing.
+							order = Math.Max(order, 1);
 							while(i < count) { 
-							 	tmpDate = new DateTime((until.Year + order * tmpi * yr), (until.Month + order * tmpi * min), until.Day);
-								if (tmpDate.Day == day) { 
+								int monthIndex = until.Month - 1 + order * tmpi * min;
+								int year = until.Year + order * tmpi * yr + monthIndex / 12;
+								if (day <= DateTime.DaysInMonth(year, monthIndex % 12 + 1)) { 
+									tmpDate = new DateTime(year, monthIndex % 12 + 1, day);
 									i++;
 								}
 								tmpi++;
@@ -382,12 +387,12 @@ namespace Calendar_NET
 				wday = (int)tmpDt.DayOfWeek;
 				wday = wday == 0 ? 7 : wday ;
 				
-				// Counts from the first of the month. The offset is 7*week_number, or one week
-				// more when the month starts after the target weekday.
+				// Counts from the first of the month. The offset is 7*(week_number - 1), or one
+				// week more when the month starts after the target weekday.
 				if (wday <= week_day) { 
-					plus = 7 * week_number;
+					plus = 7 * (week_number - 1);
 				} else { 
-					plus = 7 * (week_number + 1);
+					plus = 7 * week_number;
 				}
 			}
 			
