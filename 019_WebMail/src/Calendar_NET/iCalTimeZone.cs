@@ -200,7 +200,8 @@ namespace Calendar_NET
 		/// <returns>string</returns>
 		public string createDayLight()
 		{
-			// DAYLIGHT and STANDARD both get the same offset pair from the single stored offset.
+			// DAYLIGHT and STANDARD both get the offset pair from the single stored offset,
+			// reversed for STANDARD.
 			string daylight = "BEGIN:DAYLIGHT" + stringDelimeter +
 					createTzOffsetProp(_tzoffset) +
 					createTzNameProp(_tz_daylight_name) +
@@ -215,11 +216,20 @@ namespace Calendar_NET
 		public string createStandard()
 		{
 			string standard = "BEGIN:STANDARD" + stringDelimeter +
-					createTzOffsetProp(_tzoffset) +
+					swapTzOffsets(createTzOffsetProp(_tzoffset)) +
 					createTzNameProp(_tz_standard_name) +
 					createTimeZoneDate(_tz_standard_date) +
 					"END:STANDARD" + stringDelimeter;
 			return standard;
+		}
+
+		private string swapTzOffsets(string offsets)
+		{
+			string[] lines = offsets.Split(new string[] { stringDelimeter }, StringSplitOptions.None);
+			string from = lines[0].Substring(lines[0].IndexOf(':') + 1);
+			string to = lines[1].Substring(lines[1].IndexOf(':') + 1);
+			return "TZOFFSETFROM:" + to + stringDelimeter +
+				   "TZOFFSETTO:" + from + stringDelimeter;
 		}
 
 		/// <summary>
@@ -233,9 +243,9 @@ namespace Calendar_NET
 
 			if (tz_from != null)
 			{
-				// TZOFFSETFROM is the stored parts joined, so "+5" and "30" give "+530"; hours are
-				// not zero-padded here.
-				tz = (string)tz_from["direction"] + (string)tz_from["hours"] + (string)tz_from["minutes"];
+				// TZOFFSETFROM is the stored parts joined, with hours padded to two digits, so "+5"
+				// and "30" give "+0530".
+				tz = (string)tz_from["direction"] + ((string)tz_from["hours"]).PadLeft(2, '0') + (string)tz_from["minutes"];
 				// Hours must be a plain integer string; a non-numeric value throws
 				// FormatException.
 				int hours = int.Parse((string)tz_from["hours"]);
@@ -265,8 +275,8 @@ namespace Calendar_NET
 				// Hours below 10 are padded to two digits, so 3 becomes "03"; a negative result
 				// such as -1 gives "0-1".
 				string tzhoutto = hours < 10 ? "0" + hours : "" + hours;
-				// Minutes of the TO offset are always "00", whatever the FROM minutes were.
-				string tzminutesto = "00";
+				// Minutes of the TO offset are the same as the FROM minutes.
+				string tzminutesto = (string)tz_from["minutes"];
 				tzoffsetTo = tzdirectionto + tzhoutto + tzminutesto;
 
 			}
