@@ -159,7 +159,8 @@ public class SQLiteDBWorker : ICalendarDB
 		catch (Exception ex)
 		{
 			WebMail.Log.WriteException(ex);
-			trans.Rollback();
+			if (trans != null)
+				trans.Rollback();
 			return false;
 		}
 		finally
@@ -167,8 +168,10 @@ public class SQLiteDBWorker : ICalendarDB
 			if (this._connect != null && this._connect.State == System.Data.ConnectionState.Open)
 			{
 				this._connect.Close();
-				com.Dispose();
-				trans.Dispose();
+				if (com != null)
+					com.Dispose();
+				if (trans != null)
+					trans.Dispose();
 			}
 		}
 	}
@@ -209,7 +212,8 @@ public class SQLiteDBWorker : ICalendarDB
 		catch (Exception ex)
 		{
 			WebMail.Log.WriteException(ex);
-			trans.Rollback();
+			if (trans != null)
+				trans.Rollback();
 			return 0;
 		}
 		finally
@@ -217,8 +221,10 @@ public class SQLiteDBWorker : ICalendarDB
 			if (this._connect != null && this._connect.State == System.Data.ConnectionState.Open)
 			{
 				this._connect.Close();
-				com.Dispose();
-				trans.Dispose();
+				if (com != null)
+					com.Dispose();
+				if (trans != null)
+					trans.Dispose();
 			}
 		}
 	}
@@ -259,7 +265,8 @@ public class SQLiteDBWorker : ICalendarDB
 		catch (Exception ex)
 		{
 			WebMail.Log.WriteException(ex);
-			trans.Rollback();
+			if (trans != null)
+				trans.Rollback();
 			return DBNull.Value;
 		}
 		finally
@@ -267,8 +274,10 @@ public class SQLiteDBWorker : ICalendarDB
 			if (this._connect != null && this._connect.State == System.Data.ConnectionState.Open)
 			{
 				this._connect.Close();
-				com.Dispose();
-				trans.Dispose();
+				if (com != null)
+					com.Dispose();
+				if (trans != null)
+					trans.Dispose();
 			}
 		}
 	}
