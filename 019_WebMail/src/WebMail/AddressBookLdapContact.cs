@@ -628,7 +628,7 @@ namespace WebMail
 			{
 				_date_modified = value;
 				// The date is written in the invariant format, which Convert.ToDateTime in Init
-				// parses back using the current culture.
+				// parses back using the invariant culture.
 				AddDirectoryAttributeCreate("DateModified", value.ToString(CultureInfo.InvariantCulture));
 				AddDirectoryAttributeModification("DateModified", value.ToString(CultureInfo.InvariantCulture));
 			}
@@ -777,7 +777,7 @@ namespace WebMail
 								_str_id = Convert.ToString(value);
 								break;
 							case "datemodified":
-								_date_modified = Convert.ToDateTime(value);
+								_date_modified = Convert.ToDateTime(value, CultureInfo.InvariantCulture);
 								break;
 							default:
 								break;
@@ -819,14 +819,15 @@ namespace WebMail
 		{
 			foreach (AddressBookLdapSettings.EntityLdapSettings.OtherPropertyStruct property in _settings.Contact.OtherProperties)
 			{
-				// For each extra property, the current value is queued if it is non-empty. A
-				// non-empty default, with its email wildcards replaced, is also queued after it.
-				// How a second entry for the same name is handled depends on the helper.
-				if (_otherLdapAttributes.ContainsKey(property.Name) && !string.IsNullOrEmpty(_otherLdapAttributes[property.Name]))
+				// For each extra property, the current value is queued if it is non-empty and differs
+				// from the default. Otherwise a non-empty default, with its email wildcards replaced,
+				// is queued. How a second entry for the same name is handled depends on the helper.
+				if (_otherLdapAttributes.ContainsKey(property.Name) && !string.IsNullOrEmpty(_otherLdapAttributes[property.Name])
+					&& _otherLdapAttributes[property.Name] != property.DefaultValue)
 				{
 					AddDirectoryAttributeCreate(property.Name, _otherLdapAttributes[property.Name]);
 				}
-				if (!string.IsNullOrEmpty(property.DefaultValue))
+				else if (!string.IsNullOrEmpty(property.DefaultValue))
 				{
 					AddDirectoryAttributeCreate(property.Name, AddressBookLdapHelper.ReplaceWildcardsByEmail(property.DefaultValue, _email));
 				}
