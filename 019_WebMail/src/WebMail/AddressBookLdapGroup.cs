@@ -486,7 +486,12 @@ namespace WebMail
 			{
 				if (_otherLdapAttributes.ContainsKey(otherProperty.Name))
 				{
-					AddDirectoryAttributeCreate(otherProperty.Name, _otherLdapAttributes[otherProperty.Name]);
+					string otherValue = _otherLdapAttributes[otherProperty.Name];
+					if (!string.IsNullOrEmpty(otherValue) && otherValue == otherProperty.DefaultValue)
+					{
+						otherValue = AddressBookLdapHelper.ReplaceWildcardsByEmail(otherValue, _email);
+					}
+					AddDirectoryAttributeCreate(otherProperty.Name, otherValue);
 				}
 				else if (!string.IsNullOrEmpty(otherProperty.DefaultValue))
 				{
