@@ -315,14 +315,14 @@ namespace WebMail
 			{
 				value = EscapeLdapFilterValue(value);
 				resultBuilder.Insert(0, "(&");
-				resultBuilder.Append(")((|");
+				resultBuilder.Append(")(|");
 
 				foreach (string field in fields)
 				{
 					resultBuilder.AppendFormat("({0}={1})", field, value);
 				}
 
-				resultBuilder.Append("))");
+				resultBuilder.Append(")");
 			}
 
 			resultBuilder.Append(")");
