@@ -1110,6 +1110,7 @@ namespace WebMail
 				#region Contacts are members
 
 				DirectoryAttributeModification mod = new DirectoryAttributeModification();
+				mod.Name = this._settings.Group.Contacts.SearchValue;
 				// Replace writes the whole member list in one request. The list is built from
 				// group.Contacts, and the contacts argument is not used on this path, so the
 				// caller must already have taken the removed contacts out of the group.
