@@ -248,7 +248,7 @@ namespace WebMail.PDA
 
 				result &= year > 0;
 				result &= (month > 0 && month <= 12);
-				result &= (day > 0 && day <= 31);
+				result &= (result && day > 0 && day <= DateTime.DaysInMonth(year, month));
 			}
 			else
 			{
