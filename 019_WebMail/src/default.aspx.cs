@@ -171,6 +171,7 @@ public class __default : System.Web.UI.Page
 										HttpCookie myCookie
 											= new HttpCookie("belrevio_autologin_id");
 										myCookie.Value = acc.ID.ToString();
+										myCookie.Expires = DateTime.Now.AddDays(14);
 										myCookie.Path = System.Web.HttpContext.Current.Request.ApplicationPath;
 										Response.AppendCookie(myCookie);
 
@@ -178,6 +179,7 @@ public class __default : System.Web.UI.Page
 											WebMail.Utils.EncodePassword(acc.MailIncomingPassword));
 										myCookie = new HttpCookie("belrevio_autologin_data");
 										myCookie.Value = hasz;
+										myCookie.Expires = DateTime.Now.AddDays(14);
 										myCookie.Path = System.Web.HttpContext.Current.Request.ApplicationPath;
 										Response.AppendCookie(myCookie);
 									}
