@@ -308,6 +308,7 @@ namespace EncoreClientDashboard.Connections
             // 
             this.tbPassword.Location = new System.Drawing.Point(226, 98);
             this.tbPassword.Name = "tbPassword";
+            this.tbPassword.UseSystemPasswordChar = true;
             this.tbPassword.Size = new System.Drawing.Size(188, 20);
             this.tbPassword.TabIndex = 7;
             // 
