@@ -187,6 +187,7 @@ namespace EncoreClientDashboard.Connections
 			this.tbPassword.Location = new System.Drawing.Point(281, 72);
 			this.tbPassword.MaxLength = 50;
 			this.tbPassword.Name = "tbPassword";
+			this.tbPassword.UseSystemPasswordChar = true;
 			this.tbPassword.Size = new System.Drawing.Size(100, 20);
 			this.tbPassword.TabIndex = 11;
 			// 
