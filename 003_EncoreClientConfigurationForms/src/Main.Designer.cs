@@ -316,6 +316,7 @@ namespace EncoreClientConfiguration.Forms
             // 
             this.tbPassword.Location = new System.Drawing.Point(125, 45);
             this.tbPassword.Name = "tbPassword";
+            this.tbPassword.UseSystemPasswordChar = true;
             this.tbPassword.Size = new System.Drawing.Size(137, 20);
             this.tbPassword.TabIndex = 3;
             // 
