@@ -142,6 +142,34 @@ namespace EncoreClientDashboard.Tests
         }
 
         [Fact]
+        public void CsvImportWhoseResultsCannotBeWrittenShowsThemInTheSummary()
+        {
+            string folder = Path.Combine(_dashboard.BaseDir, "ImportBlocked");
+            string csv = Path.Combine(folder, "crew.csv");
+            // A folder in the results log's place: the log cannot be written.
+            for (int minute = 0; minute < 2; minute++)
+            {
+                Directory.CreateDirectory(Path.Combine(folder, string.Format("results-{0:yyyyMMddHHmm}.csv", DateTime.Now.AddMinutes(minute))));
+            }
+            File.WriteAllText(csv, "Green,Ann,30\n");
+
+            UserImport import = _dashboard.Ui(() =>
+            {
+                UserImport form = new UserImport(_dashboard.Client<EncoreUserDataClient>("m_ClientUserData"), _dashboard.Client<EncoreMailSettingsClientN>("m_ClientMailSettings"));
+                form.Show();
+                return form;
+            });
+            _dashboard.Ui(() => DashboardFixture.Field<ComboBox>(import, "cbPolicies").SelectedIndex = 0);
+            _dashboard.Set(import, "txtImportFile", csv);
+            _dashboard.Click(import, "btnImport");
+
+            string summary = _dashboard.Answer(DialogResult.OK);
+            string line = summary.Split('\n').Select(text => text.Trim()).Single(text => text.StartsWith("Green,Ann,anngreen,"));
+            Assert.True(_dashboard.UserData.AuthenticateUser("anngreen", line.Split(',')[4], out string error));
+            _dashboard.UserData.DeleteUser(_dashboard.UserData.GetUser("anngreen"));
+        }
+
+        [Fact]
         public void GatewaysAreSavedOnlyWithoutALoopBackAndDeleted()
         {
             GatewaysPanel gateways = _dashboard.Page<GatewaysPanel>("m_GatewaysPanel");
@@ -439,6 +467,11 @@ namespace EncoreClientDashboard.Tests
             string challenge = _dashboard.Ui(() => DashboardFixture.Field<TextBox>(recover, "challengeTextBox").Text);
             Assert.Equal(7, challenge.Length);
             DashboardFixture.WaitFor(() => _dashboard.UserData.GetUser("erin").OTPCode == challenge);
+
+            // A pasted response that is not all digits is a wrong answer.
+            _dashboard.Set(recover, "responseTextBox", "12a4567");
+            _dashboard.Ui(() => DashboardFixture.Field<Button>(recover, "validateButton").PerformClick());
+            Assert.False(_dashboard.Ui(() => DashboardFixture.Field<Button>(recover, "updatePasswordButton").Enabled));
 
             _dashboard.Set(recover, "responseTextBox", HashHelper.GenerateResponse(account, "erin", int.Parse(challenge)).ToString("D7"));
             _dashboard.Ui(() => DashboardFixture.Field<Button>(recover, "validateButton").PerformClick());
