@@ -228,6 +228,9 @@ namespace EncoreClientDashboard.Tests
             }
             Assert.Equal(51625, new IPSettings(_comms.Comms.GetConnection("On LAN")).HostPort);
 
+            // a stored port that the list does not offer stays as it is on save
+            _comms.Comms.SaveConnection(new SerialSettings(_comms.Comms.GetConnection("On Modem")) { COMPort = "COM100" });
+            DashboardFixture.WaitFor(() => _dashboard.Ui(() => DashboardFixture.Field<EncoreListView>(connections, "elvConnections").Items.Cast<ListViewItem>().Any(row => ((BaseSettings)row.Tag)["COMPort"] == "COM100")));
             Choose(connections, "elvConnections", "On Modem", "tsbEdit");
             SerialConnectionEditForm serial = _dashboard.Dialog<SerialConnectionEditForm>();
             Fill(serial, "cmbDialNumber", "4422");
@@ -235,6 +238,7 @@ namespace EncoreClientDashboard.Tests
             _dashboard.Click(serial, "btnSave");
             DashboardFixture.WaitFor(() => new SerialSettings(_comms.Comms.GetConnection("On Modem")).Number == "4422");
             Assert.Equal("ATZ", _comms.Comms.GetConnection("On Modem")["Init"]);
+            Assert.Equal("COM100", new SerialSettings(_comms.Comms.GetConnection("On Modem")).COMPort);
 
             Choose(connections, "elvConnections", "On LAN", "tsbCopy");
             IPConnectionEditForm copy = _dashboard.Dialog<IPConnectionEditForm>();
