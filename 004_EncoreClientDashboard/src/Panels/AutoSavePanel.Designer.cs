@@ -10,6 +10,10 @@ namespace EncoreClientDashboard.Panels
             {
                 components.Dispose();
             }
+            if (disposing && (m_IfAutoSaveData != null))
+            {
+                m_IfAutoSaveData.OnAutoSaveEvent -= m_IFAutoSaveData_OnAutoSaveEvent;
+            }
             base.Dispose(disposing);
         }
 
