@@ -177,6 +177,10 @@ namespace EncoreClientDashboard.Panels
             {
                 components.Dispose();
             }
+            if (disposing && m_bEventsCreated)
+            {
+                m_ifMailbagDAO.OnMailbagEvent -= new MailbagEventHandler(DataEvent);
+            }
             base.Dispose(disposing);
         }
 
