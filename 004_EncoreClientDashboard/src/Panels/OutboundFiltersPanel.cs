@@ -168,6 +168,10 @@ namespace EncoreClientDashboard.Panels
             {
                 components.Dispose();
             }
+            if (disposing && m_bEventsCreated)
+            {
+                m_ifUserDataDAO.OnOutboundFilterEvent -= new OutboundFilterEventHandler(DataEvent);
+            }
             base.Dispose(disposing);
         }
 
