@@ -191,6 +191,10 @@ namespace EncoreClientDashboard.Panels
             {
                 components.Dispose();
             }
+            if (disposing && m_bEventsCreated)
+            {
+                m_ifUserDataDAO.OnPolicyEvent -= new PolicyEventHandler(DataEvent);
+            }
             base.Dispose(disposing);
         }
 
