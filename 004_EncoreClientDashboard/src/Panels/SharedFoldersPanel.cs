@@ -162,6 +162,10 @@ namespace EncoreClientDashboard.Panels
             {
                 components.Dispose();
             }
+            if (disposing && m_bEventsCreated)
+            {
+                m_ifMailData.OnSharedFolderEvent -= new MailDeliverySharedFolderEventHandler(DataEvent);
+            }
             base.Dispose(disposing);
         }
 
