@@ -189,6 +189,10 @@ namespace EncoreClientDashboard.Panels
             {
                 components.Dispose();
             }
+            if (disposing && m_bEventsCreated)
+            {
+                m_ifTariff.OnTariffEvent -= new TariffEventHandler(DataEvent);
+            }
             base.Dispose(disposing);
         }
 
