@@ -10,6 +10,12 @@ namespace EncoreClientDashboard.Panels
             {
                 components.Dispose();
             }
+            if (disposing && m_bEventsCreated)
+            {
+                m_ifCommsDAO.OnConnectionsUpdateEvent -= m_ifCommsDAO_OnConnectionsUpdateEvent;
+                m_ifMailbagDAO.OnMailbagEvent -= m_ifMailbagDAO_OnMailbagEvent;
+                m_ifMailSettingsDAO.OnSettingsUpdated -= m_ifMailSettingsDAO_OnSettingsUpdated;
+            }
             base.Dispose(disposing);
         }
 
