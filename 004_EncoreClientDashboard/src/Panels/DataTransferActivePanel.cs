@@ -189,6 +189,12 @@ namespace EncoreClientDashboard.Panels
                     components.Dispose();
                 }
             }
+            if (disposing && m_bEventsCreated)
+            {
+                m_ifCommsDAO.OnSessionStateEvent -= new SessionStateEventHandler(m_ifCommsDAO_OnSessionStateEvent);
+                m_ifCommsDAO.OnProgressEvent -= new SessionProgressEventHandler(m_ifCommsDAO_OnProgressEvent);
+                m_ifCommsDAO.OnSessionLoggingEvent -= new SessionLoggingEventHandler(m_ifCommsDAO_OnSessionLoggingEvent);
+            }
             base.Dispose(disposing);
         }
 
