@@ -879,6 +879,12 @@ namespace EncoreClientDashboard.Panels
             {
                 components.Dispose();
             }
+            if (disposing && m_bEventsCreated)
+            {
+                m_ifMailbagDAO.OnMessageHeadersEvent -= new MessageHeadersEventHandler(m_ifMailbagDAO_OnMessageHeadersEvent);
+                m_ifMailbagDAO.OnConnectedEvent -= new ConnectedEventHandler(m_ifMailbagDAO_OnConnectedEvent);
+                m_ifMailbagDAO.OnMailboxStateEvent -= new MailboxStateEventHandler(m_ifMailbagDAO_OnMailboxStateEvent);
+            }
             base.Dispose(disposing);
         }
 
