@@ -446,6 +446,10 @@ namespace EncoreClientDashboard.Panels
             {
                 components.Dispose();
             }
+            if (disposing && (m_ifMailSettingsDAO is IDataSync))
+            {
+                ((IDataSync)m_ifMailSettingsDAO).OnSettingsUpdated -= new EventHandler(m_ifMailSettingsDAO_OnSettingsUpdated);
+            }
             base.Dispose(disposing);
         }
 
