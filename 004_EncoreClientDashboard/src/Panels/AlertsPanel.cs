@@ -43,6 +43,10 @@ namespace EncoreClientDashboard.Panels
         /// </summary>
         void m_ifMailSettingsDAO_OnSettingsUpdated(object sender, EventArgs e)
         {
+            if (!IsHandleCreated || IsDisposed)
+            {
+                return;
+            }
             this.Invoke((MethodInvoker)delegate
             {
                 HandleSettingsUpdate();
@@ -54,6 +58,10 @@ namespace EncoreClientDashboard.Panels
         /// </summary>
         void m_ifClientAlerts_OnClientAlertEvent(object sender, ClientAlertEventArgs e)
         {
+            if (!IsHandleCreated || IsDisposed)
+            {
+                return;
+            }
             this.Invoke((MethodInvoker)delegate
             {
                 RefreshListView();
