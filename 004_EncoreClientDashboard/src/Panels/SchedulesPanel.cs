@@ -54,6 +54,10 @@ namespace EncoreClientDashboard.Panels
 			// The DAO events can come from another thread, so UI work is marshalled with Invoke.
 			// Invoke blocks the caller until the handler is done, and fails if the control's
 			// handle has not been created yet.
+			if (!IsHandleCreated || IsDisposed)
+			{
+				return;
+			}
 			Invoke(new MethodInvoker(() =>
             {
                 HandleSettingsUpdate();
@@ -80,6 +84,10 @@ namespace EncoreClientDashboard.Panels
 
         private void m_ifCommsDAO_OnScheduleTimesUpdateEvent(object sender, ScheduleTimesEventArgs e)
         {
+            if (!IsHandleCreated || IsDisposed)
+            {
+                return;
+            }
             Invoke(new MethodInvoker(() =>
             {
                 HandleSchedulesTimesUpdateEvent(e);
@@ -88,6 +96,10 @@ namespace EncoreClientDashboard.Panels
 
 		private void m_ifCommsDAO_OnSchedulesUpdateEvent(object sender, System.EventArgs e)
 		{
+			if (!IsHandleCreated || IsDisposed)
+			{
+				return;
+			}
 			Invoke(new MethodInvoker(() =>
             {
                 HandleSchedulesUpdateEvent();
