@@ -85,6 +85,10 @@ namespace EncoreClientDashboard.Panels
             // Invoke is synchronous, so the raising thread waits until the list has been rebuilt.
             // Invoke also needs a created window handle, which means the panel must already be
             // shown before the DAO raises events.
+            if (IsDisposed)
+            {
+                return;
+            }
             Invoke(method);
         }
 
@@ -99,6 +103,10 @@ namespace EncoreClientDashboard.Panels
                 RefreshListView();
                 EnableControls();
             };
+            if (IsDisposed)
+            {
+                return;
+            }
             Invoke(method);
         }
 
