@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Threading;
 using System.Xml;
 using EncoreClientLibrary.Classes;
@@ -244,6 +245,19 @@ namespace EncoreClientLibrary.Tests
             Assert.True(Agent.NamedUsers.AuthenticateNamedUser("cdeck", "pw-1", out string error));
             Assert.False(Agent.NamedUsers.AuthenticateNamedUser("cdeck", "pw-2", out error));
         }
+
+        [Fact]
+        public void NamedUserReceivedOverWcfEncryptsItsPassword()
+        {
+            var serializer = new DataContractSerializer(typeof(ClientNamedUser));
+            var stream = new MemoryStream();
+            serializer.WriteObject(stream, new ClientNamedUser { Username = "dfield", Password = "pw-3" });
+            stream.Position = 0;
+            var received = (ClientNamedUser)serializer.ReadObject(stream);
+            received.EncryptPassword();
+            received.DecryptPassword();
+            Assert.Equal("pw-3", received.Password);
+        }
     }
 
     public class SettingsTests
@@ -346,6 +360,17 @@ namespace EncoreClientLibrary.Tests
             {
                 processor.Stop();
             }
+        }
+
+        [Fact]
+        public void AutoSaveRuleKeepsItsChoicesThroughAJob()
+        {
+            var rule = new AutoSave { Folder = "Saved", FromAddr = "a@shore.example", Recipient = "b@ship.example", Subject = "Report",
+                SubjectMatchType = SubjectMatching.Matches, ExistingFileHandling = ExistingFileHandling.Rename };
+            var read = new AutoSave();
+            JobHelpers.XMLNodeToAutoSave(JobHelpers.AutoSaveToXMLNode(rule, new XmlDocument()), ref read);
+            Assert.Equal(SubjectMatching.Matches, read.SubjectMatchType);
+            Assert.Equal(ExistingFileHandling.Rename, read.ExistingFileHandling);
         }
 
         [Fact]

@@ -191,6 +191,21 @@ namespace EncoreClientMail.Tests
         }
 
         [Fact]
+        public void AutoAttachmentKeepsAFileItCouldNotSend()
+        {
+            MailSettingsDAO settings = _service.LocalSettings();
+            string folder = Directory.CreateDirectory(_service.Folder("Unsent")).FullName;
+            string file = Path.Combine(folder, "log.txt");
+            // The file is still being written by its program, so the job cannot read it.
+            using (new FileStream(file, FileMode.Create, FileAccess.Write, FileShare.None))
+            {
+                new AutoAttachmentProcessor(settings, new List<AutoAttachment> { new AutoAttachment { Folder = folder, FromAddr = "office@shore.example", Recipient = "dave@ship.example",
+                    Subject = "Log", MultipleItemHandling = MultipleFileHandling.EmailPerFile, PostSendAction = PostSendAction.Delete } }).Process();
+            }
+            Assert.True(File.Exists(file));
+        }
+
+        [Fact]
         public void DailyQuotaReportIsFiledIntoTheUsersInbox()
         {
             MailSettingsDAO settings = _service.LocalSettings();
