@@ -161,6 +161,10 @@ namespace EncoreClientLibrary.Tests
             Agent.BackupInfo.SaveBackupInfo(pending);
             Assert.Empty(Agent.BackupInfo.GetPendingBackupInfoList());
             Assert.Equal(BackupStatus.Complete, Agent.BackupInfo.GetBackupInfo(pending.IDBackupInfo).BackupStatus);
+            // A status change is stored though nothing listens to it.
+            pending.BackupStatus = BackupStatus.Failed;
+            Agent.BackupInfo.FireOnBackupStatusStateEvent(new BackupStatusHelper { backupInfo = pending });
+            Assert.Equal(BackupStatus.Failed, Agent.BackupInfo.GetBackupInfo(pending.IDBackupInfo).BackupStatus);
 
             BackupSchedule schedule = Agent.BackupInfo.GetBackupSchedule() ?? new BackupSchedule();
             schedule.Enabled = true;
@@ -196,6 +200,32 @@ namespace EncoreClientLibrary.Tests
         }
 
         [Fact]
+        public void DaoEventsReachEverySubscriber()
+        {
+            int alerts = 0, fixes = 0;
+            ClientAlertEventHandler onAlert = (s, e) => Interlocked.Increment(ref alerts);
+            GpsDataEventHandler onFix = (s, e) => Interlocked.Increment(ref fixes);
+            Agent.ClientAlerts.OnClientAlertEvent += onAlert;
+            Agent.ClientAlerts.OnClientAlertEvent += onAlert;
+            Agent.GpsData.OnGpsDataEvent += onFix;
+            Agent.GpsData.OnGpsDataEvent += onFix;
+            try
+            {
+                Agent.ClientAlerts.SaveClientAlert(new ClientAlert { Recipients = "bridge@ship.example", Enabled = true });
+                DateTime fix = new DateTime(2024, 5, 2, 12, 0, 0, DateTimeKind.Utc);
+                Agent.GpsData.SaveGpsEntry(new GPSEntryClient(true, 50.5, -1.25, fix, fix));
+                Agent.WaitFor(() => alerts == 2 && fixes == 2);
+            }
+            finally
+            {
+                Agent.ClientAlerts.OnClientAlertEvent -= onAlert;
+                Agent.ClientAlerts.OnClientAlertEvent -= onAlert;
+                Agent.GpsData.OnGpsDataEvent -= onFix;
+                Agent.GpsData.OnGpsDataEvent -= onFix;
+            }
+        }
+
+        [Fact]
         public void ClientAlertsTariffsAndMailbagsAreKept()
         {
             var alert = new ClientAlert { Recipients = "ops@shore.example", Enabled = true };
@@ -221,6 +251,10 @@ namespace EncoreClientLibrary.Tests
         {
             Agent.AutoSaves.SaveAutoSave(new AutoSave { Folder = Path.Combine(Agent.BaseDir, "Saved"), FromAddr = "a@shore.example", Recipient = "b@ship.example", Subject = "Report", Enabled = true });
             Assert.Contains(Agent.AutoSaves.GetAutoSaveList(true), a => a.Subject == "Report");
+            // Sent again by its UniqueID without its row ID, as a remote configuration sends it, the rule changes.
+            AutoSave report = Agent.AutoSaves.GetAutoSaveList(true).First(a => a.Subject == "Report");
+            Agent.AutoSaves.SaveAutoSave(new AutoSave { UniqueID = report.UniqueID, Folder = report.Folder, FromAddr = report.FromAddr, Recipient = report.Recipient, Subject = "Noon report", Enabled = true });
+            Assert.Equal("Noon report", Agent.AutoSaves.GetAutoSaveByUniqueID(report.UniqueID).Subject);
 
             string folder = Path.Combine(Agent.BaseDir, "Outgoing");
             Agent.AutoAttachments.SaveAutoAttachment(new AutoAttachment { Folder = folder, FromAddr = "a@ship.example", Recipient = "b@shore.example", MultipleItemHandling = MultipleFileHandling.SingleEmail, Enabled = true });
@@ -244,6 +278,9 @@ namespace EncoreClientLibrary.Tests
             Assert.Equal("carol", Agent.NamedUsers.GetNamedUserAssignments(found.UniqueID).Single().MailboxUsername);
             Assert.True(Agent.NamedUsers.AuthenticateNamedUser("cdeck", "pw-1", out string error));
             Assert.False(Agent.NamedUsers.AuthenticateNamedUser("cdeck", "pw-2", out error));
+            // A second named user under a name already taken is not saved.
+            var twin = new ClientNamedUser { FirstName = "Carl", LastName = "Deck", Username = "cdeck", Password = "pw-3", Policy = "", PrimaryEmailUniqueID = email.UniqueID };
+            Assert.False(Agent.NamedUsers.AssignNamedUser(twin, new List<ClientNamedUserEmail>(), new List<ClientNamedUserAssignment>(), onboard));
         }
 
         [Fact]
