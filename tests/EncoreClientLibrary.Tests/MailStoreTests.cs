@@ -4,6 +4,8 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using EncoreClientLibrary.MailStore;
 using EncoreClientLibrary.Types;
 using MailKit.Net.Pop3;
@@ -195,6 +197,49 @@ namespace EncoreClientLibrary.Tests
             // The scan the repository runs when it starts (its start reads the mail service's own database).
             typeof(MailBoxRepository).GetMethod("ScanMailboxRepository", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Repository, null);
             Assert.Equal(2, Repository.GetEmailInfo("scanuser", "Inbox").Count);
+        }
+
+        [Fact]
+        public void RepositoryScanRunsAgainOnAnotherThread()
+        {
+            NewMailboxUser("rescanuser");
+            MethodInfo scan = typeof(MailBoxRepository).GetMethod("ScanMailboxRepository", BindingFlags.Instance | BindingFlags.NonPublic);
+            for (int i = 0; i < 2; i++)
+            {
+                var thread = new Thread(() => scan.Invoke(Repository, null)) { IsBackground = true };
+                thread.Start();
+                Assert.True(thread.Join(TimeSpan.FromSeconds(60)));
+            }
+        }
+
+        [Fact]
+        public void ImapAppendStoresAnEightBitMessageByteForByte()
+        {
+            NewMailboxUser("appenduser");
+            byte[] raw = Encoding.GetEncoding("iso-8859-1").GetBytes("Subject: Menu\r\nContent-Type: text/plain; charset=iso-8859-1\r\nContent-Transfer-Encoding: 8bit\r\n\r\nCaf\u00e9 au lait\r\n");
+            Repository.StoreImapMessage("appenduser", "Inbox", new MemoryStream(raw), DateTime.Now, new string[0]);
+
+            var stored = new MemoryStream();
+            using (FileStream stream = Repository.GetMessageFileStream("appenduser", "Inbox", Assert.Single(Repository.GetEmailInfo("appenduser", "Inbox")).ID))
+                stream.CopyTo(stored);
+            Assert.Equal(raw, stored.ToArray());
+        }
+
+        [Fact]
+        public void NamedUserAppendOfAStrangersMessageLandsInItsInbox()
+        {
+            var namedUser = new ClientNamedUser { FirstName = "Dan", LastName = "Deck", Username = "ddeck", Password = "pw-1", Policy = "" };
+            var email = new ClientNamedUserEmail { NamedUserUniqueID = namedUser.UniqueID, EmailAddress = "ddeck@ship.example", NewEmail = true };
+            namedUser.PrimaryEmailUniqueID = email.UniqueID;
+            Assert.True(Agent.NamedUsers.AssignNamedUser(namedUser, new List<ClientNamedUserEmail> { email }, new List<ClientNamedUserAssignment>(), new List<UserData>()));
+            Agent.WaitFor(() => Repository.IsMailBoxPresent(namedUser));
+
+            // From captain@ship.example: neither the named user nor a mailbox assigned to it.
+            var stream = new MemoryStream();
+            NewMessage("ddeck@ship.example", "From a stranger").WriteTo(stream);
+            stream.Position = 0;
+            Repository.StoreNamedUserImapMessage(namedUser.UniqueID, "Inbox", stream, DateTime.Now, new string[0]);
+            Assert.Single(Repository.GetNamedUserEmailInfo(namedUser.UniqueID, "Inbox"));
         }
 
         [Fact]
