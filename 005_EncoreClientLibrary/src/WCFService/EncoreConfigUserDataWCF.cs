@@ -180,11 +180,14 @@ namespace EncoreClientLibrary.WCFService
             {
                 try
                 {
-                    WCFHelpers.CleanupDeadSubscribers<IUserDataWCFCallback>(mUserDataCallBackClients);
-                    IUserDataWCFCallback callBack = OperationContext.Current.GetCallbackChannel<IUserDataWCFCallback>();
-                    if (!mUserDataCallBackClients.Contains(callBack))
+                    lock (mUserDataCallBackClients)
                     {
-                        mUserDataCallBackClients.Add(callBack);
+                        WCFHelpers.CleanupDeadSubscribers<IUserDataWCFCallback>(mUserDataCallBackClients);
+                        IUserDataWCFCallback callBack = OperationContext.Current.GetCallbackChannel<IUserDataWCFCallback>();
+                        if (!mUserDataCallBackClients.Contains(callBack))
+                        {
+                            mUserDataCallBackClients.Add(callBack);
+                        }
                     }
                     return true;
                 }
@@ -201,11 +204,14 @@ namespace EncoreClientLibrary.WCFService
             {
                 try
                 {
-                    WCFHelpers.CleanupDeadSubscribers<IUserDataWCFCallback>(mUserDataCallBackClients);
-                    IUserDataWCFCallback callBack = OperationContext.Current.GetCallbackChannel<IUserDataWCFCallback>();
-                    if (mUserDataCallBackClients.Contains(callBack))
+                    lock (mUserDataCallBackClients)
                     {
-                        mUserDataCallBackClients.Remove(callBack);
+                        WCFHelpers.CleanupDeadSubscribers<IUserDataWCFCallback>(mUserDataCallBackClients);
+                        IUserDataWCFCallback callBack = OperationContext.Current.GetCallbackChannel<IUserDataWCFCallback>();
+                        if (mUserDataCallBackClients.Contains(callBack))
+                        {
+                            mUserDataCallBackClients.Remove(callBack);
+                        }
                     }
                     return true;
                 }
@@ -219,9 +225,14 @@ namespace EncoreClientLibrary.WCFService
         public void OnGateway(EventTypeEnum eventType, EncoreClientGateway gateway)
         {
             // clean up dead subscribers
-            WCFHelpers.CleanupDeadSubscribers<IUserDataWCFCallback>(mUserDataCallBackClients);
+            List<IUserDataWCFCallback> subscribers;
+            lock (mUserDataCallBackClients)
+            {
+                WCFHelpers.CleanupDeadSubscribers<IUserDataWCFCallback>(mUserDataCallBackClients);
+                subscribers = new List<IUserDataWCFCallback>(mUserDataCallBackClients);
+            }
 
-            foreach (IUserDataWCFCallback callBack in mUserDataCallBackClients)
+            foreach (IUserDataWCFCallback callBack in subscribers)
             {
                 try
                 {
@@ -240,9 +251,14 @@ namespace EncoreClientLibrary.WCFService
         public void OnUserData(EventTypeEnum eventType, UserData userData)
         {
             // clean up dead subscribers
-            WCFHelpers.CleanupDeadSubscribers<IUserDataWCFCallback>(mUserDataCallBackClients);
+            List<IUserDataWCFCallback> subscribers;
+            lock (mUserDataCallBackClients)
+            {
+                WCFHelpers.CleanupDeadSubscribers<IUserDataWCFCallback>(mUserDataCallBackClients);
+                subscribers = new List<IUserDataWCFCallback>(mUserDataCallBackClients);
+            }
 
-            foreach (IUserDataWCFCallback callBack in mUserDataCallBackClients)
+            foreach (IUserDataWCFCallback callBack in subscribers)
             {
                 try
                 {
@@ -316,9 +332,14 @@ namespace EncoreClientLibrary.WCFService
         public void OnPolicy(EventTypeEnum eventType, Policy policy)
         {
             // clean up dead subscribers
-            WCFHelpers.CleanupDeadSubscribers<IUserDataWCFCallback>(mUserDataCallBackClients);
+            List<IUserDataWCFCallback> subscribers;
+            lock (mUserDataCallBackClients)
+            {
+                WCFHelpers.CleanupDeadSubscribers<IUserDataWCFCallback>(mUserDataCallBackClients);
+                subscribers = new List<IUserDataWCFCallback>(mUserDataCallBackClients);
+            }
 
-            foreach (IUserDataWCFCallback callBack in mUserDataCallBackClients)
+            foreach (IUserDataWCFCallback callBack in subscribers)
             {
                 try
                 {
