@@ -37,11 +37,14 @@ namespace EncoreClientLibrary.WCFService
             bool bRet = true;
             try
             {
-                WCFHelpers.CleanupDeadSubscribers<IHistoryWCFCallback>(_historyCallbackClients);
-                IHistoryWCFCallback callBack = OperationContext.Current.GetCallbackChannel<IHistoryWCFCallback>();
-                if (!_historyCallbackClients.Contains(callBack))
+                lock (_historyCallbackClients)
                 {
-                    _historyCallbackClients.Add(callBack);
+                    WCFHelpers.CleanupDeadSubscribers<IHistoryWCFCallback>(_historyCallbackClients);
+                    IHistoryWCFCallback callBack = OperationContext.Current.GetCallbackChannel<IHistoryWCFCallback>();
+                    if (!_historyCallbackClients.Contains(callBack))
+                    {
+                        _historyCallbackClients.Add(callBack);
+                    }
                 }
             }
 
@@ -58,11 +61,14 @@ namespace EncoreClientLibrary.WCFService
             bool bRet = true;
             try
             {
-                WCFHelpers.CleanupDeadSubscribers<IHistoryWCFCallback>(_historyCallbackClients);
-                IHistoryWCFCallback callBack = OperationContext.Current.GetCallbackChannel<IHistoryWCFCallback>();
-                if (_historyCallbackClients.Contains(callBack))
+                lock (_historyCallbackClients)
                 {
-                    _historyCallbackClients.Remove(callBack);
+                    WCFHelpers.CleanupDeadSubscribers<IHistoryWCFCallback>(_historyCallbackClients);
+                    IHistoryWCFCallback callBack = OperationContext.Current.GetCallbackChannel<IHistoryWCFCallback>();
+                    if (_historyCallbackClients.Contains(callBack))
+                    {
+                        _historyCallbackClients.Remove(callBack);
+                    }
                 }
             }
 
@@ -83,9 +89,14 @@ namespace EncoreClientLibrary.WCFService
         public void OnClientMessage(EventTypeEnum eventType, ClientMessage clientMessage)
         {
             // clean up dead subscribers
-            WCFHelpers.CleanupDeadSubscribers<IHistoryWCFCallback>(_historyCallbackClients);
+            List<IHistoryWCFCallback> subscribers;
+            lock (_historyCallbackClients)
+            {
+                WCFHelpers.CleanupDeadSubscribers<IHistoryWCFCallback>(_historyCallbackClients);
+                subscribers = new List<IHistoryWCFCallback>(_historyCallbackClients);
+            }
 
-            foreach (IHistoryWCFCallback callBack in _historyCallbackClients)
+            foreach (IHistoryWCFCallback callBack in subscribers)
             {
                 try
                 {
