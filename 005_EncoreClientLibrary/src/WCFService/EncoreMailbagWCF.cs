@@ -69,11 +69,14 @@ namespace EncoreClientLibrary.WCFService
                 bool bRet = true;
                 try
                 {
-                    WCFHelpers.CleanupDeadSubscribers<IMailbagWCFCallback>(mMailbagCallBackClients);
-                    IMailbagWCFCallback callBack = OperationContext.Current.GetCallbackChannel<IMailbagWCFCallback>();
-                    if (!mMailbagCallBackClients.Contains(callBack))
+                    lock (mMailbagCallBackClients)
                     {
-                        mMailbagCallBackClients.Add(callBack);
+                        WCFHelpers.CleanupDeadSubscribers<IMailbagWCFCallback>(mMailbagCallBackClients);
+                        IMailbagWCFCallback callBack = OperationContext.Current.GetCallbackChannel<IMailbagWCFCallback>();
+                        if (!mMailbagCallBackClients.Contains(callBack))
+                        {
+                            mMailbagCallBackClients.Add(callBack);
+                        }
                     }
                 }
 
@@ -93,11 +96,14 @@ namespace EncoreClientLibrary.WCFService
                 bool bRet = true;
                 try
                 {
-                    WCFHelpers.CleanupDeadSubscribers<IMailbagWCFCallback>(mMailbagCallBackClients);
-                    IMailbagWCFCallback callBack = OperationContext.Current.GetCallbackChannel<IMailbagWCFCallback>();
-                    if (mMailbagCallBackClients.Contains(callBack))
+                    lock (mMailbagCallBackClients)
                     {
-                        mMailbagCallBackClients.Remove(callBack);
+                        WCFHelpers.CleanupDeadSubscribers<IMailbagWCFCallback>(mMailbagCallBackClients);
+                        IMailbagWCFCallback callBack = OperationContext.Current.GetCallbackChannel<IMailbagWCFCallback>();
+                        if (mMailbagCallBackClients.Contains(callBack))
+                        {
+                            mMailbagCallBackClients.Remove(callBack);
+                        }
                     }
                 }
 
@@ -132,9 +138,14 @@ namespace EncoreClientLibrary.WCFService
             {
 
                 // clean up dead subscribers
-                WCFHelpers.CleanupDeadSubscribers<IMailbagWCFCallback>(mMailbagCallBackClients);
+                List<IMailbagWCFCallback> subscribers;
+                lock (mMailbagCallBackClients)
+                {
+                    WCFHelpers.CleanupDeadSubscribers<IMailbagWCFCallback>(mMailbagCallBackClients);
+                    subscribers = new List<IMailbagWCFCallback>(mMailbagCallBackClients);
+                }
 
-                foreach (IMailbagWCFCallback callBack in mMailbagCallBackClients)
+                foreach (IMailbagWCFCallback callBack in subscribers)
                 {
                     try
                     {
@@ -156,9 +167,14 @@ namespace EncoreClientLibrary.WCFService
             using (TraceLogger.LogEntryExit(5, "EncoreMailbagWCF::OnMailboxState()", "{0}", mailboxState.IDMailbox))
             {
                 // clean up dead subscribers
-                WCFHelpers.CleanupDeadSubscribers<IMailbagWCFCallback>(mMailbagCallBackClients);
+                List<IMailbagWCFCallback> subscribers;
+                lock (mMailbagCallBackClients)
+                {
+                    WCFHelpers.CleanupDeadSubscribers<IMailbagWCFCallback>(mMailbagCallBackClients);
+                    subscribers = new List<IMailbagWCFCallback>(mMailbagCallBackClients);
+                }
 
-                foreach (IMailbagWCFCallback callBack in mMailbagCallBackClients)
+                foreach (IMailbagWCFCallback callBack in subscribers)
                 {
                     try
                     {
@@ -189,9 +205,14 @@ namespace EncoreClientLibrary.WCFService
             using (TraceLogger.LogEntryExit(5, "EncoreMailbagWCF::OnMailbag", "{0}", mMailbag.IDMailbag))
             {
                 // clean up dead subscribers
-                WCFHelpers.CleanupDeadSubscribers<IMailbagWCFCallback>(mMailbagCallBackClients);
+                List<IMailbagWCFCallback> subscribers;
+                lock (mMailbagCallBackClients)
+                {
+                    WCFHelpers.CleanupDeadSubscribers<IMailbagWCFCallback>(mMailbagCallBackClients);
+                    subscribers = new List<IMailbagWCFCallback>(mMailbagCallBackClients);
+                }
 
-                foreach (IMailbagWCFCallback callBack in mMailbagCallBackClients)
+                foreach (IMailbagWCFCallback callBack in subscribers)
                 {
                     try
                     {
