@@ -71,18 +71,21 @@ namespace EncoreClientLibrary.WCFService
 
                 try
                 {
-                    // Clean up any dead clients!
-                    m_TariffCallbackClients.CleanupDeadSubscribers();
-
-                    // Retreive a reference to the client callback we use to pass messages back 
-                    ITariffWCFCallback client_CB = OperationContext.Current.GetCallbackChannel<ITariffWCFCallback>();
-
-                    // Add it to our list if it is not already present
-                    if (!m_TariffCallbackClients.Contains(client_CB))
+                    lock (m_TariffCallbackClients)
                     {
-                        // The Contains check keeps a channel from being added twice, so a client
-                        // that subscribes twice still gets each event once.
-                        m_TariffCallbackClients.Add(client_CB);
+                        // Clean up any dead clients!
+                        m_TariffCallbackClients.CleanupDeadSubscribers();
+
+                        // Retreive a reference to the client callback we use to pass messages back 
+                        ITariffWCFCallback client_CB = OperationContext.Current.GetCallbackChannel<ITariffWCFCallback>();
+
+                        // Add it to our list if it is not already present
+                        if (!m_TariffCallbackClients.Contains(client_CB))
+                        {
+                            // The Contains check keeps a channel from being added twice, so a client
+                            // that subscribes twice still gets each event once.
+                            m_TariffCallbackClients.Add(client_CB);
+                        }
                     }
                 }
                 catch
@@ -105,16 +108,19 @@ namespace EncoreClientLibrary.WCFService
 
                 try
                 {
-                    // Clean up any dead clients!
-                    m_TariffCallbackClients.CleanupDeadSubscribers();
-
-                    // Retreive a reference to the client callback we use to pass messages back 
-                    ITariffWCFCallback client_CB = OperationContext.Current.GetCallbackChannel<ITariffWCFCallback>();
-
-                    // Remove it from our list
-                    if (m_TariffCallbackClients.Contains(client_CB))
+                    lock (m_TariffCallbackClients)
                     {
-                        m_TariffCallbackClients.Remove(client_CB);
+                        // Clean up any dead clients!
+                        m_TariffCallbackClients.CleanupDeadSubscribers();
+
+                        // Retreive a reference to the client callback we use to pass messages back 
+                        ITariffWCFCallback client_CB = OperationContext.Current.GetCallbackChannel<ITariffWCFCallback>();
+
+                        // Remove it from our list
+                        if (m_TariffCallbackClients.Contains(client_CB))
+                        {
+                            m_TariffCallbackClients.Remove(client_CB);
+                        }
                     }
                 }
                 catch
@@ -149,9 +155,14 @@ namespace EncoreClientLibrary.WCFService
              using (TraceLogger.LogEntryExit(TraceEvent.WCF, "EncoreTariffWCF::OnTariff"))
              {
                 // Clean up any dead clients!
-                m_TariffCallbackClients.CleanupDeadSubscribers();
+                List<ITariffWCFCallback> subscribers;
+                lock (m_TariffCallbackClients)
+                {
+                    m_TariffCallbackClients.CleanupDeadSubscribers();
+                    subscribers = new List<ITariffWCFCallback>(m_TariffCallbackClients);
+                }
 
-                foreach (ITariffWCFCallback tariff_CB in m_TariffCallbackClients)
+                foreach (ITariffWCFCallback tariff_CB in subscribers)
                 {
                     try
                     {
