@@ -70,9 +70,14 @@ namespace EncoreClientLibrary.WCFService
              using (TraceLogger.LogEntryExit(TraceEvent.WCF, "GpsDataWCF::OnGpsData"))
              {
                 // Clean up any dead clients!
-                m_GpsCallbackClients.CleanupDeadSubscribers();
+                List<IGpsDataWCFCallback> subscribers;
+                lock (m_GpsCallbackClients)
+                {
+                    m_GpsCallbackClients.CleanupDeadSubscribers();
+                    subscribers = new List<IGpsDataWCFCallback>(m_GpsCallbackClients);
+                }
 
-                foreach (IGpsDataWCFCallback gps_CB in m_GpsCallbackClients)
+                foreach (IGpsDataWCFCallback gps_CB in subscribers)
                 {
                     try
                     {
@@ -105,16 +110,19 @@ namespace EncoreClientLibrary.WCFService
 
                 try
                 {
-                    // Clean up any dead clients!
-                    m_GpsCallbackClients.CleanupDeadSubscribers();
-
-                    // Retreive a reference to the client callback we use to pass messages back 
-                    IGpsDataWCFCallback client_CB = OperationContext.Current.GetCallbackChannel<IGpsDataWCFCallback>();
-
-                    // Add it to our list if it is not already present
-                    if (!m_GpsCallbackClients.Contains(client_CB))
+                    lock (m_GpsCallbackClients)
                     {
-                        m_GpsCallbackClients.Add(client_CB);
+                        // Clean up any dead clients!
+                        m_GpsCallbackClients.CleanupDeadSubscribers();
+
+                        // Retreive a reference to the client callback we use to pass messages back 
+                        IGpsDataWCFCallback client_CB = OperationContext.Current.GetCallbackChannel<IGpsDataWCFCallback>();
+
+                        // Add it to our list if it is not already present
+                        if (!m_GpsCallbackClients.Contains(client_CB))
+                        {
+                            m_GpsCallbackClients.Add(client_CB);
+                        }
                     }
                 }
                 catch
@@ -137,16 +145,19 @@ namespace EncoreClientLibrary.WCFService
 
                 try
                 {
-                    // Clean up any dead clients!
-                    m_GpsCallbackClients.CleanupDeadSubscribers();
-
-                    // Retreive a reference to the client callback we use to pass messages back 
-                    IGpsDataWCFCallback client_CB = OperationContext.Current.GetCallbackChannel<IGpsDataWCFCallback>();
-
-                    // Remove it from our list
-                    if (m_GpsCallbackClients.Contains(client_CB))
+                    lock (m_GpsCallbackClients)
                     {
-                        m_GpsCallbackClients.Remove(client_CB);
+                        // Clean up any dead clients!
+                        m_GpsCallbackClients.CleanupDeadSubscribers();
+
+                        // Retreive a reference to the client callback we use to pass messages back 
+                        IGpsDataWCFCallback client_CB = OperationContext.Current.GetCallbackChannel<IGpsDataWCFCallback>();
+
+                        // Remove it from our list
+                        if (m_GpsCallbackClients.Contains(client_CB))
+                        {
+                            m_GpsCallbackClients.Remove(client_CB);
+                        }
                     }
                 }
                 catch
