@@ -84,6 +84,77 @@ namespace EncoreClientLibraryWCF.Tests
     [Collection("Services")]
     public class WcfClientTests
     {
+        [ServiceContract]
+        public interface IPing
+        {
+            [OperationContract]
+            void Ping();
+        }
+
+        /// <summary>
+        /// A client whose Start fails while Fail is set, and calls Close first while CloseOnStart is set, as a Close
+        /// from another thread lands while a recovery's Start runs.
+        /// </summary>
+        private sealed class RecoveringClient : EncoreBaseClient
+        {
+            public bool Fail, CloseOnStart;
+            public int Starts;
+            public IClientChannel Channel;
+
+            public RecoveringClient() : base("none")
+            {
+            }
+
+            public void Recover()
+            {
+                AttemptRecoveryAfterException();
+            }
+
+            public override void Start()
+            {
+                Starts++;
+                if (CloseOnStart)
+                {
+                    CloseOnStart = false;
+                    Close();
+                }
+                if (Fail)
+                {
+                    AttemptRecoveryAfterException();
+                    return;
+                }
+                Channel = (IClientChannel)new ChannelFactory<IPing>(new BasicHttpBinding(), "http://127.0.0.1:1/Ping").CreateChannel();
+                ClientChannel = Channel;
+            }
+
+            public override void Stop()
+            {
+                Channel = null;
+                ClientChannel = null;
+            }
+
+            protected override void RestoreConnection()
+            {
+            }
+        }
+
+        [Fact]
+        public void CloseDuringRecoveryKeepsTheClientClosedUntilStartedAgain()
+        {
+            RecoveringClient client = new RecoveringClient() { Fail = true, CloseOnStart = true };
+            client.Recover();
+            Assert.Equal(1, client.Starts);
+
+            client.Fail = false;
+            client.Start("");
+            Assert.NotNull(client.Channel);
+
+            client.CloseOnStart = true;
+            client.Recover();
+            Assert.Null(client.Channel);
+            client.Close();
+        }
+
         private readonly ServicesFixture _services;
 
         public WcfClientTests(ServicesFixture services)
