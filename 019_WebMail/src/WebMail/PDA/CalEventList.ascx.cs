@@ -212,8 +212,8 @@ namespace WebMail.PDA
 		}
 
 		/// <summary>
-		/// Accepts only eight digits as yyyyMMdd. Each field is checked on its own, so a day such
-		/// as 31 in a 30-day month passes these checks and reaches the DateTime constructor.
+		/// Accepts only eight digits as yyyyMMdd that name a real day, so 31 in a 30-day month is
+		/// refused before it reaches the DateTime constructor.
 		/// </summary>
 		private bool TryParseDate(string _date, out DateTime refDate)
 		{
@@ -231,7 +231,7 @@ namespace WebMail.PDA
 
 				result &= year > 0;
 				result &= (month > 0 && month <= 12);
-				result &= (day > 0 && day <= 31);
+				result &= (result && day > 0 && day <= DateTime.DaysInMonth(year, month));
 			}
 			else
 			{
