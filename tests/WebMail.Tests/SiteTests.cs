@@ -16,10 +16,10 @@ namespace WebMail.Tests
             _site = site;
         }
 
-        private HttpResponseMessage Login(HttpClient client, string password)
+        private HttpResponseMessage Login(HttpClient client, string password, string signMe = "")
         {
             return client.PostAsync(_site.Root + "PDA/default.aspx", new FormUrlEncodedContent(new Dictionary<string, string> {
-                { "mode", "submit" }, { "email", SiteFixture.Email }, { "password", password }
+                { "mode", "submit" }, { "email", SiteFixture.Email }, { "password", password }, { "sign_me", signMe }
             })).Result;
         }
 
@@ -65,6 +65,40 @@ namespace WebMail.Tests
 
             string calendar = client.GetAsync(_site.Root + "PDA/webmail.aspx?screen=calendar&from=20240610").Result.Content.ReadAsStringAsync().Result;
             Assert.Contains("10 Jun 2024", calendar);
+        }
+
+        [Fact]
+        public void SignMeKeepsTheAutoLoginCookiesAfterTheBrowserCloses()
+        {
+            HttpResponseMessage accepted = Login(_site.NewClient(), SiteFixture.Password, "1");
+            List<string> cookies = accepted.Headers.GetValues("Set-Cookie").Where(c => c.StartsWith("belrevio_autologin_")).ToList();
+            Assert.Equal(2, cookies.Count);
+            Assert.All(cookies, c => Assert.Contains("expires=", c, StringComparison.OrdinalIgnoreCase));
+        }
+
+        [Fact]
+        public void CalendarScreensTakeADayTheMonthLacksAsToday()
+        {
+            HttpClient client = _site.NewClient();
+            Login(client, SiteFixture.Password);
+            Assert.Equal(HttpStatusCode.OK, client.GetAsync(_site.Root + "PDA/webmail.aspx?screen=calendar&from=20240230").Result.StatusCode);
+
+            // No such event on that day: the event screen sends the user back to the calendar.
+            HttpResponseMessage view = client.GetAsync(_site.Root + "PDA/webmail.aspx?screen=event&event_id=1&occurence=0&from=20240230").Result;
+            Assert.Equal(HttpStatusCode.Found, view.StatusCode);
+            Assert.Equal("/PDA/webmail.aspx?screen=calendar", view.Headers.Location.OriginalString);
+        }
+
+        [Fact]
+        public void RepeatingEventsKeepTheirEndDateAndDayOfTheMonth()
+        {
+            Sync("POST", Calendar(Event("EV-4", "RRULE:FREQ=DAILY;UNTIL=20240612\r\n"), Event("EV-5", "RRULE:FREQ=YEARLY\r\n")));
+            Assert.Contains("RRULE:FREQ=DAILY;UNTIL=20240612T000000Z\r\n", Sync("GET", null).Content.ReadAsStringAsync().Result);
+
+            HttpClient client = _site.NewClient();
+            Login(client, SiteFixture.Password);
+            string calendar = client.GetAsync(_site.Root + "PDA/webmail.aspx?screen=calendar&from=20250610").Result.Content.ReadAsStringAsync().Result;
+            Assert.Contains("Drill EV-5", calendar);
         }
 
         [Fact]
