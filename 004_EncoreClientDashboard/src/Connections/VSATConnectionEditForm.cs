@@ -261,6 +261,7 @@ namespace EncoreClientDashboard.Connections
             // 
             this.tbVSatPassword.Location = new System.Drawing.Point(226, 97);
             this.tbVSatPassword.Name = "tbVSatPassword";
+            this.tbVSatPassword.UseSystemPasswordChar = true;
             this.tbVSatPassword.Size = new System.Drawing.Size(188, 20);
             this.tbVSatPassword.TabIndex = 7;
             // 
