@@ -42,10 +42,10 @@ namespace EncoreClientDashboard.Forms {
                 m_ifMailDeliveryFolderDAO.OnMailboxRepositoryScanCompleteEvent += OnMailboxRepositoryScanCompleteEvent;
                 // The DAO must also implement IMailSettingsWCF, or this cast throws
                 // InvalidCastException.
-                bool topazAdjusterEnabled = ((IMailSettingsWCF)m_ifIMailSettingsDAO).GetMailboxIntegrityEnabled();
-                cbEnableAutomaticMailboxRepositoryScan.Checked = topazAdjusterEnabled;
+                bool mailboxIntegrityEnabled = ((IMailSettingsWCF)m_ifIMailSettingsDAO).GetMailboxIntegrityEnabled();
+                cbEnableAutomaticMailboxRepositoryScan.Checked = mailboxIntegrityEnabled;
                 // The manual scan button is only usable while automatic scanning is enabled.
-                btnRunIntegrityCheck.Enabled = topazAdjusterEnabled;
+                btnRunIntegrityCheck.Enabled = mailboxIntegrityEnabled;
             }
 
             // From here on, checkbox changes come from the user and are written through to the
