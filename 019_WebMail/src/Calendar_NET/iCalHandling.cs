@@ -427,8 +427,7 @@ namespace Calendar_NET
 
         public static string JoinAndFold(int nFirstLineOffset, string szLine)
         {
-            string foo = JoinByCrlf(szLine);
-            return FoldLine(nFirstLineOffset, foo);
+            return FoldLine(nFirstLineOffset, JoinByCrlf(szLine));
         }
 
         public static string UnfoldAndSplit(string szLine)
@@ -469,8 +468,7 @@ namespace Calendar_NET
 
         public static string EscapeAndJoinAndFold(int nFirstLineOffset, string szLine)
         {
-            string foo = EscapeLine(szLine);
-            return JoinAndFold(nFirstLineOffset, foo);
+            return JoinAndFold(nFirstLineOffset, EscapeLine(szLine));
         }
         #endregion
 
