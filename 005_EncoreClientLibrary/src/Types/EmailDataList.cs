@@ -44,7 +44,7 @@ namespace EncoreClientLibrary.Types
 
         #endregion
 
-        #region IndivisionalListT implementation
+        #region EncoreListT implementation
 
         protected override EmailData FindByID(EmailData findObject)
         {
