@@ -1,7 +1,7 @@
 // Stand-in for MsgPack.Cli (MsgPack.Serialization.MessagePackSerializer), which no registry serves:
 // only the members Ixmeren.Discovery calls. Packing and unpacking hand on to the MessagePack package.
 using System.IO;
-using MessagePackOptions = MessagePack.Resolvers.ContractlessStandardResolver;
+using MessagePack.Resolvers;
 
 namespace MsgPack.Serialization
 {
@@ -20,12 +20,12 @@ namespace MsgPack.Serialization
     {
         public void Pack(Stream stream, T objectTree)
         {
-            global::MessagePack.MessagePackSerializer.Serialize(stream, objectTree, MessagePackOptions.Options);
+            global::MessagePack.MessagePackSerializer.Serialize(stream, objectTree, ContractlessStandardResolver.Options);
         }
 
         public T Unpack(Stream stream)
         {
-            return global::MessagePack.MessagePackSerializer.Deserialize<T>(stream, MessagePackOptions.Options);
+            return global::MessagePack.MessagePackSerializer.Deserialize<T>(stream, ContractlessStandardResolver.Options);
         }
     }
 }
