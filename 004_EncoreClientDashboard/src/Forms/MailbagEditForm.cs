@@ -147,12 +147,12 @@ namespace EncoreClientDashboard.Forms
                     this.m_Mailbag.MailbagName = this.tbMailbagName.Text;
                     // The spinner holds kB and the mailbag stores bytes, so 10240 becomes
                     // 10485760. This is the reverse of the division in SetupForm.
-                    this.m_Mailbag.MaxMailbagSize = (int)this.nudMaxMailbagSize.Value * (int)1024;
+                    this.m_Mailbag.MaxMailbagSize = (int)this.nudMaxMailbagSize.Value * 1024;
                     this.m_Mailbag.MaxMessages = (int)this.nudMaxMessages.Value;
                     this.m_Mailbag.LimitMessageSize = this.cbLimitMessageSize.Checked;
                     // The size is written even when the limit box is unchecked, so the last
                     // spinner value is kept with the mailbag.
-                    this.m_Mailbag.MaxMessageSize = (int)this.nudMaxMessageSize.Value * (int)1024;
+                    this.m_Mailbag.MaxMessageSize = (int)this.nudMaxMessageSize.Value * 1024;
                     this.m_Mailbag.HighPriorityMessages = this.cbHighPriorityMesssages.Checked;
 
                     this.m_Mailbag.ExcludeMail4CrewMessages = this.cbExcludeMail4CrewMessages.Checked;

@@ -51,7 +51,7 @@ namespace EncoreClientLibrary.MailStore
             {
                 cH2OSmtpServer = new H2OSmtpServer(mailSettingsDAO, mailboxRepository, userDataDAO, namedUserDAO);
             }
-            return (H2OSmtpServer)cH2OSmtpServer;
+            return cH2OSmtpServer;
         }
 
         private void LoadSettings()

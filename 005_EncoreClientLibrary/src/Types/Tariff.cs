@@ -359,7 +359,7 @@ namespace EncoreClientLibrary.Types
             }
             decimal increment = AirtimeIncrementValueBytes;
             // Whole increments, rounded up: 1150 bytes at 1 KB increments gives 2.
-            decimal increments = Math.Ceiling((decimal)(bytes / increment));
+            decimal increments = Math.Ceiling(bytes / increment);
             decimal dDivider = 1024;
             if(AirtimeRateUnit == AirtimeUnit.MegaByte)
             {
@@ -381,7 +381,7 @@ namespace EncoreClientLibrary.Types
                 bytes = dMinimumCharge;
             }
             decimal increment = AirtimeIncrementValueBits;
-            decimal increments = Math.Ceiling((decimal)(bytes / increment));
+            decimal increments = Math.Ceiling(bytes / increment);
             // Only the MegaBit case calls this, so the divider is always 1,024,000.
             decimal dDivider = (AirtimeRateUnit == AirtimeUnit.MegaBit ? 1024 * 1000 : 1);
             decimal dIncrement = (increment / dDivider) * AirtimeRateValue;
