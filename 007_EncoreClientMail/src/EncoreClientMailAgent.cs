@@ -223,7 +223,7 @@ namespace EncoreClientMail
       {
         if (mMailSettingsDAO.GetLicence().AutoAttachment)
         {
-          var items = ((AutoAttachmentDAO)m_AutoAttachmentDAO).GetAutoAttachmentList(true).ToList();
+          var items = m_AutoAttachmentDAO.GetAutoAttachmentList(true).ToList();
           AutoAttachmentProcessor processor = new AutoAttachmentProcessor(mMailSettingsDAO, items);
           processor.Process();
         }

@@ -60,7 +60,7 @@ namespace EncoreClientDashboard.Connections
             // Measures every APN so the drop-down opens at least as wide as the longest name, e.g.
             // names of 120 and 180 pixels widen it to 180 if it was narrower; it is never made
             // narrower.
-            foreach (string sTemp in ((IMailSettingsWCF)m_ifMailSettingsDAO).GetAPNList())
+            foreach (string sTemp in m_ifMailSettingsDAO.GetAPNList())
             {
                 Size szProposedSize = TextRenderer.MeasureText(sTemp, cmbAPNList.Font);
 
@@ -173,7 +173,7 @@ namespace EncoreClientDashboard.Connections
         private void DisplayApnList(FBBSettings fbbSettings)
         {
             this.cmbAPNList.Items.Clear();
-            List<string> apnList = ((IMailSettingsWCF) m_ifMailSettingsDAO).GetAPNList();
+            List<string> apnList = m_ifMailSettingsDAO.GetAPNList();
 
             foreach (string ocAPN in apnList)
             {

@@ -124,7 +124,7 @@ namespace EncoreClientDashboard.Forms
                     m_IUserDataDAO.OnGatewayEvent -= new EncoreClientGatewayEventHandler(m_IUserDataDAO_OnGatewayEvent);
 
                     // make the changes
-                    ((IUserDataWCF)m_IUserDataDAO).SaveGateway(m_GatewayData);
+                    m_IUserDataDAO.SaveGateway(m_GatewayData);
                 }
                 else
                 {
@@ -159,7 +159,7 @@ namespace EncoreClientDashboard.Forms
                 {
                     // Any existing gateway with this name counts as a clash, since a new gateway
                     // has nothing to be compared against.
-                    if (((IUserDataWCF)m_IUserDataDAO).GetGateway(this.tbName.Text) != null)
+                    if (m_IUserDataDAO.GetGateway(this.tbName.Text) != null)
                     {
                         epErrors.SetError(this.tbName, Properties.Resources.GatewayNameInUse);
                         bResult = false;
@@ -184,9 +184,9 @@ namespace EncoreClientDashboard.Forms
             {
                 // if the gateway port is one this server listens on then check the host is not this machine
                 // otherwise we have loop
-                if (int.Parse(this.tbSMTPPort.Text) == ((IMailSettingsWCF)m_ifMailSettingsDAO).GetSmtpPort()
+                if (int.Parse(this.tbSMTPPort.Text) == m_ifMailSettingsDAO.GetSmtpPort()
                     ||
-                    ((((IMailSettingsWCF)m_ifMailSettingsDAO).GetEnableTLS()) && (int.Parse(this.tbSMTPPort.Text) == ((IMailSettingsWCF)m_ifMailSettingsDAO).GetSmtpPortTLS()))
+                    ((m_ifMailSettingsDAO.GetEnableTLS()) && (int.Parse(this.tbSMTPPort.Text) == m_ifMailSettingsDAO.GetSmtpPortTLS()))
                     )
                 {
                     // Hosts are compared after trimming and lower-casing, so " LocalHost " matches

@@ -40,9 +40,7 @@ namespace EncoreClientDashboard.Forms {
                 m_ifMailDeliveryFolderDAO = ifIMailDeliveryFolderDAO;
                 m_ifIMailSettingsDAO = ifIMailSettingsDAO;
                 m_ifMailDeliveryFolderDAO.OnMailboxRepositoryScanCompleteEvent += OnMailboxRepositoryScanCompleteEvent;
-                // The DAO must also implement IMailSettingsWCF, or this cast throws
-                // InvalidCastException.
-                bool mailboxIntegrityEnabled = ((IMailSettingsWCF)m_ifIMailSettingsDAO).GetMailboxIntegrityEnabled();
+                bool mailboxIntegrityEnabled = m_ifIMailSettingsDAO.GetMailboxIntegrityEnabled();
                 cbEnableAutomaticMailboxRepositoryScan.Checked = mailboxIntegrityEnabled;
                 // The manual scan button is only usable while automatic scanning is enabled.
                 btnRunIntegrityCheck.Enabled = mailboxIntegrityEnabled;
@@ -60,7 +58,7 @@ namespace EncoreClientDashboard.Forms {
         /* Private Methods Section */
 
         private void MailboxRepositoryScanEnabled(bool enabled) {
-            ((IMailSettingsWCF)m_ifIMailSettingsDAO).SetMailboxIntegrityEnabled(enabled);
+            m_ifIMailSettingsDAO.SetMailboxIntegrityEnabled(enabled);
             // Keeps the button in step with the checkbox and moves the scan state to match the new
             // setting.
             btnRunIntegrityCheck.Enabled = enabled;
@@ -105,15 +103,15 @@ namespace EncoreClientDashboard.Forms {
 
         // Returns whether the scan has been run or not
         private bool StartMailboxRepositoryScan() {
-            return ((IMailDeliveryFolderWCF)m_ifMailDeliveryFolderDAO).StartMailboxRepositoryScan();
+            return m_ifMailDeliveryFolderDAO.StartMailboxRepositoryScan();
         }
 
         private MailboxRepositoryScanStatesEnum GetMailboxRepositoryScanState() {
-            return ((IMailDeliveryFolderWCF)m_ifMailDeliveryFolderDAO).GetMailboxRepositoryScanState();
+            return m_ifMailDeliveryFolderDAO.GetMailboxRepositoryScanState();
         }
 
         private void SetMailboxRepositoryScanState(MailboxRepositoryScanStatesEnum scanState) {
-            ((IMailDeliveryFolderWCF)m_ifMailDeliveryFolderDAO).SetMailboxRepositoryScanState(scanState);
+            m_ifMailDeliveryFolderDAO.SetMailboxRepositoryScanState(scanState);
         }
 
         /* Designer Section */

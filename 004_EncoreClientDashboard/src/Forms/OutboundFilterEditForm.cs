@@ -180,7 +180,7 @@ namespace EncoreClientDashboard.Forms
                     m_ifUserDataDAO.OnOutboundFilterEvent -= new OutboundFilterEventHandler(m_ifUserDataDAO_OnOutboundFilterEvent);
 
                     /// make the changes
-                    ((IUserDataWCF)m_ifUserDataDAO).SaveOutboundFilter(m_OutboundFilter);
+                    m_ifUserDataDAO.SaveOutboundFilter(m_OutboundFilter);
                 }
                 else
                 {
@@ -208,7 +208,7 @@ namespace EncoreClientDashboard.Forms
                 {
                     // The availability query runs before the edit-mode exception, so keeping a
                     // filter's own address still costs a server round trip.
-                    if (((IUserDataWCF)m_ifUserDataDAO).OutboundFilterAddressAvailable(tbAddress.Text))
+                    if (m_ifUserDataDAO.OutboundFilterAddressAvailable(tbAddress.Text))
                     {
                         bResult = true;
                     }

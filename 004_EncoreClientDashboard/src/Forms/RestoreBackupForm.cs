@@ -49,8 +49,7 @@ namespace EncoreClientDashboard.Forms
       {
         if (this.cbUseNetwork.Checked)
         {
-          // The cast assumes the mail settings object also implements IMailSettingsWCF.
-          var credentials = NetworkHelper.GetCredentials(((IMailSettingsWCF)this.m_ifMailSettingsDAO).GetNetworkCredentials());
+          var credentials = NetworkHelper.GetCredentials(this.m_ifMailSettingsDAO.GetNetworkCredentials());
 
           // With no credentials nothing is copied, bRetVal stays false, and the restore step is
           // skipped without a message.

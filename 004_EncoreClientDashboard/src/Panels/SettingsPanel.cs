@@ -86,7 +86,7 @@ namespace EncoreClientDashboard.Panels
         {
             // The update event comes from the service object rather than the UI. Invoke runs the
             // handler on the UI thread before the buttons are touched.
-            Invoke(new MethodInvoker(() => HandleWaitingForConfigChange(((IMailSettingsWCF)m_ifMailSettingsDAO).GetWaitingForConfig())));
+            Invoke(new MethodInvoker(() => HandleWaitingForConfigChange(m_ifMailSettingsDAO.GetWaitingForConfig())));
         }
 
         private void SettingsPanel_Load(object sender, EventArgs e)
@@ -206,7 +206,7 @@ namespace EncoreClientDashboard.Panels
                 SetupEncorePanel(m_AutoSavePanel, pnlConfigurationMain);
                 SetupEncorePanel(_backupsPanel, pnlConfigurationMain);
 
-                ((IDataSync)m_ifMailSettingsDAO).OnSettingsUpdated += new EventHandler(m_ifMailSettingsDAO_OnSettingsUpdated);
+                m_ifMailSettingsDAO.OnSettingsUpdated += new EventHandler(m_ifMailSettingsDAO_OnSettingsUpdated);
                 // The backups page gets its DAOs here, at load time. The other pages get theirs
                 // each time the panel becomes visible.
                 _backupsPanel.IFMailSettingsDAO = m_ifMailSettingsDAO;
@@ -415,10 +415,10 @@ namespace EncoreClientDashboard.Panels
                 _backupsPanel.IFBackupInfo = m_ifBackupInfo;
 
                 // Check if waiting for config
-                HandleWaitingForConfigChange(((IMailSettingsWCF)m_ifMailSettingsDAO).GetWaitingForConfig());
+                HandleWaitingForConfigChange(m_ifMailSettingsDAO.GetWaitingForConfig());
 
                 // Simulate a click on the default button
-                if (((IMailSettingsWCF)m_ifMailSettingsDAO).GetWaitingForConfig())
+                if (m_ifMailSettingsDAO.GetWaitingForConfig())
                 {
                     // While waiting for configuration, Connections is forced open, because the
                     // other main sections are disabled.

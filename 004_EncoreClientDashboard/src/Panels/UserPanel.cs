@@ -181,7 +181,7 @@ namespace EncoreClientDashboard.Panels
         m_ifUserDataDAO.OnUserDataEvent += new EncoreUserDataEventHandler(this.m_IFUserData_OnUserDataEvent);
         m_ifUserDataDAO.OnPolicyEvent += new PolicyEventHandler(this.m_IFUserData_OnPolicyEvent);
 
-        ((IDataSync)m_ifMailSettingsDAO).OnSettingsUpdated += M_ifMailSettingsDAO_OnSettingsUpdated;
+        m_ifMailSettingsDAO.OnSettingsUpdated += M_ifMailSettingsDAO_OnSettingsUpdated;
       }
     }
 

@@ -106,9 +106,9 @@ namespace EncoreClientLibrary.MailStore {
 						};
 						AuthorisationToken token = new AuthorisationToken();
 						if (eventType == EventTypeEnum.Insert) {
-							((IAllaVoControlWCF)_ifAllaVoControl).CreateUser(token.Guid, userData);
+							_ifAllaVoControl.CreateUser(token.Guid, userData);
 						} else {
-							((IAllaVoControlWCF)_ifAllaVoControl).UpdateUser(token.Guid, userData);
+							_ifAllaVoControl.UpdateUser(token.Guid, userData);
 						}
 					}
 				}
@@ -120,7 +120,7 @@ namespace EncoreClientLibrary.MailStore {
 			try {
 				if (_ifAllaVoControl != null) {
 					AuthorisationToken exclusiveAccess = new AuthorisationToken();
-					((IAllaVoControlWCF)_ifAllaVoControl).DeleteUser(exclusiveAccess.Guid, userName);
+					_ifAllaVoControl.DeleteUser(exclusiveAccess.Guid, userName);
 				}
 			} catch (System.Exception e) {
 				TraceLogger.WriteException("MailStore::DeleteUserFromAllaVoWebMail", e);
@@ -315,7 +315,7 @@ namespace EncoreClientLibrary.MailStore {
 			lock (mAllaVoLock) {
 				if (mAllaVoConfigured && mRunning) {
 					try {
-						((IAllaVoControlWCF)_ifAllaVoControl).CreateUser(authToken, userData);
+						_ifAllaVoControl.CreateUser(authToken, userData);
 					} catch (Exception existingEx) {
 						TraceLogger.WriteException("EncoreMailDelivery::CreateUser", existingEx);
 						mAllaVoConfigured = false;
@@ -333,7 +333,7 @@ namespace EncoreClientLibrary.MailStore {
 			lock (mAllaVoLock) {
 				if (mAllaVoConfigured && mRunning) {
 					try {
-						((IAllaVoControlWCF)_ifAllaVoControl).UpdateUser(authToken, userData);
+						_ifAllaVoControl.UpdateUser(authToken, userData);
 					} catch (Exception existingEx) {
 						TraceLogger.WriteException("EncoreMailDelivery::UpdateUser", existingEx);
 						mAllaVoConfigured = false;
@@ -351,7 +351,7 @@ namespace EncoreClientLibrary.MailStore {
 			lock (mAllaVoLock) {
 				if (mAllaVoConfigured && mRunning) {
 					try {
-						((IAllaVoControlWCF)_ifAllaVoControl).DeleteUser(authToken, userName);
+						_ifAllaVoControl.DeleteUser(authToken, userName);
 					} catch (Exception existingEx) {
 						TraceLogger.WriteException("EncoreMailDelivery::DeleteUser", existingEx);
 						mAllaVoConfigured = false;
