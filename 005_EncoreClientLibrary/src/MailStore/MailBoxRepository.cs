@@ -2143,7 +2143,7 @@ namespace EncoreClientLibrary.MailStore
 				{
 					var parts = fileName.Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
 					// take the last part
-					if (parts.Length > 1 && int.TryParse(parts[parts.Length - 1], out int n) && n < 5)
+					if (parts.Length > 1 && int.TryParse(parts[parts.Length - 1], out int n) && n < MaxDeliveryRetries)
 					{
 						n += 1;
 						newExtension = string.Format("EML-{0}", n);
