@@ -655,7 +655,7 @@ namespace EncoreClientLibrary.DAO
             int port;
             if(!int.TryParse(GetSetting("Pop3PortTLS"), out port))
             {
-                port = 995;
+                port = EncoreClientSettings.POP3_PORT_TLS_DEFAULT;
             }
             return port;
         }
@@ -712,7 +712,7 @@ namespace EncoreClientLibrary.DAO
             int port;
             if (!int.TryParse(GetSetting("Imap4PortTLS"), out port))
             {
-                port = 993;
+                port = EncoreClientSettings.IMAP4_PORT_TLS_DEFAULT;
             }
             return port;
         }
@@ -770,7 +770,7 @@ namespace EncoreClientLibrary.DAO
             int port;
             if (!int.TryParse(GetSetting("SmtpPortTLS"), out port))
             {
-                port = 465;
+                port = EncoreClientSettings.SMTP_PORT_TLS_DEFAULT;
             }
             return port;
         }
@@ -958,7 +958,7 @@ namespace EncoreClientLibrary.DAO
             int iRetentionLimit = 0;
             if (!Int32.TryParse(GetSetting("RetentionLimit"), out iRetentionLimit))
             {
-                iRetentionLimit = 6;
+                iRetentionLimit = EncoreClientSettings.RETENTION_LIMIT_DEFAULT;
             }
             return iRetentionLimit;
         }
@@ -973,7 +973,7 @@ namespace EncoreClientLibrary.DAO
             int iBackupLimit = 0;
             if (!Int32.TryParse(GetSetting("BackupLimit"), out iBackupLimit))
             {
-                iBackupLimit = 10;
+                iBackupLimit = EncoreClientSettings.BACKUP_LIMIT_DEFAULT;
             }
             return iBackupLimit;
         }
@@ -1113,7 +1113,7 @@ namespace EncoreClientLibrary.DAO
         /// </summary>
         public int GetIxmerenPort()
         {
-            int iIxmerenPort = 54321;
+            int iIxmerenPort = EncoreClientSettings.IXMEREN_PORT;
             Int32.TryParse(GetSetting("IxmerenPort"), out iIxmerenPort);
             return iIxmerenPort;
         }
@@ -1129,7 +1129,7 @@ namespace EncoreClientLibrary.DAO
         /// </summary>
         public int GetSyncActiveDays()
         {
-            int iSyncActiveDays = 7;
+            int iSyncActiveDays = EncoreClientSettings.SYNC_ACTIVE_DAYS;
             Int32.TryParse(GetSetting("SyncActiveDays"), out iSyncActiveDays);
             return iSyncActiveDays;
         }
@@ -1536,14 +1536,14 @@ namespace EncoreClientLibrary.DAO
             int smtpMaxTransactions;
             if (Int32.TryParse(GetSetting("SmtpMaxTransactions"), out smtpMaxTransactions))
             {
-                if (smtpMaxTransactions < 1 || smtpMaxTransactions > 50)
+                if (smtpMaxTransactions < EncoreClientSettings.SmtpMaxTransactionsDefaultMinimum || smtpMaxTransactions > EncoreClientSettings.SmtpMaxTransactionsDefaultMaximum)
                 {
-                    smtpMaxTransactions = 10;
+                    smtpMaxTransactions = EncoreClientSettings.SmtpMaxTransactionsDefault;
                 }
             }
             else
             {
-                smtpMaxTransactions = 10;
+                smtpMaxTransactions = EncoreClientSettings.SmtpMaxTransactionsDefault;
             }
             
             return smtpMaxTransactions;
@@ -1575,7 +1575,7 @@ namespace EncoreClientLibrary.DAO
             int dashboardTimeout;
             if (!int.TryParse(GetSetting("DashboardTimeout"), out dashboardTimeout))
             {
-                dashboardTimeout = 60;
+                dashboardTimeout = EncoreClientSettings.DashboardTimeoutDefault;
             }
             return dashboardTimeout;
         }
