@@ -21,13 +21,13 @@ namespace EncoreUtils
                 switch (Ixmeren.TraceLib.Logger.TraceLevel)
                 {
                     case Ixmeren.TraceLib.GTTraceLevel.Essential:
-                        iLoggingLevel = 1;
+                        iLoggingLevel = TRACE_ESSENTIAL;
                         break;
                     case Ixmeren.TraceLib.GTTraceLevel.Detailed:
-                        iLoggingLevel = 3;
+                        iLoggingLevel = TRACE_DETAIL;
                         break;
                     case Ixmeren.TraceLib.GTTraceLevel.Diagnostic:
-                        iLoggingLevel = 5;
+                        iLoggingLevel = TRACE_DEBUG;
                         break;
                 }
                 return iLoggingLevel;
