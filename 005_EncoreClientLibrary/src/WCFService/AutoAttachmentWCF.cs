@@ -83,12 +83,7 @@ namespace EncoreClientLibrary.WCFService
             using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "AutoAttachmentWCF::OnAutoAttachment"))
             {
                 // Cleanup and dead subscribers
-                List<IAutoAttachmentWCFCallback> clients;
-                lock (m_AutoAttachmentClients)
-                {
-                    WCFHelpers.CleanupDeadSubscribers<IAutoAttachmentWCFCallback>(m_AutoAttachmentClients);
-                    clients = new List<IAutoAttachmentWCFCallback>(m_AutoAttachmentClients);
-                }
+                List<IAutoAttachmentWCFCallback> clients = m_AutoAttachmentClients.LiveSubscribers();
 
                 // The loop runs over a copy taken under the lock, so Subscribe and Unsubscribe
                 // can change the list while notices are sent.

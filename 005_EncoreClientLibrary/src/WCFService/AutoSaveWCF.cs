@@ -77,12 +77,7 @@ namespace EncoreClientLibrary.WCFService
             {
                 // Closed channels are dropped first; the state check in the loop covers channels
                 // that fault during dispatch.
-                List<IAutoSaveWCFCallback> subscribers;
-                lock (m_AutoSaveClients)
-                {
-                    WCFHelpers.CleanupDeadSubscribers(m_AutoSaveClients);
-                    subscribers = new List<IAutoSaveWCFCallback>(m_AutoSaveClients);
-                }
+                List<IAutoSaveWCFCallback> subscribers = m_AutoSaveClients.LiveSubscribers();
                 foreach (IAutoSaveWCFCallback subscriber in subscribers)
                 {
                     try

@@ -95,12 +95,7 @@ namespace EncoreClientLibrary.WCFService
             using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "BackupInfoWCF::OnBackupInfo"))
             {
                 // Cleanup and dead subscribers
-                List<IBackupInfoWCFCallback> clients;
-                lock (m_BackupInfoClients)
-                {
-                    WCFHelpers.CleanupDeadSubscribers<IBackupInfoWCFCallback>(m_BackupInfoClients);
-                    clients = new List<IBackupInfoWCFCallback>(m_BackupInfoClients);
-                }
+                List<IBackupInfoWCFCallback> clients = m_BackupInfoClients.LiveSubscribers();
 
                 // The loop runs over a copy taken under the lock, so concurrent Subscribe or
                 // Unsubscribe calls do not disturb it.
@@ -340,12 +335,7 @@ namespace EncoreClientLibrary.WCFService
         public void OnBackupStatusState(BackupStatusHelper backupHelper)
         {
             // Cleanup and dead subscribers
-            List<IBackupInfoWCFCallback> clients;
-            lock (m_BackupInfoClients)
-            {
-                WCFHelpers.CleanupDeadSubscribers<IBackupInfoWCFCallback>(m_BackupInfoClients);
-                clients = new List<IBackupInfoWCFCallback>(m_BackupInfoClients);
-            }
+            List<IBackupInfoWCFCallback> clients = m_BackupInfoClients.LiveSubscribers();
 
             // Uses the same subscriber list as OnBackupInfo, so every backup subscriber gets both
             // kinds of notice.

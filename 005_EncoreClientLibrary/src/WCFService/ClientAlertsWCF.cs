@@ -185,14 +185,8 @@ namespace EncoreClientLibrary.WCFService
 		{
 			using (TraceLogger.LogEntryExit(TraceLogger.TraceLevels.LogWCF, "ClientAlertsWCF::OnClientAlert()"))
 			{
-				List<IClientAlertsWCFCallback> subscribers;
-				lock (mClientAlertsCallBackClients)
-				{
-					// Cleanup and dead subscribers
-					WCFHelpers.CleanupDeadSubscribers<IClientAlertsWCFCallback>(mClientAlertsCallBackClients);
-
-					subscribers = new List<IClientAlertsWCFCallback>(mClientAlertsCallBackClients);
-				}
+				// Cleanup and dead subscribers
+				List<IClientAlertsWCFCallback> subscribers = mClientAlertsCallBackClients.LiveSubscribers();
 
 				// A copy taken under the lock is enumerated, so Subscribe and Unsubscribe may run
 				// meanwhile.

@@ -135,13 +135,8 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public void OnAgentSettings()
         {
-            List<IEncoreCommonWCFCallBack> lstCallbacks;
-            lock (m_dEncoreCallbacks)
-            {
-                // Cleanup and dead subscribers
-                WCFHelpers.CleanupDeadSubscribers<IEncoreCommonWCFCallBack>(m_dEncoreCallbacks);
-                lstCallbacks = new List<IEncoreCommonWCFCallBack>(m_dEncoreCallbacks);
-            }
+            // Cleanup and dead subscribers
+            List<IEncoreCommonWCFCallBack> lstCallbacks = m_dEncoreCallbacks.LiveSubscribers();
 
             // A copy taken under the lock is enumerated, so a concurrent subscribe or unsubscribe does not affect it.
             foreach (IEncoreCommonWCFCallBack callback in lstCallbacks)

@@ -191,15 +191,6 @@ namespace EncoreClientLibrary.WCFService
 		#endregion 
 		#region progress event handlers
 
-        private ICommsWCFCallback[] GetLiveSubscribers()
-        {
-            lock (mCommsCallBackClients)
-            {
-                WCFHelpers.CleanupDeadSubscribers<ICommsWCFCallback>(mCommsCallBackClients);
-                return mCommsCallBackClients.ToArray();
-            }
-        }
-
 		public SessionProgress GetProgress(int iEndPointID)
 		{
             return m_CommsDAO.GetProgress(iEndPointID);
@@ -212,7 +203,7 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public void OnProgress(SessionProgress sessionProgress)
 		{
-			foreach (ICommsWCFCallback cb in GetLiveSubscribers())
+			foreach (ICommsWCFCallback cb in mCommsCallBackClients.LiveSubscribers())
 			{
 				try
 				{
@@ -246,7 +237,7 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public void OnSessionState(SessionState sessionState)
         {
-            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
+            foreach (ICommsWCFCallback cb in mCommsCallBackClients.LiveSubscribers())
             {
                 try
                 {
@@ -268,7 +259,7 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public void OnDynamicProgress(DynamicProgress messageProgress)
 		{
-			foreach (ICommsWCFCallback cb in GetLiveSubscribers())
+			foreach (ICommsWCFCallback cb in mCommsCallBackClients.LiveSubscribers())
 			{
 				try
 				{
@@ -286,7 +277,7 @@ namespace EncoreClientLibrary.WCFService
 
         public void OnDynamicState(DynamicHeaderState dynamicState)
         {
-            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
+            foreach (ICommsWCFCallback cb in mCommsCallBackClients.LiveSubscribers())
             {
                 try
                 {
@@ -304,7 +295,7 @@ namespace EncoreClientLibrary.WCFService
 
         public void OnSessionLogging(SessionLogging sessionLogging)
         {
-            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
+            foreach (ICommsWCFCallback cb in mCommsCallBackClients.LiveSubscribers())
             {
                 try
                 {
@@ -326,7 +317,7 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public void OnTerminalsUpdate()
         {
-            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
+            foreach (ICommsWCFCallback cb in mCommsCallBackClients.LiveSubscribers())
             {
                 try
                 {
@@ -344,7 +335,7 @@ namespace EncoreClientLibrary.WCFService
 
         public void OnConnectionsUpdate()
         {
-            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
+            foreach (ICommsWCFCallback cb in mCommsCallBackClients.LiveSubscribers())
             {
                 try
                 {
@@ -362,7 +353,7 @@ namespace EncoreClientLibrary.WCFService
 
         public void OnSchedulesUpdate()
         {
-            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
+            foreach (ICommsWCFCallback cb in mCommsCallBackClients.LiveSubscribers())
             {
                 try
                 {
@@ -383,7 +374,7 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public void OnScheduleTimesUpdate(ScheduleTimesSettings scheduleTimes)
         {
-            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
+            foreach (ICommsWCFCallback cb in mCommsCallBackClients.LiveSubscribers())
             {
                 try
                 {
@@ -401,7 +392,7 @@ namespace EncoreClientLibrary.WCFService
 
         public void OnMailbagInfo(MailbagInfo mailbagInfo)
         {
-            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
+            foreach (ICommsWCFCallback cb in mCommsCallBackClients.LiveSubscribers())
             {
                 try
                 {
@@ -419,7 +410,7 @@ namespace EncoreClientLibrary.WCFService
 
         public void OnGPSSettings()
         {
-            foreach (ICommsWCFCallback cb in GetLiveSubscribers())
+            foreach (ICommsWCFCallback cb in mCommsCallBackClients.LiveSubscribers())
             {
                 try
                 {

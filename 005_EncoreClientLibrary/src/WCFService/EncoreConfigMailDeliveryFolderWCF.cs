@@ -339,12 +339,7 @@ namespace EncoreClientLibrary.WCFService
             // The DAO raises this from its own thread while Subscribe and Unsubscribe may change
             // the list; the list is locked and copied, so the loop walks a stable snapshot. Dead
             // channels are pruned first so the loop below only walks live subscribers.
-            List<IMailDeliveryFolderWCFCallback> subscribers;
-            lock (mFolderDataCallBackClients)
-            {
-                WCFHelpers.CleanupDeadSubscribers(mFolderDataCallBackClients);
-                subscribers = new List<IMailDeliveryFolderWCFCallback>(mFolderDataCallBackClients);
-            }
+            List<IMailDeliveryFolderWCFCallback> subscribers = mFolderDataCallBackClients.LiveSubscribers();
             foreach (IMailDeliveryFolderWCFCallback subscriber in subscribers)
             {
                 try
@@ -384,12 +379,7 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public void OnMailboxRepositoryScan(EncoreClientLibrary.Types.MailboxRepositoryScanStatesEnum scanState)
         {
-            List<IMailDeliveryFolderWCFCallback> subscribers;
-            lock (mFolderDataCallBackClients)
-            {
-                WCFHelpers.CleanupDeadSubscribers(mFolderDataCallBackClients);
-                subscribers = new List<IMailDeliveryFolderWCFCallback>(mFolderDataCallBackClients);
-            }
+            List<IMailDeliveryFolderWCFCallback> subscribers = mFolderDataCallBackClients.LiveSubscribers();
             foreach (IMailDeliveryFolderWCFCallback subscriber in subscribers)
             {
                 try
@@ -412,12 +402,7 @@ namespace EncoreClientLibrary.WCFService
         /// </summary>
         public void OnMailboxRepositoryScanComplete()
         {
-            List<IMailDeliveryFolderWCFCallback> subscribers;
-            lock (mFolderDataCallBackClients)
-            {
-                WCFHelpers.CleanupDeadSubscribers(mFolderDataCallBackClients);
-                subscribers = new List<IMailDeliveryFolderWCFCallback>(mFolderDataCallBackClients);
-            }
+            List<IMailDeliveryFolderWCFCallback> subscribers = mFolderDataCallBackClients.LiveSubscribers();
             foreach (IMailDeliveryFolderWCFCallback subscriber in subscribers)
             {
                 try

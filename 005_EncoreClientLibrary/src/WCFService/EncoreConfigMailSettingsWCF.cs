@@ -1045,12 +1045,7 @@ namespace EncoreClientLibrary.WCFService
         {
             // Cleanup runs before the loop, so channels that have already closed are not
             // enumerated.
-            List<IDataSyncCallBack> subscribers;
-            lock (mDataSyncCallBack)
-            {
-                WCFHelpers.CleanupDeadSubscribers(mDataSyncCallBack);
-                subscribers = new List<IDataSyncCallBack>(mDataSyncCallBack);
-            }
+            List<IDataSyncCallBack> subscribers = mDataSyncCallBack.LiveSubscribers();
             // Sends to every subscriber in list order. One slow callback delays the notices to
             // those after it.
             foreach (IDataSyncCallBack callback in subscribers)

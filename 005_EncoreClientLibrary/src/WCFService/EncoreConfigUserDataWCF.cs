@@ -225,12 +225,7 @@ namespace EncoreClientLibrary.WCFService
         public void OnGateway(EventTypeEnum eventType, EncoreClientGateway gateway)
         {
             // clean up dead subscribers
-            List<IUserDataWCFCallback> subscribers;
-            lock (mUserDataCallBackClients)
-            {
-                WCFHelpers.CleanupDeadSubscribers<IUserDataWCFCallback>(mUserDataCallBackClients);
-                subscribers = new List<IUserDataWCFCallback>(mUserDataCallBackClients);
-            }
+            List<IUserDataWCFCallback> subscribers = mUserDataCallBackClients.LiveSubscribers();
 
             foreach (IUserDataWCFCallback callBack in subscribers)
             {
@@ -251,12 +246,7 @@ namespace EncoreClientLibrary.WCFService
         public void OnUserData(EventTypeEnum eventType, UserData userData)
         {
             // clean up dead subscribers
-            List<IUserDataWCFCallback> subscribers;
-            lock (mUserDataCallBackClients)
-            {
-                WCFHelpers.CleanupDeadSubscribers<IUserDataWCFCallback>(mUserDataCallBackClients);
-                subscribers = new List<IUserDataWCFCallback>(mUserDataCallBackClients);
-            }
+            List<IUserDataWCFCallback> subscribers = mUserDataCallBackClients.LiveSubscribers();
 
             foreach (IUserDataWCFCallback callBack in subscribers)
             {
@@ -332,12 +322,7 @@ namespace EncoreClientLibrary.WCFService
         public void OnPolicy(EventTypeEnum eventType, Policy policy)
         {
             // clean up dead subscribers
-            List<IUserDataWCFCallback> subscribers;
-            lock (mUserDataCallBackClients)
-            {
-                WCFHelpers.CleanupDeadSubscribers<IUserDataWCFCallback>(mUserDataCallBackClients);
-                subscribers = new List<IUserDataWCFCallback>(mUserDataCallBackClients);
-            }
+            List<IUserDataWCFCallback> subscribers = mUserDataCallBackClients.LiveSubscribers();
 
             foreach (IUserDataWCFCallback callBack in subscribers)
             {

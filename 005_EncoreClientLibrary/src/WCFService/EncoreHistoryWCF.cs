@@ -89,12 +89,7 @@ namespace EncoreClientLibrary.WCFService
         public void OnClientMessage(EventTypeEnum eventType, ClientMessage clientMessage)
         {
             // clean up dead subscribers
-            List<IHistoryWCFCallback> subscribers;
-            lock (_historyCallbackClients)
-            {
-                WCFHelpers.CleanupDeadSubscribers<IHistoryWCFCallback>(_historyCallbackClients);
-                subscribers = new List<IHistoryWCFCallback>(_historyCallbackClients);
-            }
+            List<IHistoryWCFCallback> subscribers = _historyCallbackClients.LiveSubscribers();
 
             foreach (IHistoryWCFCallback callBack in subscribers)
             {

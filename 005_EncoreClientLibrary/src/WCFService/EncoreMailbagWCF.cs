@@ -138,12 +138,7 @@ namespace EncoreClientLibrary.WCFService
             {
 
                 // clean up dead subscribers
-                List<IMailbagWCFCallback> subscribers;
-                lock (mMailbagCallBackClients)
-                {
-                    WCFHelpers.CleanupDeadSubscribers<IMailbagWCFCallback>(mMailbagCallBackClients);
-                    subscribers = new List<IMailbagWCFCallback>(mMailbagCallBackClients);
-                }
+                List<IMailbagWCFCallback> subscribers = mMailbagCallBackClients.LiveSubscribers();
 
                 foreach (IMailbagWCFCallback callBack in subscribers)
                 {
@@ -167,12 +162,7 @@ namespace EncoreClientLibrary.WCFService
             using (TraceLogger.LogEntryExit(5, "EncoreMailbagWCF::OnMailboxState()", "{0}", mailboxState.IDMailbox))
             {
                 // clean up dead subscribers
-                List<IMailbagWCFCallback> subscribers;
-                lock (mMailbagCallBackClients)
-                {
-                    WCFHelpers.CleanupDeadSubscribers<IMailbagWCFCallback>(mMailbagCallBackClients);
-                    subscribers = new List<IMailbagWCFCallback>(mMailbagCallBackClients);
-                }
+                List<IMailbagWCFCallback> subscribers = mMailbagCallBackClients.LiveSubscribers();
 
                 foreach (IMailbagWCFCallback callBack in subscribers)
                 {
@@ -205,12 +195,7 @@ namespace EncoreClientLibrary.WCFService
             using (TraceLogger.LogEntryExit(5, "EncoreMailbagWCF::OnMailbag", "{0}", mMailbag.IDMailbag))
             {
                 // clean up dead subscribers
-                List<IMailbagWCFCallback> subscribers;
-                lock (mMailbagCallBackClients)
-                {
-                    WCFHelpers.CleanupDeadSubscribers<IMailbagWCFCallback>(mMailbagCallBackClients);
-                    subscribers = new List<IMailbagWCFCallback>(mMailbagCallBackClients);
-                }
+                List<IMailbagWCFCallback> subscribers = mMailbagCallBackClients.LiveSubscribers();
 
                 foreach (IMailbagWCFCallback callBack in subscribers)
                 {

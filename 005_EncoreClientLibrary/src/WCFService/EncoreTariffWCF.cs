@@ -155,12 +155,7 @@ namespace EncoreClientLibrary.WCFService
              using (TraceLogger.LogEntryExit(TraceEvent.WCF, "EncoreTariffWCF::OnTariff"))
              {
                 // Clean up any dead clients!
-                List<ITariffWCFCallback> subscribers;
-                lock (m_TariffCallbackClients)
-                {
-                    m_TariffCallbackClients.CleanupDeadSubscribers();
-                    subscribers = new List<ITariffWCFCallback>(m_TariffCallbackClients);
-                }
+                List<ITariffWCFCallback> subscribers = m_TariffCallbackClients.LiveSubscribers();
 
                 foreach (ITariffWCFCallback tariff_CB in subscribers)
                 {

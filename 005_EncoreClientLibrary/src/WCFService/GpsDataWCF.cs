@@ -70,12 +70,7 @@ namespace EncoreClientLibrary.WCFService
              using (TraceLogger.LogEntryExit(TraceEvent.WCF, "GpsDataWCF::OnGpsData"))
              {
                 // Clean up any dead clients!
-                List<IGpsDataWCFCallback> subscribers;
-                lock (m_GpsCallbackClients)
-                {
-                    m_GpsCallbackClients.CleanupDeadSubscribers();
-                    subscribers = new List<IGpsDataWCFCallback>(m_GpsCallbackClients);
-                }
+                List<IGpsDataWCFCallback> subscribers = m_GpsCallbackClients.LiveSubscribers();
 
                 foreach (IGpsDataWCFCallback gps_CB in subscribers)
                 {
@@ -309,6 +304,18 @@ namespace EncoreClientLibrary.WCFService
             // Logs only when the count changed, for example 3->1 after two closed channels are
             // removed.
             if (that.Count != before) Ixmeren.TraceLib.Logger.LogEssential($"CleanupDeadSubscribers[{typeof(T)}][{before}->{that.Count}]");
+        }
+        /// <summary>
+        /// Locks the list, drops its dead channels and returns a copy, so subscribers may come and
+        /// go while the caller sends to the copy.
+        /// </summary>
+        public static List<T> LiveSubscribers<T>(this List<T> that)
+        {
+            lock (that)
+            {
+                that.CleanupDeadSubscribers();
+                return new List<T>(that);
+            }
         }
         /// <summary>
         /// Wraps the message in a typed fault with the code "Sender", so clients get the text and

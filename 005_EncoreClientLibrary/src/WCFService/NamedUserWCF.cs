@@ -71,12 +71,7 @@ namespace EncoreClientLibrary.WCFService
         {
             // Dead channels are pruned before iterating so the loop does not try to call closed
             // clients; the state check below still guards channels that close meanwhile.
-            List<INamedUserWCFCallback> subscribers;
-            lock (namedUserClients)
-            {
-                WCFHelpers.CleanupDeadSubscribers(namedUserClients);
-                subscribers = new List<INamedUserWCFCallback>(namedUserClients);
-            }
+            List<INamedUserWCFCallback> subscribers = namedUserClients.LiveSubscribers();
             foreach (INamedUserWCFCallback subscriber in subscribers)
             {
                 try
