@@ -99,15 +99,9 @@ namespace EncoreClientDashboard.Tests
             _dashboard.UserData.DeleteUser(_dashboard.UserData.GetUser("dave"));
         }
 
-        [Fact]
-        public void CsvImportCreatesTemporaryUsersWhosePasswordsAreReset()
+        /// <summary>Opens the import form, picks the first policy and imports the file.</summary>
+        private void Import(string csv)
         {
-            string folder = Path.Combine(_dashboard.BaseDir, "Import");
-            Directory.CreateDirectory(folder);
-            string csv = Path.Combine(folder, "crew.csv");
-            File.WriteAllText(csv, "Smith,Jane,2030-01-31\nBrown,Tom,30\n");
-
-            // The users page offers the import once temporary accounts are enabled (a key of their own).
             UserImport import = _dashboard.Ui(() =>
             {
                 UserImport form = new UserImport(_dashboard.Client<EncoreUserDataClient>("m_ClientUserData"), _dashboard.Client<EncoreMailSettingsClientN>("m_ClientMailSettings"));
@@ -117,6 +111,18 @@ namespace EncoreClientDashboard.Tests
             _dashboard.Ui(() => DashboardFixture.Field<ComboBox>(import, "cbPolicies").SelectedIndex = 0);
             _dashboard.Set(import, "txtImportFile", csv);
             _dashboard.Click(import, "btnImport");
+        }
+
+        [Fact]
+        public void CsvImportCreatesTemporaryUsersWhosePasswordsAreReset()
+        {
+            string folder = Path.Combine(_dashboard.BaseDir, "Import");
+            Directory.CreateDirectory(folder);
+            string csv = Path.Combine(folder, "crew.csv");
+            File.WriteAllText(csv, "Smith,Jane,2030-01-31\nBrown,Tom,30\n");
+
+            // The users page offers the import once temporary accounts are enabled (a key of their own).
+            Import(csv);
 
             Assert.StartsWith("2 user(s) were created", _dashboard.Answer(DialogResult.OK));
             UserData jane = _dashboard.UserData.GetUser("janesmith");
@@ -153,15 +159,7 @@ namespace EncoreClientDashboard.Tests
             }
             File.WriteAllText(csv, "Green,Ann,30\n");
 
-            UserImport import = _dashboard.Ui(() =>
-            {
-                UserImport form = new UserImport(_dashboard.Client<EncoreUserDataClient>("m_ClientUserData"), _dashboard.Client<EncoreMailSettingsClientN>("m_ClientMailSettings"));
-                form.Show();
-                return form;
-            });
-            _dashboard.Ui(() => DashboardFixture.Field<ComboBox>(import, "cbPolicies").SelectedIndex = 0);
-            _dashboard.Set(import, "txtImportFile", csv);
-            _dashboard.Click(import, "btnImport");
+            Import(csv);
 
             string summary = _dashboard.Answer(DialogResult.OK);
             string line = summary.Split('\n').Select(text => text.Trim()).Single(text => text.StartsWith("Green,Ann,anngreen,"));
