@@ -722,7 +722,7 @@ namespace EncoreMTABase
         {
           KillMessage(sMessageFile);
         }
-        else if(!bProcessing) // If the MTA has been stopped.
+        else if(bStopRequested) // If the MTA has been stopped.
         {
           MTAMsg.Purge();
           UnlockJob(InboxPath(), sMessageFile);
@@ -965,9 +965,9 @@ namespace EncoreMTABase
             break;
         }
 
-        // Only a recognised extension leads to a lock attempt. If every lock fails, the last
-        // non-UNDEFINED type is still returned with sJobFile pointing at an unlocked file, and the
-        // caller treats NONE as "skip this round".
+        // Only a recognised extension leads to a lock attempt. A failed lock sets NONE, so when
+        // every lock fails the caller treats the round as "skip" and processes no unlocked file;
+        // only a leftover lock of this instance keeps its type, as that lock file is the job.
         if (MTAType != MTAJobTypes.NONE)
         {
           sJobFile = tmpFile.Name.ToString();
@@ -981,6 +981,7 @@ namespace EncoreMTABase
           }
           else 
           {
+            if (lockStatus != MTAJobStatus.JOB_LOCK_ALREADY_EXISTS) MTAType = MTAJobTypes.NONE;
             switch (lockStatus)
             {
               case MTAJobStatus.JOB_TAKEN_BY_ANOTHER_MTA: Debug("LockJob status JOB_TAKEN_BY_ANOTHER_MTA"); LogOp("Error", "Unable to lock file; taken by another MTA."); break;

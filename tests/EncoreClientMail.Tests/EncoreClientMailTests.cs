@@ -146,6 +146,31 @@ namespace EncoreClientMail.Tests
         }
 
         [Fact]
+        public void MessageTheMtaCannotLockIsLeftUntouched()
+        {
+            string inbox = _service.Folder("ClientMail", "RouterMsg");
+            string message = Path.Combine(inbox, "SmtpRx." + Guid.NewGuid().ToString() + ".eml");
+            // A folder holds the name the MTA renames the message to when it locks it ("<file>.MTA"), so the lock fails.
+            Directory.CreateDirectory(message + ".MTA");
+            File.WriteAllText(message, "X-Sender: alice@shore.example\r\nX-Receiver: dora@shore.example\r\nFrom: alice@shore.example\r\nTo: dora@shore.example\r\nSubject: Test\r\n\r\nHello\r\n");
+            try
+            {
+                // A later message is routed, so the MTA has been past the one it could not lock.
+                _service.UserData.SaveUser(new UserData(0, "ivan", "ivan", "secret-ivan", new List<string> { "ivan@ship.example" }, "ivan@ship.example", 0, 0));
+                _service.Submit("alice@shore.example", "ivan@ship.example");
+                Assert.Single(MailService.WaitForFiles(_service.Folder("ClientMail", "MailDeliveryMsg"), "ivan@*.EML"));
+
+                Assert.True(File.Exists(message));
+                Assert.False(File.Exists(message + ".XML"), "the MTA processed a message it had not locked");
+            }
+            finally
+            {
+                File.Delete(message);
+                Directory.Delete(message + ".MTA");
+            }
+        }
+
+        [Fact]
         public void MailLeftForTheMtaBySmtpAndAutoAttachmentIsRoutedWithItsFrom()
         {
             _service.UserData.SaveUser(new UserData(0, "dave", "dave", "secret-dave", new List<string> { "dave@ship.example" }, "dave@ship.example", 0, 0));
