@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -8,6 +9,7 @@ using EncoreClientLibrary.DAO;
 using EncoreClientLibrary.Settings;
 using EncoreClientLibrary.Types;
 using EncoreClientLibraryWCF;
+using EncoreUtils;
 using PacketStore;
 using Xunit;
 
@@ -156,7 +158,7 @@ namespace EncoreClientComms.Tests
             rmc = "$" + rmc + "*" + rmc.Aggregate(0, (sum, c) => sum ^ c).ToString("X2");
             TcpListener terminal = new TcpListener(IPAddress.Loopback, 0);
             terminal.Start();
-            Task.Run(() => AnswerTerminal(terminal, rmc));
+            Task.Run(() => AnswerTerminal(terminal, line => new[] { (line == "AT_ITNMEA?" ? rmc + "\r\n" : string.Empty) + "OK\r\n" }));
 
             FBBSettings connection = new FBBSettings() { ConnectionName = "FBB", Category = TerminalCategoryEnum.FleetBroadband, TerminalAddress = "127.0.0.1", TerminalPort = ((IPEndPoint)terminal.LocalEndpoint).Port };
             Assert.True(_service.Comms.SaveConnection(connection));
@@ -172,7 +174,40 @@ namespace EncoreClientComms.Tests
             terminal.Stop();
         }
 
-        private static void AnswerTerminal(TcpListener terminal, string rmc)
+        [Fact]
+        public void FleetBroadbandActivationWaitsOutASplitRegistrationReplyAndKeepsThePdpPasswordOutOfTheSessionLog()
+        {
+            // The terminal is searching at the first AT+CREG? and registered at the second, whose reply comes in two writes.
+            ConcurrentQueue<string> seen = new ConcurrentQueue<string>();
+            TcpListener terminal = new TcpListener(IPAddress.Loopback, 0);
+            terminal.Start();
+            Task.Run(() => AnswerTerminal(terminal, line =>
+            {
+                seen.Enqueue(line);
+                if (line == "AT+CREG?")
+                {
+                    return seen.Count(l => l == line) == 1 ? new[] { "+CREG: 1,2\r\nOK\r\n" } : new[] { "+CREG: 1,", "1\r\nOK\r\n" };
+                }
+                return new[] { (line == "AT+CGACT?" && seen.Any(l => l.StartsWith("AT+CGDCONT=")) ? "+CGACT: 1,1\r\n" : string.Empty) + "OK\r\n" };
+            }));
+
+            FBBSettings connection = new FBBSettings() { ConnectionName = "FBB shore", Category = TerminalCategoryEnum.FleetBroadband, HostAddress = "127.0.0.1", HostPort = CommsServiceFixture.StorePort, TerminalAddress = "127.0.0.1", TerminalPort = ((IPEndPoint)terminal.LocalEndpoint).Port };
+            connection.APNName = "apn.example";
+            connection.Username = "fbbuser";
+            connection.Password = "harbour7";
+            connection.AlwaysDeactivate = false;
+            Assert.True(_service.Comms.StartSession(connection, Guid.NewGuid().ToString()));
+            CommsServiceFixture.WaitFor(() => !CommsDAO.GetInstance().GetSessionState(0).Active, 60);
+            terminal.Stop();
+
+            Assert.Equal(SessionStateEnum.Complete, _service.Comms.GetSessionState(0).State);
+            Assert.Contains("AT+CGDCONT=1,\"IP\",\"apn.example\",,0,1,\"fbbuser\",\"harbour7\"", seen);
+            Func<string> log = () => string.Concat(Directory.GetFiles(HelperUtils.SessionLogsPath).Select(File.ReadAllText));
+            CommsServiceFixture.WaitFor(() => log().Contains("TX: AT+CGDCONT=1,"), 10);
+            Assert.DoesNotContain("harbour7", log());
+        }
+
+        private static void AnswerTerminal(TcpListener terminal, Func<string, string[]> answer)
         {
             try
             {
@@ -185,8 +220,14 @@ namespace EncoreClientComms.Tests
                         string line;
                         while ((line = reader.ReadLine()) != null)
                         {
-                            byte[] reply = System.Text.Encoding.ASCII.GetBytes((line == "AT_ITNMEA?" ? rmc + "\r\n" : string.Empty) + "OK\r\n");
-                            stream.Write(reply, 0, reply.Length);
+                            string[] parts = answer(line);
+                            for (int i = 0; i < parts.Length; i++)
+                            {
+                                // A reply in several parts is written 300 ms apart.
+                                System.Threading.Thread.Sleep(i == 0 ? 0 : 300);
+                                byte[] reply = System.Text.Encoding.ASCII.GetBytes(parts[i]);
+                                stream.Write(reply, 0, reply.Length);
+                            }
                         }
                     }
                 }

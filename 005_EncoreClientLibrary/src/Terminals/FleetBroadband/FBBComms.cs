@@ -22,9 +22,8 @@ namespace EncoreClientLibrary.Terminals.FleetBroadband
 
         protected bool SendFBBCommand(FBBSettings terminalSettings, string outCommand)
         {
-            // The full command is logged, including the PDP username and password when
-            // ConfigurePDPContext sends them.
-            OutputSessionDiagnostics("TX: " + outCommand);
+            // The PDP password that ConfigurePDPContext sends is masked in the log.
+            OutputSessionDiagnostics("TX: " + MaskPassword(terminalSettings, outCommand));
             bool sent = false;
             try
             {
@@ -41,6 +40,11 @@ namespace EncoreClientLibrary.Terminals.FleetBroadband
                 TraceLogger.WriteException("FBBComms::SendFBBCommand", ex);
             }
             return sent;
+        }
+
+        private static string MaskPassword(FBBSettings terminalSettings, string text)
+        {
+            return string.IsNullOrEmpty(terminalSettings.Password) ? text : text.Replace(terminalSettings.Password, "********");
         }
 
         private bool ReplyReceived(FBBSettings terminalSettings, string successReply, string failedReply, double maxWaitResponse, ref string termResp)
@@ -64,7 +68,7 @@ namespace EncoreClientLibrary.Terminals.FleetBroadband
                 try
                 {
                     ReadDataFromSocket(out strRead);
-                    OutputSessionDiagnostics("RX: " + strRead);
+                    OutputSessionDiagnostics("RX: " + MaskPassword(terminalSettings, strRead));
                     // Reads are added up in termResp because one reply can arrive across several
                     // socket reads. A caller passing a non-empty termResp will have old text
                     // matched too.
@@ -294,6 +298,8 @@ namespace EncoreClientLibrary.Terminals.FleetBroadband
             int loopCounter = 0;
             do
             {
+                // Each query is judged on its own reply; an old "OK" would end the wait early.
+                fbbTermResp = string.Empty;
                 if (SendFBBCommandWaitReply(terminalSettings, "AT+CREG?", "OK", "ERROR", 10000.0d, ref fbbTermResp) == false)
                 {
                     TraceLogger.WriteLine(1, "FBBComms::WaitForNetworkRegistration(). Failed to get a response");
