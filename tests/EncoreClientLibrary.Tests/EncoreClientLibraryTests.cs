@@ -119,6 +119,10 @@ namespace EncoreClientLibrary.Tests
             Assert.True(Agent.UserData.GetUserFromEmailAddress("ALICE@ship.example", out UserData found));
             Assert.Equal(user.IDUserData, found.IDUserData);
             Assert.True(Agent.UserData.IsEmailInUse("alice@ship.example"));
+
+            // Without a named-user store the mail servers' check falls back to the ordinary user.
+            Assert.True(new EncoreClientLibrary.MailStore.MailboxUtils(Agent.UserData, Agent.MailSettings).Authenticate("alice", "secret-alice", out ClientNamedUser named));
+            Assert.Null(named);
         }
 
         [Fact]

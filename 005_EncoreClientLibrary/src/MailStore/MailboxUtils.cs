@@ -52,10 +52,11 @@ namespace EncoreClientLibrary.MailStore {
             bool authenticated = false;
             string errorMessage = string.Empty;
 
-            // Named users are looked up by e-mail address first; only when none is found does this
-            // fall back to the ordinary user check. The named-user path does not apply
-            // allowSystemUsers.
-            _namedUserDAO.GetNamedUserFromEmailAddress(userName, out namedUser);
+            // Named users are looked up by e-mail address first, when a named-user store was given;
+            // only when none is found does this fall back to the ordinary user check. The
+            // named-user path does not apply allowSystemUsers.
+            namedUser = null;
+            _namedUserDAO?.GetNamedUserFromEmailAddress(userName, out namedUser);
 
             if (namedUser != null) {
                 authenticated = _namedUserDAO.AuthenticateNamedUser(userName, password, out errorMessage);
