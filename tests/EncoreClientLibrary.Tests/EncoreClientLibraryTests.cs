@@ -364,6 +364,13 @@ namespace EncoreClientLibrary.Tests
             Assert.Equal(new DateTime(2016, 8, 14, 9, 43, 34, DateTimeKind.Utc), fix.GpsFixTimeStamp);
             Assert.Equal(54.7, fix.Course);
             Assert.Equal(5.5, fix.Speed);
+
+            // Without a fix a receiver sends empty fields: the entry is filled in but not valid.
+            fix = NMEAParser.ConvertNMEA("$GPRMC,094334.64,V,,,,,,,140816,,,N*7C");
+            Assert.False(fix.DataValid);
+            Assert.Equal(0, fix.Latitude);
+            Assert.Equal(new DateTime(2016, 8, 14, 9, 43, 34, DateTimeKind.Utc), fix.GpsFixTimeStamp);
+            Assert.Equal(0, NMEAParser.ConvertNMEA("$GPGLL,,,,,,V,N*64").Longitude);
         }
     }
 

@@ -160,8 +160,9 @@ namespace EncoreClientLibrary.Terminals.GPS
                     double latitude = ConvertDegreesMinutesToDegrees(strArray[3], strArray[4]);
                     double longitude = ConvertDegreesMinutesToDegrees(strArray[5], strArray[6]);
 
-                    double speed = Convert.ToDouble(strArray[7], CultureInfo.InvariantCulture);
-                    double course = Convert.ToDouble(strArray[8], CultureInfo.InvariantCulture);
+                    // Without a fix the speed and course fields are empty and stay 0.
+                    double speed = strArray[7] == string.Empty ? 0 : Convert.ToDouble(strArray[7], CultureInfo.InvariantCulture);
+                    double course = strArray[8] == string.Empty ? 0 : Convert.ToDouble(strArray[8], CultureInfo.InvariantCulture);
 
                     string strTime = strArray[1];
                     string strDate = strArray[9];
@@ -238,9 +239,13 @@ namespace EncoreClientLibrary.Terminals.GPS
                     double longitude = ConvertDegreesMinutesToDegrees(strArray[3], strArray[4]);
 
                     // The first 6 characters of hhmmss.ss are kept. The parsed time carries
-                    // today's date, and a field under 6 characters throws.
-                    string strTime = strArray[5].Remove(6);
-                    gpsTime = DateTime.ParseExact(strTime, "HHmmss", null, DateTimeStyles.AssumeUniversal);
+                    // today's date; an empty time, as sent without a fix, leaves MinValue, and a
+                    // shorter one throws.
+                    if (strArray[5] != string.Empty)
+                    {
+                        string strTime = strArray[5].Remove(6);
+                        gpsTime = DateTime.ParseExact(strTime, "HHmmss", null, DateTimeStyles.AssumeUniversal);
+                    }
                     if (strArray[6] == "A")
                     {
                         success = true;
@@ -309,6 +314,11 @@ namespace EncoreClientLibrary.Terminals.GPS
         private static double ConvertDegreesMinutesToDegrees(string strDegreesMinutes, string strPoint)
         {
             double degrees = 0.0;
+            // Without a fix the position fields are empty and give 0.
+            if (strDegreesMinutes == string.Empty)
+            {
+                return degrees;
+            }
             int startPartB = 2;
             if (strPoint == "W" || strPoint == "E")
             {
