@@ -99,6 +99,7 @@ namespace Ixmeren.PacketStore.Tests
             Assert.True(await client.Download(packet.Id, "", true));
             Assert.True(await client.Hold("p2"));
             Assert.True(await client.RejectWithNote("p3", "not wanted", Folders.Held));
+            await client.ListRejections(Folders.Held);
             Assert.True(await client.Upload(Path.Combine(_folder, "p1")));
 
             Assert.Equal("packet data", File.ReadAllText(Path.Combine(_folder, "p1")));
@@ -109,9 +110,10 @@ namespace Ixmeren.PacketStore.Tests
                 "DELETE /services/Mail/packets/p1",
                 "PUT /services/Mail/queued/p2/hold",
                 "PUT /services/Mail/reject/held/p3/note not wanted",
-            }, _calls.Take(5));
-            Assert.StartsWith("POST /services/Mail/packets ", _calls[5]);
-            Assert.Contains("packet data", _calls[5]);
+                "GET /services/Mail/reject/held",
+            }, _calls.Take(6));
+            Assert.StartsWith("POST /services/Mail/packets ", _calls[6]);
+            Assert.Contains("packet data", _calls[6]);
         }
 
         [Fact]

@@ -277,7 +277,7 @@ namespace Ixmeren.PacketStore.ClientLib {
     }
     public async Task<IEnumerable<MailItem>> ListRejections(Folders option = Folders.Queued)
     {
-      var url = $"{PacketStoreAddress}/services/{ServiceID}/reject";
+      var url = option == Folders.Held ? $"{PacketStoreAddress}/services/{ServiceID}/reject/held" : $"{PacketStoreAddress}/services/{ServiceID}/reject";
       HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, url);
       await AddAuthHeaders(request);
       var sendTask = _http.SendAsync(request, HttpCompletionOption.ResponseHeadersRead);
