@@ -92,8 +92,12 @@ namespace WebMail.Tests
         [Fact]
         public void RepeatingEventsKeepTheirEndDateAndDayOfTheMonth()
         {
-            Sync("POST", Calendar(Event("EV-4", "RRULE:FREQ=DAILY;UNTIL=20240612\r\n"), Event("EV-5", "RRULE:FREQ=YEARLY\r\n")));
-            Assert.Contains("RRULE:FREQ=DAILY;UNTIL=20240612T000000Z\r\n", Sync("GET", null).Content.ReadAsStringAsync().Result);
+            // EV-6 has a moved occurrence whose RECURRENCE-ID is in local time; the series keeps repeating.
+            Sync("POST", Calendar(Event("EV-4", "RRULE:FREQ=DAILY;UNTIL=20240612\r\n"), Event("EV-5", "RRULE:FREQ=YEARLY\r\n"), Event("EV-6", "RRULE:FREQ=DAILY;UNTIL=20240620\r\n"),
+                "BEGIN:VEVENT\r\nRECURRENCE-ID;TZID=Europe/London:20240612T110000\r\nDTSTART:20240612T120000Z\r\nDTEND:20240612T130000Z\r\nSUMMARY:Drill moved\r\nUID:EV-6\r\nLAST-MODIFIED:20990101T000000Z\r\nEND:VEVENT\r\n"));
+            string synced = Sync("GET", null).Content.ReadAsStringAsync().Result;
+            Assert.Contains("RRULE:FREQ=DAILY;UNTIL=20240612T000000Z\r\n", synced);
+            Assert.Contains("RRULE:FREQ=DAILY;UNTIL=20240620T000000Z\r\n", synced);
 
             HttpClient client = _site.NewClient();
             Login(client, SiteFixture.Password);

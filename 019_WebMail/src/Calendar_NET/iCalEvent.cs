@@ -542,9 +542,10 @@ namespace Calendar_NET
 						{
 							isDate = true;
 						}
-						// A timed RECURRENCE-ID is parsed only in UTC form; a local value leaves
-						// MinValue and the event is not treated as an exception.
-						DateTime.TryParseExact(iCalLine.GetValueForKey("RECURRENCE-ID", _icalLines), isDate ? "yyyyMMdd" : "yyyyMMddTHHmmssZ", CultureInfo.InvariantCulture, isDate ? DateTimeStyles.None : DateTimeStyles.AdjustToUniversal, out _recurrence_id);
+						// A timed RECURRENCE-ID is read as DTSTART is: in UTC form, or else as local
+						// time (with or without a TZID).
+						bool isUtc = recurrenceLine.Value.EndsWith("Z", StringComparison.InvariantCultureIgnoreCase);
+						DateTime.TryParseExact(recurrenceLine.Value, isDate ? "yyyyMMdd" : isUtc ? "yyyyMMddTHHmmssZ" : "yyyyMMddTHHmmss", CultureInfo.InvariantCulture, isDate ? DateTimeStyles.None : isUtc ? DateTimeStyles.AdjustToUniversal : DateTimeStyles.AssumeLocal, out _recurrence_id);
 					}
 
 					_summary = iCalLine.GetValueForKey("SUMMARY", _icalLines);
