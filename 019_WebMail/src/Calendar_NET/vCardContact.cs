@@ -453,18 +453,18 @@ namespace Calendar_NET
 						bool next_line_begins_with_tab_or_space = true;
 						do
 						{
-							if (strContact[contactPosition] == '\t' || strContact[contactPosition] == ' ')
+							if (contactPosition < strContact.Length && (strContact[contactPosition] == '\t' || strContact[contactPosition] == ' '))
 							{
 								contactPosition += 1;
 								newLinePosition = strContact.IndexOf("\r\n", contactPosition);
-								// If the last folded line has no trailing CRLF, the end is set to
-								// Length-1, which drops that line's final character.
+								// If the last folded line has no trailing CRLF, it runs to the end
+								// of the text.
 								if (newLinePosition < 0)
-									newLinePosition = strContact.Length - 1;
+									newLinePosition = strContact.Length;
 								string_for_ical_line.Append(strContact.Substring(
 										contactPosition,
 										newLinePosition - contactPosition));
-								contactPosition = newLinePosition + 2;
+								contactPosition = Math.Min(newLinePosition + 2, strContact.Length);
 							}
 							else
 								next_line_begins_with_tab_or_space = false;
