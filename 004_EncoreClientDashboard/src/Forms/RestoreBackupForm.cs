@@ -95,7 +95,7 @@ namespace EncoreClientDashboard.Forms
                 {
                   FileName = strRestoreFile,
                   Arguments = strParameter,
-                  UseShellExecute = false,
+                  UseShellExecute = true,
                   Verb = "runas"
 
                 };
