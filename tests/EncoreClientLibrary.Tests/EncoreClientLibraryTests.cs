@@ -239,6 +239,11 @@ namespace EncoreClientLibrary.Tests
             var tariff = new Tariff(1, Guid.NewGuid().ToString(), "Test tariff", new SettingsStore());
             Agent.Tariffs.SaveTariff(tariff);
             Assert.Equal("Test tariff", Agent.Tariffs.GetTariffByUniqueID(tariff.UniqueID).Description);
+            // A rename to a description another tariff holds is refused, and the save says so.
+            var other = new Tariff(1, Guid.NewGuid().ToString(), "Other tariff", new SettingsStore());
+            Assert.True(Agent.Tariffs.SaveTariff(other) > 0);
+            other.Description = "Test tariff";
+            Assert.Equal(0, Agent.Tariffs.SaveTariff(other));
 
             var mailbag = new Mailbag { IDMailbox = 1, MailbagName = "Urgent" };
             mailbag.MaxMessages = 9;

@@ -304,13 +304,13 @@ namespace EncoreClientLibrary.DAO
                 }
                 catch (Exception ex)
                 {
-                    // Errors from the tariff row or its settings are logged and swallowed, and the
-                    // event is not fired; the caller still gets IDTariff, which stays zero if the
-                    // insert failed.
+                    // Errors from the tariff row are logged and swallowed, and the event is not
+                    // fired; the caller gets zero, as after a failed insert.
                     TraceLogger.WriteException("ClientCommsTariffDAO::SaveTariff", ex);
+                    return 0;
                 }
             }
-            // Zero after a failed insert; for updates this is the id that was passed in.
+            // The new row's id after an insert; for updates this is the id that was passed in.
             return (tTariff.IDTariff);
         }
 
