@@ -376,6 +376,8 @@ namespace EncoreClientLibrary.Tests
             Assert.Equal(0, fix.Latitude);
             Assert.Equal(new DateTime(2016, 8, 14, 9, 43, 34, DateTimeKind.Utc), fix.GpsFixTimeStamp);
             Assert.Equal(0, NMEAParser.ConvertNMEA("$GPGLL,,,,,,V,N*64").Longitude);
+            // A stationary unit sends VTG without a course.
+            Assert.Equal(0, NMEAParser.ConvertNMEA("$GPVTG,,T,,M,0.00,N,0.00,K,N*2C").Course);
         }
     }
 

@@ -293,8 +293,8 @@ namespace EncoreClientLibrary.Terminals.GPS
                     int speedIndex = parts.IndexOf("N");
                     string strCourse = parts[courseIndex - 1];
                     string strSpeed = parts[speedIndex - 1];
-                    double course = Convert.ToDouble(strCourse, CultureInfo.InvariantCulture);
-                    double speed = Convert.ToDouble(strSpeed, CultureInfo.InvariantCulture);
+                    double course = strCourse == string.Empty ? 0 : Convert.ToDouble(strCourse, CultureInfo.InvariantCulture);
+                    double speed = strSpeed == string.Empty ? 0 : Convert.ToDouble(strSpeed, CultureInfo.InvariantCulture);
                     gpsEntry.Course = course;
                     gpsEntry.Speed = speed;
                 }
