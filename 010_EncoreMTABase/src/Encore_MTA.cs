@@ -1981,9 +1981,8 @@ namespace EncoreMTABase
           {
             if (MTAMsg.AutoSubmitted)
             {
-              // The processed flag is not written back with Set here, so this route stays open in
-              // the tracking data.
               trackItem.Processed = true;
+              MTAMsg.Set(nRouteIdx, ref trackItem);
               EncoreUtils.TraceLogger.WriteLine(EncoreUtils.TraceLogger.TRACE_ESSENTIAL, "Auto-Message will not be sent as original message {0} was auto-submitted.", MTAMsg.MessageID);
             }
             else
