@@ -512,7 +512,9 @@ namespace EncoreClientDashboard.Forms
             // Only save if they are different
             if (currentUser != selectedUser)
             {
-                // Remove the POP3 service from the currently selected user
+                // Remove the POP3 service from the currently selected user. The holder is read
+                // again, as the save for an earlier service may have moved this one to it.
+                currentUser = m_ifUserDataDAO.UserList.FindByPOP3Service(pop3Service);
                 if (currentUser != null && currentUser != _noSynchronisation)
                 {
                     // Each service is held by one user: the previous holder is cleared and saved
