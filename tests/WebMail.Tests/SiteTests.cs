@@ -93,7 +93,7 @@ namespace WebMail.Tests
         public void RepeatingEventsKeepTheirEndDateAndDayOfTheMonth()
         {
             // EV-6 has a moved occurrence whose RECURRENCE-ID is in local time; the series keeps repeating.
-            Sync("POST", Calendar(Event("EV-4", "RRULE:FREQ=DAILY;UNTIL=20240612\r\n"), Event("EV-5", "RRULE:FREQ=YEARLY\r\n"), Event("EV-6", "RRULE:FREQ=DAILY;UNTIL=20240620\r\n"),
+            Sync("POST", Calendar(Event("EV-4", "RRULE:FREQ=DAILY;UNTIL=20240612\r\n"), Event("EV-5", "RRULE:FREQ=YEARLY\r\n"), Event("EV-6", "RRULE:FREQ=DAILY;UNTIL=20240620\r\n"), Event("EV-7", string.Empty),
                 "BEGIN:VEVENT\r\nRECURRENCE-ID;TZID=Europe/London:20240612T110000\r\nDTSTART:20240612T120000Z\r\nDTEND:20240612T130000Z\r\nSUMMARY:Drill moved\r\nUID:EV-6\r\nLAST-MODIFIED:20990101T000000Z\r\nEND:VEVENT\r\n"));
             string synced = Sync("GET", null).Content.ReadAsStringAsync().Result;
             Assert.Contains("RRULE:FREQ=DAILY;UNTIL=20240612T000000Z\r\n", synced);
@@ -103,6 +103,13 @@ namespace WebMail.Tests
             Login(client, SiteFixture.Password);
             string calendar = client.GetAsync(_site.Root + "PDA/webmail.aspx?screen=calendar&from=20250610").Result.Content.ReadAsStringAsync().Result;
             Assert.Contains("Drill EV-5", calendar);
+
+            // A newer copy of EV-4 with its rule changed, and of EV-7 with a rule added.
+            string newer = "BEGIN:VEVENT\r\nDTSTART:20240610T100000Z\r\nDTEND:20240610T110000Z\r\nUID:{0}\r\nLAST-MODIFIED:20990101T000000Z\r\nRRULE:FREQ=WEEKLY;COUNT={1}\r\nEND:VEVENT\r\n";
+            Sync("POST", Calendar(string.Format(newer, "EV-4", 3), string.Format(newer, "EV-7", 4)));
+            synced = Sync("GET", null).Content.ReadAsStringAsync().Result;
+            Assert.Contains("RRULE:FREQ=WEEKLY;COUNT=3\r\n", synced);
+            Assert.Contains("RRULE:FREQ=WEEKLY;COUNT=4\r\n", synced);
         }
 
         [Fact]

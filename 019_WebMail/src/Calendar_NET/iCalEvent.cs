@@ -642,11 +642,15 @@ namespace Calendar_NET
 					storedEvent.EventPriority = _priority;
 					storedEvent.EventName = _summary;
 					storedEvent.Save();
-					if (wasRepeating && !_event_repeats)
+					if (wasRepeating)
 					{
-						// Repeat data is cleared only after the save and only when the event stops
-						// repeating.
+						// The old repeat data is cleared after the save; a repeating copy then stores
+						// its own rule.
 						storedEvent.ClearRepeats();
+					}
+					if (_event_repeats && _rrule != null)
+					{
+						_rrule.ProcessParsedRRule(storedEvent.EventID);
 					}
 				}
 			}
