@@ -115,7 +115,8 @@ namespace WebMail.Tests
         [Fact]
         public void SyncStoresPostedEventsAndGivesThemBackAsICalendar()
         {
-            HttpResponseMessage posted = Sync("POST", Calendar(Event("EV-1", "RRULE:FREQ=WEEKLY;BYDAY=MO,WE\r\n"), Event("EV-2", "RRULE:FREQ=YEARLY\r\n")));
+            HttpResponseMessage posted = Sync("POST", Calendar(Event("EV-1", "RRULE:FREQ=WEEKLY;BYDAY=MO,WE\r\n"), Event("EV-2", "RRULE:FREQ=YEARLY\r\n"),
+                Event("EV-8", "BEGIN:VALARM\r\nTRIGGER:-PT1H\r\nEND:VALARM\r\n"), Event("EV-9", "BEGIN:VALARM\r\nTRIGGER:-P1D\r\nEND:VALARM\r\n"), Event("EV-10", "BEGIN:VALARM\r\nTRIGGER:-P1W\r\nEND:VALARM\r\n")));
             Assert.Equal("3", posted.Headers.GetValues("X-WMP-SYNC-VERSION").Single());
 
             HttpResponseMessage answer = Sync("GET", null);
@@ -126,6 +127,9 @@ namespace WebMail.Tests
             Assert.Contains("SUMMARY:Drill EV-1\r\n", body);
             Assert.Contains("RRULE:FREQ=WEEKLY;BYDAY=MO,WE\r\n", body);
             Assert.Contains("RRULE:FREQ=YEARLY;BYMONTHDAY=10;BYMONTH=06\r\n", body);
+            Assert.Contains("TRIGGER:-PT60M\r\n", body);
+            Assert.Contains("TRIGGER:-PT1440M\r\n", body);
+            Assert.Contains("TRIGGER:-PT10080M\r\n", body);
 
             Assert.Equal("1", Sync("GET", null, "wrong").Headers.GetValues("X-WMP-CALENDAR-ERROR").Single());
         }

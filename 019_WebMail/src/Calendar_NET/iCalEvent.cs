@@ -565,10 +565,9 @@ namespace Calendar_NET
 					iCalLine triggerLine = iCalLine.GetICalLineForKey("TRIGGER", _icalLines);
 					if (triggerLine != null)
 					{
-						// Expects a trigger like "-PT15M": it drops the first three and the last
-						// character, so 15 minutes becomes 900 seconds; other forms throw.
-						int minutes = Convert.ToInt32(triggerLine.Value.Substring(3, triggerLine.Value.Length - 4));
-						_valarmSeconds = minutes * 60;
+						// A duration before the start, e.g. "-PT15M" gives 900 seconds, "-PT1H" 3600 and
+						// "-P1D" 86400; weeks ("-P1W") are read as 7 days.
+						_valarmSeconds = -(int)System.Xml.XmlConvert.ToTimeSpan(System.Text.RegularExpressions.Regex.Replace(triggerLine.Value, @"(\d+)W", m => (int.Parse(m.Groups[1].Value) * 7) + "D")).TotalSeconds;
 					}
 
 					foreach (iCalLine attendeeLine in iCalLine.GetICalLinesForKey("ATTENDEE", _icalLines))
