@@ -116,7 +116,8 @@ namespace WebMail.Tests
         public void SyncStoresPostedEventsAndGivesThemBackAsICalendar()
         {
             HttpResponseMessage posted = Sync("POST", Calendar(Event("EV-1", "RRULE:FREQ=WEEKLY;BYDAY=MO,WE\r\n"), Event("EV-2", "RRULE:FREQ=YEARLY\r\n"),
-                Event("EV-8", "BEGIN:VALARM\r\nTRIGGER:-PT1H\r\nEND:VALARM\r\n"), Event("EV-9", "BEGIN:VALARM\r\nTRIGGER:-P1D\r\nEND:VALARM\r\n"), Event("EV-10", "BEGIN:VALARM\r\nTRIGGER:-P1W\r\nEND:VALARM\r\n")));
+                Event("EV-8", "BEGIN:VALARM\r\nTRIGGER:-PT1H\r\nEND:VALARM\r\n"), Event("EV-9", "BEGIN:VALARM\r\nTRIGGER:-P1D\r\nEND:VALARM\r\n"), Event("EV-10", "BEGIN:VALARM\r\nTRIGGER:-P1W\r\nEND:VALARM\r\n"),
+                Event("EV-11", string.Empty).Replace("20240610T100000Z", "20240610T120000")));
             Assert.Equal("3", posted.Headers.GetValues("X-WMP-SYNC-VERSION").Single());
 
             HttpResponseMessage answer = Sync("GET", null);
@@ -130,6 +131,8 @@ namespace WebMail.Tests
             Assert.Contains("TRIGGER:-PT60M\r\n", body);
             Assert.Contains("TRIGGER:-PT1440M\r\n", body);
             Assert.Contains("TRIGGER:-PT10080M\r\n", body);
+            // EV-11 starts at a floating local time (the site's zone), which is given back in UTC.
+            Assert.Contains("DTSTART:" + new DateTime(2024, 6, 10, 12, 0, 0, DateTimeKind.Local).ToUniversalTime().ToString("yyyyMMddTHHmmss") + "Z\r\n", body);
 
             Assert.Equal("1", Sync("GET", null, "wrong").Headers.GetValues("X-WMP-CALENDAR-ERROR").Single());
         }

@@ -511,7 +511,7 @@ namespace Calendar_NET
 					}
 					else
 					{
-						DateTime.TryParseExact(dtStartLine.Value, "yyyyMMddTHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out _dtstart);
+						DateTime.TryParseExact(dtStartLine.Value, "yyyyMMddTHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal | DateTimeStyles.AdjustToUniversal, out _dtstart);
 					}
 
 					_dtend = DateTime.MinValue;
@@ -525,7 +525,7 @@ namespace Calendar_NET
 					}
 					else
 					{
-						DateTime.TryParseExact(dtEndLine.Value, "yyyyMMddTHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out _dtend);
+						DateTime.TryParseExact(dtEndLine.Value, "yyyyMMddTHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal | DateTimeStyles.AdjustToUniversal, out _dtend);
 					}
 
 					_description = iCalLine.GetValueForKey("DESCRIPTION", _icalLines);
@@ -543,9 +543,9 @@ namespace Calendar_NET
 							isDate = true;
 						}
 						// A timed RECURRENCE-ID is read as DTSTART is: in UTC form, or else as local
-						// time (with or without a TZID).
+						// time (with or without a TZID) turned into UTC.
 						bool isUtc = recurrenceLine.Value.EndsWith("Z", StringComparison.InvariantCultureIgnoreCase);
-						DateTime.TryParseExact(recurrenceLine.Value, isDate ? "yyyyMMdd" : isUtc ? "yyyyMMddTHHmmssZ" : "yyyyMMddTHHmmss", CultureInfo.InvariantCulture, isDate ? DateTimeStyles.None : isUtc ? DateTimeStyles.AdjustToUniversal : DateTimeStyles.AssumeLocal, out _recurrence_id);
+						DateTime.TryParseExact(recurrenceLine.Value, isDate ? "yyyyMMdd" : isUtc ? "yyyyMMddTHHmmssZ" : "yyyyMMddTHHmmss", CultureInfo.InvariantCulture, isDate ? DateTimeStyles.None : isUtc ? DateTimeStyles.AdjustToUniversal : DateTimeStyles.AssumeLocal | DateTimeStyles.AdjustToUniversal, out _recurrence_id);
 					}
 
 					_summary = iCalLine.GetValueForKey("SUMMARY", _icalLines);
