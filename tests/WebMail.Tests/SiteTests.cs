@@ -3,6 +3,11 @@ using System.Collections.Generic;
 using System.Net;
 using System.Linq;
 using System.Net.Http;
+using System.Net.Sockets;
+using System.ServiceModel;
+using AllaVoAdminLibrary.Interfaces;
+using AllaVoAdminLibrary.Types;
+using AllaVoAdminLibrary.Utils;
 using Xunit;
 
 namespace WebMail.Tests
@@ -65,6 +70,28 @@ namespace WebMail.Tests
 
             string calendar = client.GetAsync(_site.Root + "PDA/webmail.aspx?screen=calendar&from=20240610").Result.Content.ReadAsStringAsync().Result;
             Assert.Contains("10 Jun 2024", calendar);
+        }
+
+        [Fact]
+        public void UpdateUserMovesTheAccountToItsNewMailServer()
+        {
+            TcpListener imap = new TcpListener(IPAddress.Parse("127.0.0.2"), 0);
+            imap.Start();
+            IAllaVoControlWCF admin = new ChannelFactory<IAllaVoControlWCF>(new BasicHttpBinding(), _site.Root + "AllaVoAdmin.svc").CreateChannel();
+            admin.UpdateUser(new AuthorisationToken().Guid, new AllaVoUser {
+                UserName = "ann", Password = SiteFixture.Password, DisplayName = "Ann", PrimaryEmailAddress = SiteFixture.Email,
+                ImapServerAddress = "127.0.0.2", ImapPort = ((IPEndPoint)imap.LocalEndpoint).Port, SmtpServerAddress = "127.0.0.2", SmtpPort = 1
+            });
+
+            // Checking the mail connects to the new IMAP server.
+            HttpClient client = _site.NewClient();
+            Login(client, SiteFixture.Password);
+            var check = client.GetAsync(_site.Root + "PDA/check-mail.aspx?type=0");
+            var accepted = imap.AcceptTcpClientAsync();
+            Assert.True(accepted.Wait(10000));
+            accepted.Result.Close();
+            check.Wait();
+            imap.Stop();
         }
 
         [Fact]

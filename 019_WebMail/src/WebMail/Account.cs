@@ -47,11 +47,11 @@ namespace WebMail
 		public string Email { get { return _email; } set { _email = value; } }
 		public string FriendlyName { get { return _friendlyName; } set { _friendlyName = value; } }
 		public IncomingMailProtocol MailIncomingProtocol { get { return _mailIncomingProtocol; } }
-		public string MailIncomingHost { get { return _mailIncomingHost; } }
+		public string MailIncomingHost { get { return _mailIncomingHost; } set { _mailIncomingHost = value; } }
 		public string MailIncomingLogin { get { return _mailIncomingLogin; } }
 		public string MailIncomingPassword { get { return _mailIncomingPassword; } set { _mailIncomingPassword = value; } }
 		public int MailIncomingPort { get { return _mailIncomingPort; } set { _mailIncomingPort = value; } }
-		public string MailOutgoingHost { get { return _mailOutgoingHost; } }
+		public string MailOutgoingHost { get { return _mailOutgoingHost; } set { _mailOutgoingHost = value; } }
 		public string MailOutgoingLogin { get { return _mailOutgoingLogin; } }
 		public string MailOutgoingPassword { get { return _mailOutgoingPassword; } set { _mailOutgoingPassword = value; } }
 		public int MailOutgoingPort { get { return _mailOutgoingPort; } set { _mailOutgoingPort = value; } }
@@ -168,12 +168,14 @@ namespace WebMail
 				}
 			}
 			pars.Add("@friendly", _friendlyName);
+			pars.Add("@incHost", _mailIncomingHost);
 			pars.Add("@incPass", _mailIncomingPassword);
 			pars.Add("@incPort", _mailIncomingPort.ToString(CultureInfo.InvariantCulture));
+			pars.Add("@outHost", _mailOutgoingHost);
 			pars.Add("@outPass", _mailOutgoingPassword);
 			pars.Add("@outPort", _mailOutgoingPort.ToString(CultureInfo.InvariantCulture));
 			pars.Add("@outAuth", ((int)_mailOutgoingAuthentication).ToString(CultureInfo.InvariantCulture));
-			if (!DbConnector.Open().ExecuteNonQuery("UPDATE webmail_accounts SET email = @email, friendly_nm = @friendly, mail_inc_pass = @incPass, mail_inc_port = @incPort, mail_out_pass = @outPass, mail_out_port = @outPort, mail_out_auth = @outAuth WHERE id_acct = @id", pars))
+			if (!DbConnector.Open().ExecuteNonQuery("UPDATE webmail_accounts SET email = @email, friendly_nm = @friendly, mail_inc_host = @incHost, mail_inc_pass = @incPass, mail_inc_port = @incPort, mail_out_host = @outHost, mail_out_pass = @outPass, mail_out_port = @outPort, mail_out_auth = @outAuth WHERE id_acct = @id", pars))
 			{
 				throw new WebMailDatabaseException("The account " + _email + " could not be saved.");
 			}

@@ -83,6 +83,8 @@ namespace WebMail
             account.MailIncomingPassword = userData.Password;
             account.MailOutgoingPassword = userData.Password;
             account.MailOutgoingAuthentication = smtpAuth;
+            account.MailIncomingHost = userData.ImapServerAddress;
+            account.MailOutgoingHost = userData.SmtpServerAddress;
             account.MailIncomingPort = userData.ImapPort;
             account.MailOutgoingPort = userData.SmtpPort;
             account.Update(false);
