@@ -598,13 +598,18 @@ namespace Calendar_NET
 					organizer.Email);
 			}
 
-			// The interlocked counter plus the current file time keeps UIDs distinct across
-			// concurrent requests; e.g. time 133... and counter 5 give "133...5@domain". Because a
-			// fresh UID is made on every call, an update mail does not carry the UID of the first
-			// invitation.
-			System.Threading.Interlocked.Increment(ref iCalID);
-			strReturn.AppendFormat("UID:{0}{1}@{2}\r\n", DateTime.Now.ToFileTimeUtc(),
-				iCalID, iCalConstants.WEBMAIL_DOMAIN);
+			// The event's stored UID is used, so update and cancellation mails name the event
+			// first sent. An event without one gets a new UID, saved for later mails: the
+			// interlocked counter plus the current file time keeps UIDs distinct across
+			// concurrent requests; e.g. time 133... and counter 5 give "133...5@domain".
+			if (string.IsNullOrEmpty(evt.EventStrID))
+			{
+				System.Threading.Interlocked.Increment(ref iCalID);
+				evt.EventStrID = string.Format("{0}{1}@{2}", DateTime.Now.ToFileTimeUtc(),
+					iCalID, iCalConstants.WEBMAIL_DOMAIN);
+				evt.Save();
+			}
+			strReturn.AppendFormat("UID:{0}\r\n", iCalendar.JoinAndFold(4, evt.EventStrID));
 
 			foreach (EmailAddress ea in attendees)
 			{
