@@ -175,8 +175,8 @@ namespace Calendar_NET
 
         /// <summary>
         /// Upserts every vCard in the body, then deletes stored contacts and groups whose IDs the
-        /// client did not send. A card that fails to parse or save is logged and counted, and does
-        /// not stop the rest.
+        /// client did not send (none when a card could not be read). A card that fails to parse or
+        /// save is logged and counted, and does not stop the rest.
         /// </summary>
         private void PostContactsRequest(Account acct, DataTable contactsArray, byte[] requestData)
         {
@@ -212,6 +212,7 @@ namespace Calendar_NET
                 int postop = strData.IndexOf("END:VCARD\r\n", pos);
                 if (postop > 0)
                 {
+                    bool read = false;
                     try
                     {
                         var str_vcard = strData.Substring(pos, postop - pos + "END:VCARD\r\n".Length);
@@ -232,6 +233,7 @@ namespace Calendar_NET
                         {
                             localGroups.RemoveAt(iGroupIndex);
                         }
+                        read = true;
                         // Saving happens after the ID is removed from the list, so a card that
                         // then fails to save is still not deleted.
                         vcontact.ProcessParsedContact(acct.IDUser);
@@ -242,6 +244,13 @@ namespace Calendar_NET
                     {
                         Log.WriteException(e);
                         nErrorCount++;
+                        if (!read)
+                        {
+                            // A card that could not be read may be any stored contact or group,
+                            // so none is deleted.
+                            localContacts.Clear();
+                            localGroups.Clear();
+                        }
                     }
                 }
                 else
