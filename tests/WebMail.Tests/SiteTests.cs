@@ -167,12 +167,15 @@ namespace WebMail.Tests
         [Fact]
         public void SyncRemovesOnlyTheAttendeesTheClientDropped()
         {
-            Sync("POST", Calendar(Event("EV-3", string.Empty, "bob@shore.example", "cid@shore.example")));
-            Sync("POST", Calendar(Event("EV-3", string.Empty, "bob@shore.example")));
+            // A second calendar holds the same event: each calendar keeps one copy.
+            string other = Calendar(Event("EV-3", string.Empty)).Replace("CAL-1", "CAL-2");
+            Sync("POST", Calendar(Event("EV-3", string.Empty, "bob@shore.example", "cid@shore.example")) + other);
+            Sync("POST", Calendar(Event("EV-3", string.Empty, "bob@shore.example")) + other);
 
             string body = Sync("GET", null).Content.ReadAsStringAsync().Result;
             Assert.Contains("ATTENDEE:MAILTO:bob@shore.example\r\n", body);
             Assert.DoesNotContain("cid@shore.example", body);
+            Assert.Equal(2, body.Split(new[] { "UID:EV-3\r\n" }, StringSplitOptions.None).Length - 1);
         }
     }
 }

@@ -619,10 +619,11 @@ namespace Calendar_NET
 			{
 				int ignoredUser;
 				int calendarEventId = dbHelper.GetEventIDByStrID(calendar_id, _uid, out ignoredUser);
-				// A UID match in another calendar is ignored, so the event is created anew here.
+				// A UID match in another calendar is ignored: the event with that UID in this
+				// calendar is taken, or else the event is created anew here.
 				if (calendarEventId != storedEvent.EventID)
 				{
-					storedEvent = null;
+					storedEvent = Event.Load(calendarEventId);
 				}
 			}
 			if (storedEvent != null)
