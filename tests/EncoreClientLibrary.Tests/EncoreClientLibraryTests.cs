@@ -337,6 +337,7 @@ namespace EncoreClientLibrary.Tests
             store.SetValue("When", new DateTime(2024, 3, 5, 14, 3, 7));
             store.SetValue("Names", new List<string> { "a", "b<c" });
             store.SetValue("Empty", string.Empty);
+            store.SetValue("Path", "Q&A <b>");
 
             var copy = new SettingsStore();
             copy.LoadFromXML(store.SaveToXML());
@@ -345,6 +346,7 @@ namespace EncoreClientLibrary.Tests
             Assert.True(copy.GetBool("On"));
             Assert.Equal(new DateTime(2024, 3, 5, 14, 3, 7), copy.GetDateTime("When"));
             Assert.Equal(new List<string> { "a", "b<c" }, copy.GetStringList("Names"));
+            Assert.Equal("Q&A <b>", copy.GetString("Path"));
             // A missing key, empty text and bad text all give the default.
             Assert.Equal(7, copy.GetInt32("Missing", 7));
             Assert.Equal(7, copy.GetInt32("Empty", 7));

@@ -301,7 +301,7 @@ namespace EncoreClientLibrary.Classes
             foreach (KeyValuePair<string, string> kvp in m_Settings)
             {
                 XmlElement xeItem = xdSave.CreateElement(kvp.Key);
-                xeItem.InnerXml = kvp.Value;
+                xeItem.InnerText = kvp.Value;
                 xeSave.AppendChild(xeItem);
             }
 
@@ -382,7 +382,9 @@ namespace EncoreClientLibrary.Classes
                     XmlNodeList xnlSettings = xdXmlSettings.DocumentElement.ChildNodes;
                     foreach (XmlNode xn in xnlSettings)
                     {
-                        m_Settings.Add(xn.Name, xn.InnerXml);
+                        // Values are written as text; a value held as child elements is a
+                        // string list saved before that, and is read back as its markup.
+                        m_Settings.Add(xn.Name, xn.SelectSingleNode("*") != null ? xn.InnerXml : xn.InnerText);
                     }
                 }
             }
