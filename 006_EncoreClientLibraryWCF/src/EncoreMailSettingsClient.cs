@@ -1291,48 +1291,53 @@ namespace EncoreClientLibraryWCF
                     {
                         // The writes are bracketed by SuppressDBVersionChange and
                         // EnableDBVersionChange. Several setters are sent in a row between the two
-                        // calls.
+                        // calls; a setter that throws still re-enables the version change.
                         m_MailSettingsClient.SuppressDBVersionChange();
-                        WriteWebServerPort();
-                        WritePop3Port();
-                        WritePop3PortTLS();
-                        WriteImapPort();
-                        WriteImapPortTLS();
-                        WriteSmtpPort();
-                        WriteSmtpPortTLS();
-                        WriteSmtpAuthRequired();
-                        WriteDefaultUserName();
-                        WritePostmaster();
-                        WriteClientDetails();
-                        WriteSmtpMaxMessageSize();
-                        WriteEnableScheduler();
-                        WriteShowBackupDialog();
-                        WriteEnableAlerts();
-                        WriteRetentionLimit();
-                        WriteBackupLimit();
-                        WriteWaitingForConfig();
-                        WriteIxmerenPOP3Sync();
-                        WriteServiceRestartAlert();
-                        WriteServiceRestartAlertRecipients();
-                        WriteLDAPSettings();
-                        WriteMailbagEncryption();
-                        WriteEnableAutoHold();
-                        WriteEnableTLS();
-                        WriteClientJournalingEnabled();
-                        WriteClientJournalingAccount();
-                        this.WriteClientJournalingExclusions();
-                        WriteEncoreServices();
-                        WriteEnableMailbagRepair();
-                        WriteEncoreAllowedEntities();
-                        WriteBlob();
-                        WriteSmtpMaxTransactions();
-                        WriteInboxToINBOX();
-                        WriteAddressBookExported();
-                        WriteBackupLocationDirectory();
-                        WriteDashboardTimeoutEnabled();
-                        WriteDashboardTimeout();
-                        // Re-enables the version change after all writes have gone through.
-                        m_MailSettingsClient.EnableDBVersionChange();
+                        try
+                        {
+                            WriteWebServerPort();
+                            WritePop3Port();
+                            WritePop3PortTLS();
+                            WriteImapPort();
+                            WriteImapPortTLS();
+                            WriteSmtpPort();
+                            WriteSmtpPortTLS();
+                            WriteSmtpAuthRequired();
+                            WriteDefaultUserName();
+                            WritePostmaster();
+                            WriteClientDetails();
+                            WriteSmtpMaxMessageSize();
+                            WriteEnableScheduler();
+                            WriteShowBackupDialog();
+                            WriteEnableAlerts();
+                            WriteRetentionLimit();
+                            WriteBackupLimit();
+                            WriteWaitingForConfig();
+                            WriteIxmerenPOP3Sync();
+                            WriteServiceRestartAlert();
+                            WriteServiceRestartAlertRecipients();
+                            WriteLDAPSettings();
+                            WriteMailbagEncryption();
+                            WriteEnableAutoHold();
+                            WriteEnableTLS();
+                            WriteClientJournalingEnabled();
+                            WriteClientJournalingAccount();
+                            this.WriteClientJournalingExclusions();
+                            WriteEncoreServices();
+                            WriteEnableMailbagRepair();
+                            WriteEncoreAllowedEntities();
+                            WriteBlob();
+                            WriteSmtpMaxTransactions();
+                            WriteInboxToINBOX();
+                            WriteAddressBookExported();
+                            WriteBackupLocationDirectory();
+                            WriteDashboardTimeoutEnabled();
+                            WriteDashboardTimeout();
+                        }
+                        finally
+                        {
+                            m_MailSettingsClient.EnableDBVersionChange();
+                        }
                     }
                     else
                     {
@@ -1361,8 +1366,14 @@ namespace EncoreClientLibraryWCF
                     if (m_MailSettingsClient != null)
                     {
                         m_MailSettingsClient.SuppressDBVersionChange();
-                        m_MailSettingsClient.SetFixupUsers(true);
-                        m_MailSettingsClient.EnableDBVersionChange();
+                        try
+                        {
+                            m_MailSettingsClient.SetFixupUsers(true);
+                        }
+                        finally
+                        {
+                            m_MailSettingsClient.EnableDBVersionChange();
+                        }
                     }
                     else
                     {

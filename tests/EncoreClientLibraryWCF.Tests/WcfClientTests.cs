@@ -155,6 +155,27 @@ namespace EncoreClientLibraryWCF.Tests
             client.Close();
         }
 
+        /// <summary>
+        /// A settings client whose FailAt-th connection check throws, as a communication error partway through a save.
+        /// </summary>
+        private sealed class FailingSettingsClient : EncoreMailSettingsClient
+        {
+            public int Calls, FailAt;
+
+            public FailingSettingsClient() : base("System Settings")
+            {
+            }
+
+            protected override void RestoreConnection()
+            {
+                if (++Calls == FailAt)
+                {
+                    throw new CommunicationException("Connection lost");
+                }
+                base.RestoreConnection();
+            }
+        }
+
         private readonly ServicesFixture _services;
 
         public WcfClientTests(ServicesFixture services)
@@ -216,6 +237,20 @@ namespace EncoreClientLibraryWCF.Tests
             client.SetSmtpPort(2525);
             Assert.Equal(2525, _services.MailSettings.GetSmtpPort());
             ServicesFixture.WaitFor(() => updated);
+
+            FailingSettingsClient settings = new FailingSettingsClient();
+            settings.Start();
+            settings.Initialise();
+            bool reloaded = false;
+            settings.OnSettingsUpdated += () => reloaded = true;
+            // The first write after the version change is suppressed fails.
+            int version = _services.MailSettings.DbVersion;
+            settings.SmtpPort = 2626;
+            settings.FailAt = settings.Calls + 2;
+            Record.Exception(() => settings.SaveChanges());
+            Assert.True(_services.MailSettings.DbVersion > version);
+            ServicesFixture.WaitFor(() => reloaded);
+            settings.Stop();
         }
 
         [Fact]
