@@ -1348,6 +1348,7 @@ namespace EncoreClientLibraryWCF
             catch (Exception ex)
             {
                 Logger.LogException("EncoreMailSettingsClient::SaveChanges", ex);
+                throw;
             }
         }
 

@@ -247,8 +247,9 @@ namespace EncoreClientLibraryWCF.Tests
             int version = _services.MailSettings.DbVersion;
             settings.SmtpPort = 2626;
             settings.FailAt = settings.Calls + 2;
-            Record.Exception(() => settings.SaveChanges());
+            Exception error = Record.Exception(() => settings.SaveChanges());
             Assert.True(_services.MailSettings.DbVersion > version);
+            Assert.IsType<CommunicationException>(error);
             ServicesFixture.WaitFor(() => reloaded);
             settings.Stop();
         }
