@@ -133,8 +133,7 @@ namespace EncoreClientLibraryWCF
 
         /// <summary>
         /// True when any tracked setting differs from its server baseline. SaveChanges writes
-        /// nothing unless this is true. A setting left out of this list is saved only when some
-        /// other listed setting has also changed.
+        /// nothing unless this is true.
         /// </summary>
         private bool SettingsDirty
         {
@@ -153,6 +152,7 @@ namespace EncoreClientLibraryWCF
                        m_ClientDetails != m_DBClientDetails ||
                        m_iSmtpMaxMessageSize != this.SmtpMaxMessageSize ||
                        m_bEnableScheduler != this.EnableScheduler ||
+                       this._showBackupDialog != this.ShowBackupDialog ||
                        m_bEnableAlerts != this.EnableAlerts ||
                        m_iRetentionLimit != this.RetentionLimit ||
                        m_iBackupLimit != this.BackupLimit ||

@@ -251,6 +251,10 @@ namespace EncoreClientLibraryWCF.Tests
             Assert.True(_services.MailSettings.DbVersion > version);
             Assert.IsType<CommunicationException>(error);
             ServicesFixture.WaitFor(() => reloaded);
+
+            settings.ShowBackupDialog = !settings.ShowBackupDialog;
+            settings.SaveChanges();
+            Assert.Equal(settings.ShowBackupDialog, _services.MailSettings.GetShowBackupDialog());
             settings.Stop();
         }
 
