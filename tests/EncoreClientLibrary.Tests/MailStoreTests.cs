@@ -249,12 +249,21 @@ namespace EncoreClientLibrary.Tests
             raft.LegacyPOP3Service = POP3Service.RAFT;
             raft.LastAccess = DateTime.UtcNow;
             Agent.UserData.SaveUser(raft);
+            // Sentinel mail is copied: a new message is filed though the inbox holds one of the same subject.
+            UserData sentinel = NewMailboxUser("sentineluser");
+            sentinel.LegacyPOP3Service = POP3Service.Sentinel;
+            sentinel.LastAccess = DateTime.UtcNow;
+            Agent.UserData.SaveUser(sentinel);
+            string held = Path.Combine(Agent.BaseDir, "sentineluser.eml");
+            NewMessage("sentineluser@ship.example", "Weather routing").WriteTo(held);
+            mServers.Store.StoreMsg("sentineluser", held);
             int port = FreePort();
             using (var store = new PacketStoreServer($"http://127.0.0.1:{port}/", Path.Combine(Agent.BaseDir, "PacketStore"), null))
             {
                 store.Start();
                 string packets = store.ServiceFolder("RAFT", PacketStoreServer.Packets);
                 NewMessage("raftuser@ship.example", "Weather routing").WriteTo(Path.Combine(packets, "raft-1"));
+                NewMessage("sentineluser@ship.example", "Weather routing").WriteTo(Path.Combine(store.ServiceFolder("Sentinel", PacketStoreServer.Packets), "sentinel-1"));
                 Agent.MailSettings.SetIxmerenAddress("127.0.0.1");
                 Agent.MailSettings.SetIxmerenPort(port);
 
@@ -266,6 +275,7 @@ namespace EncoreClientLibrary.Tests
                 var summaries = new List<EmailSummary>();
                 Repository.GetEmailSummary("raftuser", "Inbox", ref summaries);
                 Assert.Equal("Weather routing", Assert.Single(summaries).Header_Subject);
+                Agent.WaitFor(() => { summaries.Clear(); Repository.GetEmailSummary("sentineluser", "Inbox", ref summaries); return summaries.Count == 2; });
             }
         }
     }

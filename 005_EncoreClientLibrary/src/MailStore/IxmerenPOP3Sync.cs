@@ -108,7 +108,7 @@ namespace EncoreClientLibrary.MailStore
                     //if we are copying we need a list of the messages already in pop3
                     List<EmailSummary> messageList = new List<EmailSummary>();
                     // Only copy mode loads the existing Inbox summaries. In move mode the list
-                    // stays empty, so the subject check below never skips anything.
+                    // stays empty, so the check below never skips anything.
                     if (syncType == SyncType.CopyToPOP3)
                     {
                         m_MailboxRepository.GetEmailSummary(user.UserName, "Inbox", ref messageList);
@@ -133,7 +133,8 @@ namespace EncoreClientLibrary.MailStore
                                     Chilkat.Email email = new Chilkat.Email();
                                     email.LoadEml(sourceEML);
                                     //if this message already exists in the pop3 skip this step
-                                    if (messageList.Where(x => x.Header_Subject.Equals(email.Subject, StringComparison.InvariantCultureIgnoreCase)).Count() == 0)
+                                    string messageId = email.GetHeaderField("Message-ID");
+                                    if (messageList.Where(x => string.IsNullOrEmpty(messageId) ? x.Header_Subject.Equals(email.Subject, StringComparison.InvariantCultureIgnoreCase) : x.HeaderDecoded.Contains(messageId)).Count() == 0)
                                     {
                                         // The order here matters: store the message, remove the
                                         // temp file, mark the id, and only then delete from the
