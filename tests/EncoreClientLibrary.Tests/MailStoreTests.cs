@@ -255,7 +255,8 @@ namespace EncoreClientLibrary.Tests
             sentinel.LastAccess = DateTime.UtcNow;
             Agent.UserData.SaveUser(sentinel);
             string held = Path.Combine(Agent.BaseDir, "sentineluser.eml");
-            NewMessage("sentineluser@ship.example", "Weather routing").WriteTo(held);
+            MimeMessage copied = NewMessage("sentineluser@ship.example", "Weather routing");
+            copied.WriteTo(held);
             mServers.Store.StoreMsg("sentineluser", held);
             int port = FreePort();
             using (var store = new PacketStoreServer($"http://127.0.0.1:{port}/", Path.Combine(Agent.BaseDir, "PacketStore"), null))
@@ -264,6 +265,7 @@ namespace EncoreClientLibrary.Tests
                 string packets = store.ServiceFolder("RAFT", PacketStoreServer.Packets);
                 NewMessage("raftuser@ship.example", "Weather routing").WriteTo(Path.Combine(packets, "raft-1"));
                 NewMessage("sentineluser@ship.example", "Weather routing").WriteTo(Path.Combine(store.ServiceFolder("Sentinel", PacketStoreServer.Packets), "sentinel-1"));
+                copied.WriteTo(Path.Combine(store.ServiceFolder("Sentinel", PacketStoreServer.Packets), "sentinel-2"));
                 Agent.MailSettings.SetIxmerenAddress("127.0.0.1");
                 Agent.MailSettings.SetIxmerenPort(port);
 
@@ -276,6 +278,10 @@ namespace EncoreClientLibrary.Tests
                 Repository.GetEmailSummary("raftuser", "Inbox", ref summaries);
                 Assert.Equal("Weather routing", Assert.Single(summaries).Header_Subject);
                 Agent.WaitFor(() => { summaries.Clear(); Repository.GetEmailSummary("sentineluser", "Inbox", ref summaries); return summaries.Count == 2; });
+                // The copy already in the inbox is marked as synced and its download removed.
+                var synced = (HashSet<string>)typeof(IxmerenPOP3Sync).GetField("m_ItemsSynced", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sync);
+                Agent.WaitFor(() => { lock (synced) return synced.Contains("sentinel-2"); });
+                Agent.WaitFor(() => Directory.GetFiles(EncoreUtils.HelperUtils.IxmerenDropDir).Length == 0);
             }
         }
     }

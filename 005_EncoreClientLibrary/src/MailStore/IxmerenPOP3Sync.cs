@@ -152,6 +152,13 @@ namespace EncoreClientLibrary.MailStore
                                             }
                                         }
                                     }
+                                    else
+                                    {
+                                        // Already in the inbox: the download is removed and the
+                                        // id marked, so later passes do not fetch it again.
+                                        File.Delete(sourceEML);
+                                        lock (m_ItemsSynced) { m_ItemsSynced.Add(packet.Id); }
+                                    }
                                 }
                                 catch (Exception ex)
                                 {
